@@ -1,0 +1,47 @@
+using Jalvirix;
+
+namespace RendaVia
+{
+    public class InitTaskSetTask : Task
+    {
+        public InitTaskSetTask()
+        {
+            this.MainFunc = new taskMainFunc[1];
+            this.MainFunc[0] = Init_0;
+        }
+
+        public void Init_0()
+        {
+            MD.Load_cd3("data/obj/Param.cd3");
+
+            TaskFirst firstTask = new TaskFirst();
+            TaskManager.Add(firstTask, TaskType.SYSTEM, 1);
+
+            //ここに初期タスクを登録
+            Jalvirix.DEBUG.DebugTask debugTask = new Jalvirix.DEBUG.DebugTask();
+            Jalvirix.TaskManager.Add(debugTask, TaskType.SYSTEM, 2);
+
+            CL7SaveAndLoad saveAndLoad = new CL7SaveAndLoad();
+            TaskManager.Add(saveAndLoad, TaskType.GAMEPARTS, 17);
+
+            Main mainTask = new Main();
+            TaskManager.Add(mainTask, TaskType.GAMEPARTS, 15);
+
+            OpeningEndingController openingEndingMain = new OpeningEndingController();
+            TaskManager.Add(openingEndingMain, TaskType.GAMEPARTS, 16);
+
+            GV.P_Graphic.LoadInterfaceFile("obj/Interface.txt");
+
+            //////ゲームの初期化//////
+            CL7GG.Init();
+            CL8GG.Init();
+            CL8MC.SetNextMode(MAINMODE.SELECT, 2);
+            GAMEDATA.Init();
+
+
+            GV.P_Graphic.LoadEditTexture("edit/edittex.png",512, 512);
+            //初期タスクを削除
+            TaskManager.TargetKill(this);
+        }//Init_0
+    }
+}
