@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Microsoft.DirectX;
 using System.Drawing;
 using Jalvirix;
-using Jalvirix.Sound;
 
 namespace RendaVia
 {
@@ -878,11 +877,11 @@ namespace RendaVia
 
                 for (int z = 0; z < S_Data.C_Data.Count; z++)
                 {
-                    if (MD.GetInt(DDT.UNIT, S_Data.C_Data[z].CardNum, 15) == ConstParam.SENSYA)
+                    if (MD.GetInt(DDT.UNIT, S_Data.C_Data[z].CardType, 15) == ConstParam.SENSYA)
                         continue;
-                    if (c_data[z].CurNumUnitSetted >= 1)//ユニットをセットしていたら
+                    if (c_data[S_Data.C_Data[z].CardNum].CurNumUnitSetted >= 1)//ユニットをセットしていたら
                         continue;
-                    if (c_data[z].Time != 100)
+                    if (c_data[S_Data.C_Data[z].CardNum].Time != 100)
                         continue;//時間がマックスでなければ
                     cardlist.Add(S_Data.C_Data[z].CardNum);
                     break;

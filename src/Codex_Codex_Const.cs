@@ -28,6 +28,22 @@ namespace RendaVia
 
         public static int TURN_RIMIT = 30;
 
+        public const int NONE = -1;
+        public const int HOHEI = 0;
+        public const int KIHEI = 1;
+        public const int KISYA = 2;
+        public const int BUHIN = 3;
+        public const int SENSYA = 4;
+        public const int CARDPONUM1 = 0;
+        public const int CARDPONUM2 = 1;
+        public const int LINSETUPOINT_MAX = 4;
+        public const int CARDTIME_MAX = 100;
+
+        public enum CARDPOWER
+        {
+            KENKYUU = 9, //研究枠のレベル
+        }
+
         public static void Init()
         {
             SEIRYOKUNUM = MD.GetDataNum(DDT.SEIRYOKU);

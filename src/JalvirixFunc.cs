@@ -16,7 +16,7 @@ namespace Jalvirix
         /// </summary>
         /// <param name="datapath">ファイルパスの配列</param>
         /// <returns></returns>
-        public static List<object[,]> LoadJalvirixData(string[] datapath)
+        public static List<object[,]> LoadJalvirixData(params string[] datapath)
         {
             List<object[,]> latesdata = new List<object[,]>();
             for (int i = 0; i < datapath.Length; i++)

@@ -7,10 +7,9 @@ using Microsoft.DirectX;
 using Microsoft.DirectX.Direct3D;
 using Microsoft.DirectX.Direct3DX;
 
-using DShow;
 using Microsoft.DirectX.DirectSound;
 
-using GV;
+using static Jalvirix.GV;
 
 namespace Jalvirix
 {

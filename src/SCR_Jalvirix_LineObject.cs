@@ -4,7 +4,7 @@ using Microsoft.DirectX.Direct3D;
 using Microsoft.DirectX;
 using Microsoft.DirectX.Direct3DX;
 
-using GV;
+using static Jalvirix.GV;
 
 namespace Jalvirix
 {

@@ -72,7 +72,7 @@ namespace CEdit{
 			CaptionTextBox.Text=CEditGLOBAL.MData.Format[ControlListBox.SelectedIndex].Name;
 			InitParamTextBox.Text=CEditGLOBAL.MData.Format[ControlListBox.SelectedIndex].InitData;
 			SelectTypeListBox.SelectedIndex=(int)CEditGLOBAL.MData.Format[ControlListBox.SelectedIndex].Format;
-			if(SelectTypeListBox.SelectedIndex==(int)CD3Data.DATAFORMAT.DATALINK_OUTSIDE){
+			if(SelectTypeListBox.SelectedIndex==(int)CD3Data.DATAFORMAT.DATALINKTEXTBOX_OUT){
 				LinkComboBox.Enabled=true;
 				LinkComboBox.Items.Clear();
 				for(int i=0;i<EditData.Main_Data2.Count;i++){
@@ -90,7 +90,7 @@ namespace CEdit{
 		public void F_SelectTypeListBox_Click(object obj,EventArgs e){
 			int selectIndex=SelectTypeListBox.SelectedIndex;
 			switch(selectIndex){
-			case (int)CD3Data.DATAFORMAT.DATALINK_OUTSIDE:
+			case (int)CD3Data.DATAFORMAT.DATALINKTEXTBOX_OUT:
 				LinkComboBox.Enabled=true;
 				LinkComboBox.Items.Clear();
 				for(int i=0;i<EditData.Main_Data2.Count;i++){
@@ -192,7 +192,7 @@ namespace CEdit{
 				MessageBox.Show("初期値を入力してください");
 				return false;
 			}
-			else if(SelectTypeListBox.SelectedIndex==(int)CD3Data.DATAFORMAT.DATALINK_OUTSIDE
+			else if(SelectTypeListBox.SelectedIndex==(int)CD3Data.DATAFORMAT.DATALINKTEXTBOX_OUT
 				&& LinkComboBox.SelectedIndex==-1){
 				MessageBox.Show("リンクを設定してください");
 				return false;

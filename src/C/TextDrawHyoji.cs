@@ -101,7 +101,7 @@ public	class TextDraw : System.IDisposable
 	}
 
 	//iskaigyou == true　メッセージウィンドウに描画する場合用
-	public void SetMessage(string s, bool iskaigyou)
+	public void SetMessage(string s, bool iskaigyou = false)
 	{
 		Message = s;
 		if (iskaigyou == true)

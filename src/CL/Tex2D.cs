@@ -85,6 +85,12 @@ namespace Jalvirix
             Alpha_Control = 0.0f;
             TexColor = Color.FromArgb(255, 255, 255);
         }
+        //（層、グラフィック配列の番号、つかう頂点の数、（左上）Ｘ座標、（左上）Ｙ座標、横幅、高さ）層は使わない
+        public Tex2D(int layer, int g_texnum, int numvert, float p_x, float p_y, int width, int height)
+            : this(g_texnum, numvert, p_x, p_y, width, height)
+        {
+        }
+
         public Tex2D(bool edittex, int numvert, float p_x, float p_y, int width, int height)
         {
             IsUseEditTex = true;

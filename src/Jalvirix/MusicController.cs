@@ -24,7 +24,7 @@ namespace Jalvirix
             Player.settings.autoStart = false;
         }
 
-        public void SetDataAndPlay(string path,bool isfadein)
+        public void SetDataAndPlay(string path,bool isfadein = false)
         {
             if (path == FilePath_ForMemory) return;
             if (isfadein == false) 

@@ -828,7 +828,7 @@ namespace RendaVia
         public static void SetUnitSeniAtTurnEnd(int s_num)
         {
             SeiryokuData syozoku_seiryoku = GAMEDATA.S_Data[s_num];
-            for (int i = 0; i < syozoku_seiryoku.PointNum.Count; i++)
+            for (int i = 0; i < ConstParam.POINTNUM; i++)
             {
                 if (GAMEDATA.P_Data[i].Syozoku == s_num)
                 {

@@ -37,6 +37,7 @@ namespace RendaVia
             CL8GG.Init();
             CL8MC.SetNextMode(MAINMODE.SELECT, 2);
             GAMEDATA.Init();
+            CL8G.ResetForDataLoad();
 
 
             GV.P_Graphic.LoadEditTexture("edit/edittex.png",512, 512);

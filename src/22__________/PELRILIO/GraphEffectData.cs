@@ -1,6 +1,6 @@
 using System;
 using Jalvirix;
-using CL8G;
+using static RendaVia.CL8G;
 
 namespace RendaVia
 {

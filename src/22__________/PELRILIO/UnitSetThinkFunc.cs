@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using CL8G;
+using static RendaVia.CL8G;
 
 namespace RendaVia
 {

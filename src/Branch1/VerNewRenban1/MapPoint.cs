@@ -769,12 +769,12 @@ namespace RendaVia
                             {
                                 if (GAMEDATA.P_Data[i].WaitTimer[j] == 0)
                                 {
-                                    CL8G.SuujiController.OnlyDraw(GAMEDATA.P_Data[i].Card[j].HP, px, py + 1, 255, (int)SuujiController.SUUJI_COLOR.NORMAL, true);
+                                    CL8G.SuujiController.OnlyDraw(GAMEDATA.P_Data[i].Card[j].HP, px, py + 1, 255, (int)SuujiSystem.SUUJI_COLOR.NORMAL, true);
                                 }
                             }
                             else if (GAMEDATA.P_Data[i].WaitTimer[j] != 0)
                             {
-                                CL8G.SuujiController.OnlyDraw(GAMEDATA.P_Data[i].BeforeHP, px, py + 1, 255, (int)SuujiController.SUUJI_COLOR.NORMAL, true);
+                                CL8G.SuujiController.OnlyDraw(GAMEDATA.P_Data[i].BeforeHP, px, py + 1, 255, (int)SuujiSystem.SUUJI_COLOR.NORMAL, true);
                             }
                         }
                     }

@@ -118,7 +118,7 @@ namespace RendaVia
 
     public void DeleteMoji(int po_num, int sub_po)
     {
-      int status = GAMEDATA.P_Data[po_num].Card[sub_po].Status;
+      int status = (int)GAMEDATA.P_Data[po_num].Card[sub_po].Status;
 
       for (int i = 0; i < this.MojiList.Count; i++)
       {

@@ -5,6 +5,11 @@ namespace RendaVia
 
   public class SuujiSystem
   {
+    public enum SUUJI_COLOR
+    {
+      NORMAL, //HP
+    }
+
     public Jalvirix.Tex2D[] SuujiTex;
 
     private ArrayList SuujiList;

@@ -233,6 +233,7 @@ namespace RendaVia
 						if( CL8G.ScenarioNum == -1 ) {
 							ScenarioChoiseButton[0].SetButtonStatus( JalvirixButton.ButtonStatus.SELECTED );
 							CL8G.ScenarioNum = 0;
+							CL8Func.ChangeScenario( 0 );
 						}
 						// シナリオ名
 						int a = 0;

@@ -5,7 +5,7 @@ using System.Drawing;
 using Microsoft.DirectX;
 using Microsoft.DirectX.DirectInput;
 using Microsoft.DirectX.Direct3D;
-using GV;
+using static Jalvirix.GV;
 
 namespace Jalvirix
 {

@@ -1,9 +1,7 @@
 using System.Drawing;
 using System.Windows.Forms;
 
-using GraphUnc;
-using GV;
-using SpriteUnc;
+using static Jalvirix.GV;
 
 
 namespace Jalvirix

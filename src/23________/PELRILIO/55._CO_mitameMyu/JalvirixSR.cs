@@ -44,7 +44,7 @@ namespace Jalvirix
         /// </summary>
         /// <param name="path"></param>
         /// <param name="isnofileok"></param>
-        public JalvirixSR(string path, bool isnofileok)
+        public JalvirixSR(string path, bool isnofileok = false)
         {
             this.CurLineNum = -1;
 
@@ -75,7 +75,7 @@ namespace Jalvirix
         /// </summary>
         /// <param name="splitnum"></param>
         /// <returns></returns>
-        public string Read( int splitnum)
+        public string Read( int splitnum = -1)
         {
             ++this.CurLineNum;
 
@@ -134,7 +134,7 @@ namespace Jalvirix
             return this.AllData.Count;
         }
 
-        public int ReadInt(int splitnum)
+        public int ReadInt(int splitnum = -1)
         {
             ++this.CurLineNum;
 

@@ -129,6 +129,7 @@ namespace RendaVia
     {
         INIT,
         ISOK,
+        CHOISE = INIT,   //勢力の選択
     }
 
     //自分の行動に関する変数
@@ -145,6 +146,9 @@ namespace RendaVia
         POINTUNIT_SELECT,//選択したポイントのユニットの選択
         POINTUNIT_MOVE,  //ユニットの選択、及び命令（移動かな？）
         POINTUNIT_ATTACK,//ユニットの選択、及び命令（攻撃系）
+        NOTHING = INIT,
+        PLAYER_MOVE = POINTUNIT_MOVE,
+        PLAYER_ATTACK = POINTUNIT_ATTACK,
     }
 
     //敵のターン情報
@@ -242,6 +246,9 @@ namespace RendaVia
         MAIN_ENEMY, //ゲーム中の敵ターン
         OP_ED_EVENT,  //オープニングエンディング===
         ENDING,        //エンディング
+        GALLARY,       //旧ギャラリー
+        TWEBG,         //マップなし
+        TITLE = SELECT,
 
     }
 
@@ -284,6 +291,7 @@ namespace RendaVia
         ML_NAISEIKEKKA, //ｍｃｌａｓｓのｍｌ＿ｓｅｎｔａｋｕ関数
         ML_NEWUNIT,  //ｍｃｌａｓｓのｍｌ＿ｓｅｎｔａｋｕ関数
         ED_LAST,  //エンド関数
+        CH_BASYO, //場所の変更
 
 
     }
@@ -389,6 +397,122 @@ namespace RendaVia
 
         SETUMEI, //setumei
 
+    }
+
+    //ユニットのデータ（列番号）
+    public enum UNIT_DATA
+    {
+        KOUDOU = 13,   //行動に必要な戦意
+        SYUBETSU = 15, //種別
+    }
+
+    public enum DATA_UNIT
+    {
+        TENKAIMP = 13, //移動で使う戦意
+        TYPE = 15,     //属性
+        BUNRUI_1 = 15, //分類
+    }
+
+    //ユニットの属性（列15）
+    public enum UNITTYPE
+    {
+        INDIRECT = 2, //列21：間接攻撃（魔法使い）
+        TYKUEKI = 3,  //直接攻撃できない
+        HIGEKI = 4,   //移動も入れ替えもできない
+        SPECIAL2 = 6, //天馬
+    }
+
+    public enum UNITTYPE_BUNRUI_1
+    {
+        KIKAI = 3, //機械
+    }
+
+    public enum CARD_TYPE
+    {
+        LEADER, //リーダー
+    }
+
+    public enum SENI_BONUS
+    {
+        LEADER,
+        OTHER,
+    }
+
+    //Skill_UnitType_SkillGetの番号
+    public enum UNITSKILL
+    {
+        KISSYUU, //奇襲
+    }
+
+    public enum SkillGet
+    {
+        UNIT_KORYAKU = 1, //間接攻撃
+    }
+
+    public enum CARDLIST_SAKUHIN
+    {
+        KISSYUUTAI = 6, //奇襲隊（BaseCardListNumに-で入る）
+    }
+
+    //ステータス文字の頂点番号
+    public enum CL7TranslateMojiGameOP
+    {
+        KONRAN,
+        MOVE_KYOUKOU,
+        MOVE_SYUNSOKU,
+        MOVE_ISSEN,
+        MOVE_TEPPEKI,
+        MOVE_SOGEKI,
+    }
+
+    public enum GAMESEIRYOKUDATA
+    {
+        GIJYUTU = 5, //Gijyutu.txt
+    }
+
+    public enum GAMELEVEL
+    {
+        Easy,
+        Normal,
+        Hard,
+    }
+
+    public enum ORDERTYPE
+    {
+        CARDSET_0 = 0,
+        UNITMOVE_1 = 1,
+        ATTACK_2 = 2,
+        MOVETO_3 = 3,
+        SETYAMIUNIT_5 = 5,
+    }
+
+    //ポイントの列番号
+    public enum FLC_POINT
+    {
+        LINSETUPOINT_A_2 = 2, //隣接ポイント
+    }
+
+    public enum DDTP
+    {
+        LV1 = 2, //リンク先
+        LV2,
+        LV3,
+        LV4,
+    }
+
+    public enum LAYER_KIND
+    {
+        MAP,
+        INFO,
+    }
+
+    //サブモード
+    public enum SUBMODE
+    {
+        OPMODE_0 = 0,
+        NO_THINK = 0,
+        UNITA_EFFECT = 10,
+        UNUSE_SETPAGE = -1, //使っていないページ
     }
 
     #endregion

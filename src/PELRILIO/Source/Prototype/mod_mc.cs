@@ -33,8 +33,8 @@ namespace Jalvirix
     //キーボード用の列挙型
     public enum KEYBOARDDATA
     {
-        D0, D1, D2, D3, D4, D5, D6, D7, D8, D9, MINUS, BK_SPACE, ENTER,
-        UP, DOWN, RIGHT, LEFT, Z, X, C, Q,
+        K0, K1, K2, K3, K4, K5, K6, K7, K8, K9, MINUS, BACK, ENTER,
+        UP, DOWN, RIGHT, LEFT, Z, X, C, Q, A = X, SKIP = C, AUTO = Q,
     }
     
     //カメラ情報用の列挙型

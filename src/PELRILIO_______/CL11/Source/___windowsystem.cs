@@ -54,10 +54,10 @@ namespace Jalvirix
         }
 
         //get set
-        public double GetDeltaTime(bool istimerate)
+        public float GetDeltaTime(bool istimerate = true)
         {
-            if (istimerate) return DeltaTime * TimeRate[0];//盲目的な移動処理
-            else return DeltaTime * TimeRate[1];//倍率を加味した移動処理
+            if (istimerate) return (float)(DeltaTime * TimeRate[0]);//盲目的な移動処理
+            else return (float)(DeltaTime * TimeRate[1]);//倍率を加味した移動処理
         }
         public float GetFPS()
         {

@@ -1,6 +1,5 @@
 using System;
 using Jalvirix;
-using CL8;
 using System.Windows.Forms;
 
 namespace RendaVia
@@ -247,7 +246,7 @@ namespace RendaVia
         /// <param name="level"></param>
         /// <param name="isnext"></param>
         /// <param name="hp_max"></param>
-        public void LevelSet(int level, bool isnext, bool hp_max, bool isplayersyozoku)
+        public void LevelSet(int level, bool isnext, bool hp_max, bool isplayersyozoku = false)
         {
             int syori_bonus_hosei = 0;
             if (isplayersyozoku && GAMEDATA.Skill_UnitLvUp[Type] != -1)

@@ -6,7 +6,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using Jalvirix;
 using Device = Microsoft.DirectX.Direct3D.Device;
-using CL8;
 
 namespace RendaVia
 {

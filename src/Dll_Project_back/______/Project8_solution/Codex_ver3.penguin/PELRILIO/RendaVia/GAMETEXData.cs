@@ -1,5 +1,4 @@
 using Jalvirix;
-using CL8;
 using System.Windows.Forms;
 
 namespace RendaVia

@@ -1,6 +1,5 @@
 using System;
 using Jalvirix;
-using CL8;
 using RendaVia;
 
 namespace RendaVia

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using CL8;
 
 namespace RendaVia
 {
@@ -84,7 +83,9 @@ namespace RendaVia
             C_Data = new CardInfo[ConstParam.CARD_MAX];
             for (int i = 0; i < ConstParam.CARD_MAX; i++)
             {
-                C_Data[i] = new CardInfo(0, 0, 0, 0);
+                C_Data[i] = new CardInfo(i, 0, 0, 0);//カード番号がユニットの種類
+                C_Data[i].SetData(i);
+                C_Data[i].BaseCardListNum = i;
             }
 
             int unit_num = MD.GetDataNum(DDT.UNIT);

@@ -43,8 +43,10 @@ namespace RendaVia
 			X=MD.GetInt(DDT.POINT,num,0);
 			Y=MD.GetInt(DDT.POINT,num,1);
 			Name=MD.GetName(DDT.POINT,num);
+			Hatten=MD.GetInt(DDT.POINT,num,6);
 			Hatten_Max=MD.GetInt(DDT.POINT,num,7);
 
+			Diffence=MD.GetInt(DDT.POINT,num,9);
 			Diffence_Max=MD.GetInt(DDT.POINT,num,9);
 			Tikei=new int[3];
 			Tikei[0]=MD.GetInt(DDT.POINT,num,17);
