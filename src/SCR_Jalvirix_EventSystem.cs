@@ -77,6 +77,8 @@ namespace Jalvirix
 
             EventText = new TextDraw(false, 14,
                 System.Drawing.Color.Black, 0, 0, 30, false);
+            EventTitleText = new TextDraw(false, 14,
+                System.Drawing.Color.Black, 0, 0, 30, false);
 		}
 
         public int GetCurEventMax()

@@ -471,7 +471,7 @@ namespace Jalvirix
 
             for (int i = 0; i < obj.Length; i++)
             {
-                string[] sp = obj[i].Split('\\');
+                string[] sp = obj[i].Split('\\', '/');
                 GV.P_System.CopyFolder(obj[i], todatapath, sp[sp.Length - 1]);
             }
         }

@@ -124,16 +124,16 @@ namespace Jalvirix
         {
             for (int i = 0; i < NumFlame; i++)
             {
-                TransMat[i] = Matrix.Translation(TransKey[0].Data[i],
-                                            TransKey[1].Data[i],
-                                            TransKey[2].Data[i]);
+                TransMat[i] = Matrix.Translation(TransKey[0].CalcedKeyData[i],
+                                            TransKey[1].CalcedKeyData[i],
+                                            TransKey[2].CalcedKeyData[i]);
 
-                ScaleMat[i] = Matrix.Translation(ScaleKey[0].Data[i],
-                                            ScaleKey[1].Data[i],
-                                            ScaleKey[2].Data[i]);
-                RotaQuat[i] = Quaternion.RotationYawPitchRoll(RotaKey[0].Data[i],
-                                            RotaKey[1].Data[i],
-                                            RotaKey[2].Data[i]);
+                ScaleMat[i] = Matrix.Translation(ScaleKey[0].CalcedKeyData[i],
+                                            ScaleKey[1].CalcedKeyData[i],
+                                            ScaleKey[2].CalcedKeyData[i]);
+                RotaQuat[i] = Quaternion.RotationYawPitchRoll(RotaKey[0].CalcedKeyData[i],
+                                            RotaKey[1].CalcedKeyData[i],
+                                            RotaKey[2].CalcedKeyData[i]);
             }
         }
 

@@ -646,7 +646,7 @@ namespace Jalvirix
             CG.CloseFile();
 
 
-            CG.LastDirectoryMakeFromXFile(convertfilepath, filepath, texpath, 5);
+            CG.LastDirectoryMakeFromXFile(convertfilepath, filepath, texpath, 7);
 
             return true;
 

@@ -30,6 +30,8 @@ namespace RendaVia
             OpeningEndingController openingEndingMain = new OpeningEndingController();
             TaskManager.Add(openingEndingMain, TaskType.GAMEPARTS, 16);
 
+            TaskManager.Add(new GallaryTask(), TaskType.GAMEPARTS, 18);//PRIO_EVENT_GALLARY
+
             GV.P_Graphic.LoadInterfaceFile("obj/Interface.txt");
 
             //////ゲームの初期化//////

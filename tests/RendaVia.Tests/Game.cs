@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Reflection;
@@ -12,6 +13,8 @@ namespace RendaVia.Tests
     /// Starts the game through its own GV.GameStart, with the arguments of Program.Main. The first task is a
     /// driver that runs the game's own start task (InitTaskSetTask) and then hands every frame to the test,
     /// before the game's tasks, until the test returns false or the game sets its end flag.
+    /// Clicks go through the game window's own mouse events, as a player's do: the mouse moves first and
+    /// the button goes down and up a few frames later.
     /// </summary>
     public static class Game
     {
@@ -19,10 +22,12 @@ namespace RendaVia.Tests
             "cr0.png", "Map.png", "cr1.png", "ending.png", "cr2.png",
             "global/event_blank.png", "global/event_blank2.png", "global/event_blank3.png" };
 
+        static int frame;
+        static readonly List<KeyValuePair<int, Action>> later = new List<KeyValuePair<int, Action>>();
+
         class Driver : Task
         {
             readonly Func<int, bool> step;
-            int frame;
 
             public Driver(Func<int, bool> step)
             {
@@ -32,6 +37,8 @@ namespace RendaVia.Tests
 
             void Frame()
             {
+                foreach (var action in later.FindAll(a => a.Key == frame)) action.Value();
+                later.RemoveAll(a => a.Key <= frame);
                 if (frame == 0) new InitTaskSetTask().Init_0();
                 else if (!step(frame)) GV.P_System.SetEndFlag();
                 frame++;
@@ -39,16 +46,18 @@ namespace RendaVia.Tests
         }
 
         /// <summary>Runs the game until step returns false (or the game ends by itself); rethrows what the game threw.</summary>
-        public static void Run(Func<int, bool> step, DEBUG.DEBUGMODE debug = DEBUG.DEBUGMODE.NO_DEBUG)
+        public static void Run(Func<int, bool> step, DEBUG.DEBUGMODE debug = DEBUG.DEBUGMODE.NO_DEBUG, JalvirixDialog dialog = null)
         {
             Exception error = null;
+            frame = 0;
+            later.Clear();
             var thread = new Thread(() =>
             {
                 try
                 {
                     Directory.SetCurrentDirectory(AppDomain.CurrentDomain.BaseDirectory);
                     GV.GameStart(990, 660, true, new InitTaskParam(0, 5, 6, 8, 13, 20, 21, 25, 26, 27, 30, 31),
-                        Textures, new Driver(step), 1, null, debug, "ほしぞらのマホウ");
+                        Textures, new Driver(step), 1, dialog, debug, "ほしぞらのマホウ");
                 }
                 catch (Exception e)
                 {
@@ -72,13 +81,26 @@ namespace RendaVia.Tests
             Cursor.Position = GV.VARIABLE.Window.PointToScreen(new Point(x, y));
         }
 
-        /// <summary>Moves the mouse to a client point and clicks there, as the player does.</summary>
+        static void Button(string name, int x, int y, bool right)
+        {
+            Raise(name, new MouseEventArgs(right ? MouseButtons.Right : MouseButtons.Left, 1, x, y, 0));
+        }
+
+        /// <summary>Moves the mouse to a client point now and clicks there five frames later.</summary>
         public static void Click(int x, int y, bool right = false)
         {
             MoveTo(x, y);
-            var button = right ? MouseButtons.Right : MouseButtons.Left;
-            Raise("OnMouseDown", new MouseEventArgs(button, 1, x, y, 0));
-            Raise("OnMouseUp", new MouseEventArgs(button, 1, x, y, 0));
+            later.Add(new KeyValuePair<int, Action>(frame + 5, () => { Button("OnMouseDown", x, y, right); Button("OnMouseUp", x, y, right); }));
+        }
+
+        /// <summary>Presses the button at one point, moves to another with it held and lets go there (over 30 frames).</summary>
+        public static void Drag(int x1, int y1, int x2, int y2, bool right = false)
+        {
+            MoveTo(x1, y1);
+            later.Add(new KeyValuePair<int, Action>(frame + 5, () => Button("OnMouseDown", x1, y1, right)));
+            later.Add(new KeyValuePair<int, Action>(frame + 15, () => MoveTo((x1 + x2) / 2, (y1 + y2) / 2)));
+            later.Add(new KeyValuePair<int, Action>(frame + 25, () => MoveTo(x2, y2)));
+            later.Add(new KeyValuePair<int, Action>(frame + 30, () => Button("OnMouseUp", x2, y2, right)));
         }
 
         public static void Key(Keys key)

@@ -331,7 +331,7 @@ namespace RendaVia {
 			for (int i = 0; i < loopnum; i++) {
 				//マウスがデータファイル上にあるか
 				bool IsMouseOn = false;
-				if(s_mode==DSELECT.NANIDO || s_mode!=DSELECT.INIT || i<4) {
+				if(s_mode==DSELECT.NANIDO || s_mode!=DSELECT.INIT || i<7) {
 					if (mousepoint.X > 521+buttonplus_x+ScreenWidth && mousepoint.X < 640+ScreenWidth && mousepoint.Y > 33+20*i && mousepoint.Y < 55+20*i) {
 						IsMouseOn = true;
 						SaveLoad.CurCursoledDataNum = i;
@@ -484,6 +484,16 @@ namespace RendaVia {
 					MainText[0].ChangePosition(565+ScreenWidth, 97);
 					MainText[0].SetMessage("終了", false);
 					MainText[0].Draw();
+				}
+				//おまけ(設定資料、ブラメンマップ、あとがき)
+				string[] OmakeMes = { "設定資料", "ブラメンマップ", "あとがき" };
+				int[] OmakeX = { 548, 526, 548 };
+				for(int i=4; i<7; i++) {
+					int ColNum = 1;
+					if(CurOnButtonNum!=i) ColNum = 0;
+					MainText[ColNum].ChangePosition(OmakeX[i-4]+ScreenWidth, 37+20*i);
+					MainText[ColNum].SetMessage(OmakeMes[i-4], false);
+					MainText[ColNum].Draw();
 				}
 			}else if(CL8MC.GetCurSMode()==(int)DSELECT.NANIDO) {
 				//難易度選択時

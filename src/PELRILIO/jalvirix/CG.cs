@@ -448,7 +448,7 @@ namespace Jalvirix
 
             public SkinWeightsAfterCalc(int numvert)
             {
-                Blend = new float[numvert, 3];
+                Blend = new float[numvert, 4];
                 Index = new long[numvert];
                 Count = new int[numvert];
                 for (int i = 0; i < numvert; i++)

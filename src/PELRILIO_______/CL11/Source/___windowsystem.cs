@@ -180,15 +180,15 @@ namespace Jalvirix
         /// <param name="foldername"></param>
         public void CopyFolder(string copyfolder, string copytofolderpath, string foldername)
         {
-            if(Directory.Exists(copytofolderpath + @"\" + foldername))
-                Directory.Delete(copytofolderpath + @"\" + foldername, true);
-            Directory.CreateDirectory(copytofolderpath + @"\" + foldername);
+            if(Directory.Exists(copytofolderpath + "/" + foldername))
+                Directory.Delete(copytofolderpath + "/" + foldername, true);
+            Directory.CreateDirectory(copytofolderpath + "/" + foldername);
 
             string[] files = Directory.GetFiles(copyfolder);
             for (int i = 0; i < files.Length; i++)
             {
-                string[] arr = files[i].Split('\\');
-                File.Copy(files[i], copytofolderpath + @"\" + foldername + @"\" + arr[arr.Length - 1]);
+                string[] arr = files[i].Split('\\', '/');
+                File.Copy(files[i], copytofolderpath + "/" + foldername + "/" + arr[arr.Length - 1]);
             }
         }
 

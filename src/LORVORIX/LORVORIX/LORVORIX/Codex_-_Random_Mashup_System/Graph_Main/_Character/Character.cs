@@ -771,8 +771,8 @@ namespace Jalvirix
 			string[] fileset=System.IO.Directory.GetFiles(fromdatapath);
 			for(int i=0;i<fileset.Length;i++)
 			{
-				string[] filesplit=fileset[i].Split('\\');
-				System.IO.File.Copy(fileset[i],todatapath+"\\"+filesplit[filesplit.Length-1],true);
+				string[] filesplit=fileset[i].Split('\\','/');
+				System.IO.File.Copy(fileset[i],todatapath+"/"+filesplit[filesplit.Length-1],true);
 			}
 		}
 	}

@@ -61,6 +61,7 @@ namespace RendaVia
 			for(int i=0;i<ConstParam.POINT_PONUM;i++)
 			{
 				Card[i]=new CardInfo(ConstParam.UNIT_NO,0,0,0);
+				Card[i].ToNoUnit();
 			}
 			Effect=new GraphEffectData[ConstParam.POINT_PONUM];
 			for(int i=0;i<ConstParam.POINT_PONUM;i++)
