@@ -17,6 +17,9 @@ namespace RendaVia
             int WIDTH = 990;
             int HEIGHT = 660;
 
+            //カレントディレクトリを実行プロセスがあるところへ
+            Directory.SetCurrentDirectory(System.AppDomain.CurrentDomain.BaseDirectory);
+
             //デバック
             DEBUG.DEBUGMODE debugMode = Jalvirix.DEBUG.DEBUGMODE.NO_DEBUG;
 
@@ -39,8 +42,6 @@ namespace RendaVia
                 20, 21, 25, 26, 27,
                 30, 31);
 
-            //カレントディレクトリを実行プロセスがあるところへ
-            Directory.SetCurrentDirectory(System.AppDomain.CurrentDomain.BaseDirectory);
             string[] initPreLoadPicList = {
                 "cr0.png",
                 "Map.png",

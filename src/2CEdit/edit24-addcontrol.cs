@@ -69,6 +69,7 @@ namespace CEdit{
 			Dispose();
 		}
 		public void F_ControlListBox_Click(object obj,EventArgs e){
+			if(ControlListBox.Items.Count==0) return;
 			CaptionTextBox.Text=CEditGLOBAL.MData.Format[ControlListBox.SelectedIndex].Name;
 			InitParamTextBox.Text=CEditGLOBAL.MData.Format[ControlListBox.SelectedIndex].InitData;
 			SelectTypeListBox.SelectedIndex=(int)CEditGLOBAL.MData.Format[ControlListBox.SelectedIndex].Format;

@@ -71,6 +71,7 @@ namespace CEdit
 			F_FileMenuItem.MenuItems.Add(F_FileSaveAsMenuItem);
 
 			MenuItem F_FileCloseMenuItem = new MenuItem("終了(&X)");
+			F_FileCloseMenuItem.Click += new EventHandler(F_FileCloseClick);
 			F_FileMenuItem.MenuItems.Add(F_FileCloseMenuItem);
 
 
@@ -91,6 +92,10 @@ namespace CEdit
 			MenuItem F_Edit_EditLink = new MenuItem("Edit文字の設定");
 			F_Edit_EditLink.Click += new EventHandler(MF_EditTextDialogStart);
 			F_EditMenuItem.MenuItems.Add(F_Edit_EditLink);
+
+			MenuItem F_Edit_GridView = new MenuItem("表データ(cdd)の編集");
+			F_Edit_GridView.Click += new EventHandler(MF_GridViewWindowStart);
+			F_EditMenuItem.MenuItems.Add(F_Edit_GridView);
 
 			MenuItem F_CheckBoxEdit;
 			if (!System.IO.File.Exists("debuglog.txt"))
@@ -277,7 +282,38 @@ namespace CEdit
 
 		public void F_AllListDeleteButton(Object obj, EventArgs e)
 		{
+			int selecti = AllListBox.SelectedIndex;
 
+			EditData.New_UpdataDataList(CEditGLOBAL.MainDataIndex, CEditGLOBAL.DataSetIndex, DataForm_TextBox);
+
+			//末尾まで下移動させてから削除する(リンクは移動・削除の処理で直す)
+			for (int i = selecti; i < EditData.GetMainDataNum() - 1; i++)
+			{
+				EditData.LinkRepair_MainDataMoveOrErase(i, 2);
+				EditData.MoveDownMainData(i);
+			}
+			EditData.LinkRepair_MainDataMoveOrErase(EditData.GetMainDataNum() - 1, 0);
+			EditData.RemoveMainData(EditData.GetMainDataNum() - 1);
+
+			if (selecti == EditData.GetMainDataNum())
+			{
+				selecti--;
+			}
+			CEditGLOBAL.MainDataIndex = selecti;
+			CEditGLOBAL.DataSetIndex = -1;
+
+			CD3Data.CD3Resut result;
+			if (selecti == -1)
+			{
+				result = EditData.New_GetInitDataForForm();
+			}
+			else
+			{
+				result = EditData.New_GetDataForForm(selecti, 0);
+			}
+			DataListFormSet(selecti);
+
+			FormUpdate(result);
 		}
 
 		public void F_AllListUpButton(Object obj, EventArgs e)
@@ -369,12 +405,18 @@ namespace CEdit
 
 		public void F_OpListUpButton(Object obj, EventArgs e)
 		{
+			EditData.New_UpdataDataList(CEditGLOBAL.MainDataIndex, CEditGLOBAL.DataSetIndex, DataForm_TextBox);
 
+			CD3Data.CD3Resut result = EditData.New_MoveUpOption(CEditGLOBAL.MainDataIndex, OptionListBox.SelectedIndex);
+			FormUpdate(result);
 		}
 
 		public void F_OpListDownButton(Object obj, EventArgs e)
 		{
+			EditData.New_UpdataDataList(CEditGLOBAL.MainDataIndex, CEditGLOBAL.DataSetIndex, DataForm_TextBox);
 
+			CD3Data.CD3Resut result = EditData.New_MoveDownOption(CEditGLOBAL.MainDataIndex, OptionListBox.SelectedIndex);
+			FormUpdate(result);
 		}
 
 		public void F_OpListNameChangeButton(Object obj, EventArgs e)
@@ -503,7 +545,10 @@ namespace CEdit
 
 			CEditGLOBAL.MainDataIndex = result.CurSelectMD;
 			CEditGLOBAL.DataSetIndex = result.CurSelectDS;
-			EditData.Main_Data2[CEditGLOBAL.MainDataIndex].CurOpNum = result.CurSelectOP;
+			if (CEditGLOBAL.MainDataIndex != -1)
+			{
+				EditData.Main_Data2[CEditGLOBAL.MainDataIndex].CurOpNum = result.CurSelectOP;
+			}
 
 			AllListBox.SelectedIndex = CEditGLOBAL.MainDataIndex;
 			OptionListBox.SelectedIndex = result.CurSelectOP;
@@ -619,7 +664,8 @@ namespace CEdit
 				DataSetListDataUpdateButton.Enabled = false;
 				DataSetListBox.Items.Clear();
 
-
+				//前のファイルのフォームを読み込んだデータに書き込まない
+				CEditGLOBAL.DataSetIndex = -1;
 				EditData.Load(fileDialog.FileName);
 				CEditGLOBAL.FilePath = fileDialog.FileName;
 
@@ -631,7 +677,6 @@ namespace CEdit
 
 				Text = fileDialog.SafeFileName;
 
-				DataListFormSet(0);
 				if (DataSetListBox.Items.Count != 0)
 				{
 					CEditGLOBAL.DataSetIndex = 0;
@@ -729,6 +774,11 @@ namespace CEdit
 				Text = spstr[spstr.Length - 1];
 				CEditGLOBAL.FilePath = sfDialog.FileName;
 			}
+		}
+
+		public void F_FileCloseClick(Object obj, EventArgs e)
+		{
+			Close();
 		}
 
 		public void F_FileSaveClick(Object obj, EventArgs e)
@@ -1034,6 +1084,12 @@ namespace CEdit
 		{
 			EditTextWindow etw = new EditTextWindow();
 			etw.ShowDialog();
+		}
+
+		public void MF_GridViewWindowStart(Object obj, EventArgs e)
+		{
+			GridViewWindow gvw = new GridViewWindow();
+			gvw.Show();
 		}
 
 		public void MF_ChangeWindowToDebugSize(Object obj, EventArgs e)

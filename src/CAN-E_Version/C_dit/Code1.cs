@@ -230,7 +230,7 @@ namespace CEdit
                     int i;
                     if(int.TryParse(this.InputNumber, out i))
                     {
-                        this.BaseData.New_SetDataFromGameWindow(this.E_MD_Num, s, this.CurTextBox, this.InputNumber);
+                        this.BaseData.New_SetDataFromGameWindow(this.E_MD_Num, s, this.CurTextBox, i.ToString());
                     }
                     GV.P_Input.ResetKeyboardString();
                 }

@@ -383,6 +383,32 @@ namespace CEdit
 
             return Result;
         }
+        //オプションを一個上に動かす
+        public CD3Resut New_MoveUpOption(int md_num, int op_num)
+        {
+            if (op_num != 0)
+            {
+                MainData2.OptionSet data = this.Main_Data2[md_num].OpList[op_num];
+                this.Main_Data2[md_num].OpList.RemoveAt(op_num);
+                this.Main_Data2[md_num].OpList.Insert(op_num - 1, data);
+                op_num -= 1;
+            }
+            Result.CheckStatus(this, md_num, op_num, 0);
+            return Result;
+        }
+        //オプションを一個下に動かす
+        public CD3Resut New_MoveDownOption(int md_num, int op_num)
+        {
+            if (op_num != this.Main_Data2[md_num].OpList.Count - 1)
+            {
+                MainData2.OptionSet data = this.Main_Data2[md_num].OpList[op_num];
+                this.Main_Data2[md_num].OpList.RemoveAt(op_num);
+                this.Main_Data2[md_num].OpList.Insert(op_num + 1, data);
+                op_num += 1;
+            }
+            Result.CheckStatus(this, md_num, op_num, 0);
+            return Result;
+        }
         #endregion
         #region リンク関連(主にどのデータセットリストをいじられるのか判定してから送る)
 
