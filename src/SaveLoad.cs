@@ -57,7 +57,7 @@ namespace RendaVia
                 IsRestart[i] = (head[0] != PLAYING);
                 if (head[0] == NODATA) list[i] = "Dt" + (i + 1) + ": No Data";
                 else if (head[0] == CLEAR) list[i] = "Dt" + (i + 1) + ": Clear Data";
-                else list[i] = "Dt" + (i + 1) + ": " + MD.GetString(DDT.SEIRYOKU, head[5], 19) + " " + head[4] + "ターン";
+                else list[i] = "Dt" + (i + 1) + ": " + MD.GetString(DDT.SEIRYOKU, head[5], 19) + " " + (head[4] + 1) + "ターン";
             }
             return list;
         }
@@ -108,12 +108,13 @@ namespace RendaVia
                 CL8G.PlayerSyozoku = sr.ReadInt();
                 GAMEDATA.Turn = sr.ReadInt();
                 CL8G.KageUnitSet = sr.ReadInt();
-                CL8G.E_Data.DoumeiSeiryokuList.AddRange(ReadList(sr));
                 CL8G.E_Data.CurSeiryoku = CL8G.PlayerSyozoku;
                 MD.SelectOptionNum(DDT.SEIRYOKU, CL8G.ScenarioNum);
             }
             for (int i = 0; i < ConstParam.POINTNUM; i++)
             {
+                //前のゲームの状態表示も消す
+                for (int j = 0; j < ConstParam.POINT_PONUM; j++) CL7G.MojiController.DeleteMoji(i, j);
                 GAMEDATA.P_Data[i] = new PointData(i);
                 if (head[0] != PLAYING) continue;
                 PointData p = GAMEDATA.P_Data[i];
@@ -126,7 +127,11 @@ namespace RendaVia
                 p.Diffence_Exp = int.Parse(sr.SplitData[5]);
                 p.CardGetPoint = int.Parse(sr.SplitData[6]);
                 p.IsCardGet = sr.SplitData[7] == "1";
-                for (int j = 0; j < ConstParam.POINT_PONUM; j++) ReadCard(sr, p.Card[j], p.Syozoku);
+                for (int j = 0; j < ConstParam.POINT_PONUM; j++)
+                {
+                    ReadCard(sr, p.Card[j], p.Syozoku);
+                    if (p.Card[j].Status != CardInfo.UnitStatus.NORMAL) CL7G.MojiController.SetMoji((int)p.Card[j].Status - 1, i, j);
+                }
             }
             for (int i = 0; i < ConstParam.SEIRYOKUNUM; i++)
             {
@@ -217,7 +222,6 @@ namespace RendaVia
                 sw.Write(CL8G.PlayerSyozoku);
                 sw.Write(GAMEDATA.Turn);
                 sw.Write(CL8G.KageUnitSet);
-                sw.Write(JoinList(CL8G.E_Data.DoumeiSeiryokuList));
                 for (int i = 0; i < ConstParam.POINTNUM; i++)
                 {
                     PointData p = GAMEDATA.P_Data[i];
