@@ -1314,6 +1314,7 @@ namespace RendaVia
                         if (GAMEDATA.P_Data[PoList[z].PointNum].Card[u].IsTurnEnd) continue;
                         if (PoList[z].IsNextEnemyArea() != -1) continue;//あしもとヤグラの場合はのむ
                         int moveto = -1;
+                        int movesub = -1;
                         float movepower = -1;
                         for (int k = 0; k < PoList[z].RP_My.Count; k++)
                         {
@@ -1332,10 +1333,14 @@ namespace RendaVia
                                 if (movepower < result)
                                 {
                                     moveto = PoList[z].RP_My[k].PointNum;
+                                    movesub = PoList[z].RP_My[k].GetEmptySubPoint();
                                     movepower = result;
                                 }
-                            OrderList.Add(new Order((int)ORDERTYPE.UNITMOVE_1, PoList[z].RP_My[k].PointNum, u, moveto, PoList[z].RP_My[k].GetEmptySubPoint(), ConstParam.NONE));
                             }
+                        }
+                        if (moveto != -1)
+                        {
+                            OrderList.Add(new Order((int)ORDERTYPE.UNITMOVE_1, PoList[z].PointNum, u, moveto, movesub, ConstParam.NONE));
                         }
                     }
                 }
@@ -1901,6 +1906,7 @@ namespace RendaVia
                     PointData p_data = GAMEDATA.P_Data[po_num];
 
                     RP_My = new List<PointForCalc>();
+                    RP_Enemy = new List<PointForCalc>();
 
                     if (isrinsetu_calc)
                     {//りんせつをケイサンする場合
@@ -1915,6 +1921,7 @@ namespace RendaVia
                             else
                             {
                                 IsEPoLinsetu = true;
+                                RP_Enemy.Add(new PointForCalc(point, GAMEDATA.P_Data[point].Syozoku, false, false));
                             }
                         }
                     }

@@ -81,6 +81,7 @@ namespace RendaVia
         {
             JalvirixSR sr = new JalvirixSR(GetPath(num));
             int[] head = ReadHead(sr);
+            CurSelectedDataNum = num; //クリアとセーブはこのスロットに
             IsHardModeOK[num] = head[1];
             ScenarioOK[num] = head[2];
             GAMEDATA.AllGame_NumPlay = head[3];

@@ -162,6 +162,13 @@ namespace Microsoft.DirectX.Direct3D
                     modulate.Matrix22 = color.B / 255f;
                     modulate.Matrix33 = color.A / 255f;
                     attributes.SetColorMatrix(modulate);
+                    // libgdiplus applies a colour matrix to the whole image: hand it the part drawn only
+                    Rectangle part = Rectangle.Intersect(Rectangle.Round(src), new Rectangle(Point.Empty, bitmap.Size));
+                    if (part.Width > 0 && part.Height > 0)
+                    {
+                        bitmap = bitmap.Clone(part, bitmap.PixelFormat);
+                        src.Offset(-part.X, -part.Y);
+                    }
                 }
                 Graphics g = backGraphics;
                 g.InterpolationMode = InterpolationMode.Bilinear;
@@ -183,6 +190,7 @@ namespace Microsoft.DirectX.Direct3D
                         src.X, src.Y, src.Width, src.Height, GraphicsUnit.Pixel, attributes);
                     g.Restore(saved);
                 }
+                if (bitmap != texture.Bitmap) bitmap.Dispose();
             }
         }
 

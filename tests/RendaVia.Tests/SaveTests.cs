@@ -79,6 +79,7 @@ namespace RendaVia.Tests
                 Assert.Equal("Dt6: " + MD.GetString(DDT.SEIRYOKU, 0, 19) + " 8ターン", SaveLoad.GetSaveDataList()[5]);
                 CL8G.ResetForDataLoad();
                 SaveLoad.LoadData(6); // another game in between
+                SaveLoad.CurSelectedDataNum = -1; // as a fresh start leaves it
             });
             Game.Run(frame =>
             {
@@ -87,6 +88,7 @@ namespace RendaVia.Tests
                 return frame < 300 || CL8MC.GetCurMMode() != MAINMODE.MAIN_MY;
             });
             Assert.Equal(0, CL8MC.GetCurSMode());
+            Assert.Equal(5, SaveLoad.CurSelectedDataNum); // its clear or save goes to its slot
             Assert.Equal(7, GAMEDATA.Turn);
             Assert.Equal(0, CL8G.PlayerSyozoku);
             Assert.Equal(3, GAMEDATA.P_Data[p].Card[1].HP);

@@ -29,7 +29,7 @@ namespace RendaVia
             }
             if (select != -1)
             {
-                pointlist[select].IsUnitSet_Yotei = true;
+                pointlist[select].IsNaiseiUnitSet_Yotei = true;
                 val = pointlist[select].PointNum;
             }
             return val;
@@ -67,7 +67,7 @@ namespace RendaVia
             }
             if (select != -1)
             {
-                pointlist[select].IsUnitSet_Yotei = true;
+                pointlist[select].IsNaiseiUnitSet_Yotei = true;
                 val = pointlist[select].PointNum;
             }
             return val;
@@ -134,7 +134,7 @@ namespace RendaVia
             }
             if (select != -1)
             {
-                pointlist[select].IsUnitSet_Yotei = true;
+                pointlist[select].IsNaiseiUnitSet_Yotei = true;
                 point = pointlist[select].PointNum;
             }
             return point;
@@ -163,7 +163,7 @@ namespace RendaVia
             }
             if (select != -1)
             {
-                pointlist[select].IsUnitSet_Yotei = true;
+                pointlist[select].IsNaiseiUnitSet_Yotei = true;
                 val = pointlist[select].PointNum;
             }
             return val;
@@ -202,7 +202,7 @@ namespace RendaVia
             }
             if (select != -1)
             {
-                pointlist[select].IsUnitSet_Yotei = true;
+                pointlist[select].IsNaiseiUnitSet_Yotei = true;
                 val = pointlist[select].PointNum;
             }
             return val;
@@ -268,7 +268,7 @@ namespace RendaVia
             }
             if (select != -1)
             {
-                pointlist[select].IsUnitSet_Yotei = true;
+                pointlist[select].IsNaiseiUnitSet_Yotei = true;
                 point = pointlist[select].PointNum;
             }
             return point;
@@ -298,7 +298,7 @@ namespace RendaVia
             }
             if (select != -1)
             {
-                pointlist[select].IsUnitSet_Yotei = true;
+                pointlist[select].IsNaiseiUnitSet_Yotei = true;
                 val = pointlist[select].PointNum;
             }
             return val;
@@ -337,7 +337,7 @@ namespace RendaVia
             }
             if (select != -1)
             {
-                pointlist[select].IsUnitSet_Yotei = true;
+                pointlist[select].IsNaiseiUnitSet_Yotei = true;
                 val = pointlist[select].PointNum;
             }
             return val;
@@ -403,7 +403,7 @@ namespace RendaVia
             }
             if (select != -1)
             {
-                pointlist[select].IsUnitSet_Yotei = true;
+                pointlist[select].IsNaiseiUnitSet_Yotei = true;
                 point = pointlist[select].PointNum;
             }
             return point;
