@@ -21,15 +21,6 @@ namespace RendaVia.Tests
         static void Left() => Game.Click(500, 400);
         static void Right() => Game.Click(500, 400, true);
 
-        /// <summary>A task of the game's task list.</summary>
-        static T Find<T>() where T : Task
-        {
-            var task = (Task)typeof(TaskManager).GetField("TopTask", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-            for (; task != null; task = task.NextTask)
-                if (task is T found) return found;
-            return null;
-        }
-
         static object Field(GallaryTask g, string name) =>
             typeof(GallaryTask).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(g);
 
@@ -45,12 +36,12 @@ namespace RendaVia.Tests
             {
                 if (start < 0)
                 {
-                    if (Find<CL7SaveAndLoad>().FuncNumber == 1 && CL8MC.GetCurMMode() == MAINMODE.SELECT) start = frame;
+                    if (Game.Find<CL7SaveAndLoad>().FuncNumber == 1 && CL8MC.GetCurMMode() == MAINMODE.SELECT) start = frame;
                     return frame < 3000;
                 }
                 if ((frame - start) % 30 != 29) return true;
                 int n = (frame - start) / 30;
-                GallaryTask g = Find<GallaryTask>();
+                GallaryTask g = Game.Find<GallaryTask>();
                 seen.Add(CL8MC.GetCurMMode() + " " + g.FuncNumber + " " + see(g));
                 if (n == actions.Length) return false;
                 actions[n]();

@@ -81,7 +81,17 @@ namespace RendaVia.Tests
             Cursor.Position = GV.VARIABLE.Window.PointToScreen(new Point(x, y));
         }
 
-        static void Button(string name, int x, int y, bool right)
+        /// <summary>A task of the game's task list.</summary>
+        public static T Find<T>() where T : Task
+        {
+            var task = (Task)typeof(TaskManager).GetField("TopTask", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            for (; task != null; task = task.NextTask)
+                if (task is T found) return found;
+            return null;
+        }
+
+        /// <summary>A button of the mouse goes down or up at a client point, as the window's own event.</summary>
+        public static void Button(string name, int x, int y, bool right)
         {
             Raise(name, new MouseEventArgs(right ? MouseButtons.Right : MouseButtons.Left, 1, x, y, 0));
         }

@@ -31,7 +31,7 @@ namespace RendaVia.Tests
             {
                 if (steps == null)
                 {
-                    if (CL8MC.GetCurMMode() != MAINMODE.SELECT || Find<CL7SaveAndLoad>().FuncNumber != 1) return frame < 3000;
+                    if (CL8MC.GetCurMMode() != MAINMODE.SELECT || Game.Find<CL7SaveAndLoad>().FuncNumber != 1) return frame < 3000;
                     steps = script().GetEnumerator();
                 }
                 if (frame < next) return true;
@@ -54,10 +54,6 @@ namespace RendaVia.Tests
 
         static string Mode() => CL8MC.GetCurMMode() + "," + CL8MC.GetCurSMode();
 
-        static void Mouse(string name, Point p, bool right) =>
-            typeof(Control).GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(GV.VARIABLE.Window,
-                new object[] { new MouseEventArgs(right ? MouseButtons.Right : MouseButtons.Left, 1, p.X, p.Y, 0) });
-
         /// <summary>
         /// A click as the game's input reads it: over the point on one poll, pressed on the next, released on the
         /// one after; the game acts on it within the two frames after that.
@@ -66,9 +62,9 @@ namespace RendaVia.Tests
         {
             Game.MoveTo(p.X, p.Y);
             yield return 1;
-            Mouse("OnMouseDown", p, right);
+            Game.Button("OnMouseDown", p.X, p.Y, right);
             yield return 1;
-            Mouse("OnMouseUp", p, right);
+            Game.Button("OnMouseUp", p.X, p.Y, right);
             yield return 3;
         }
 
@@ -78,11 +74,11 @@ namespace RendaVia.Tests
         static IEnumerable<int> Drag(Point from, Point to)
         {
             Game.MoveTo(from.X, from.Y);
-            Mouse("OnMouseDown", from, false);
+            Game.Button("OnMouseDown", from.X, from.Y, false);
             yield return 1;
             Game.MoveTo(to.X, to.Y);
             yield return 1;
-            Mouse("OnMouseUp", to, false);
+            Game.Button("OnMouseUp", to.X, to.Y, false);
             yield return 3;
         }
 
@@ -126,7 +122,7 @@ namespace RendaVia.Tests
         {
             foreach (var w in NewGame()) yield return w;
             Assert.Equal(MAINMODE.OP_ED_EVENT, CL8MC.GetCurMMode());
-            var opening = Find<OpeningEndingController>();
+            var opening = Game.Find<OpeningEndingController>();
             opening.FadeOutAlpha = 255;
             opening.FuncNumber = 0;
             CL8MC.SetNextMode(MAINMODE.GAMESTART, 0);
@@ -175,14 +171,6 @@ namespace RendaVia.Tests
         }
 
         static IEnumerable<int> Links(int p) => Enumerable.Range(0, 4).Select(k => MD.GetInt(DDT.POINT, p, 2 + k)).Where(q => q != -1);
-
-        static T Find<T>() where T : Task
-        {
-            var task = (Task)typeof(TaskManager).GetField("TopTask", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-            for (; task != null; task = task.NextTask)
-                if (task is T found) return found;
-            return null;
-        }
 
         /// <summary>ターンエンド, the enemy turn to its result window, and the click that closes it.</summary>
         static IEnumerable<int> EndTurn()
@@ -447,7 +435,7 @@ namespace RendaVia.Tests
                 foreach (var w in Until(() => CL8G.IsEnding == 0 && CL8G.E_Data.Timer >= 1.5f)) yield return w;
                 foreach (var w in Click(Anywhere)) yield return w;           // after あなたの勢力は目標数の拠点占拠を達成しました！
                 foreach (var w in Until(() => CL8MC.GetCurMMode() == MAINMODE.ENDING)) yield return w;
-                var ending = Find<OpeningEndingController>();
+                var ending = Game.Find<OpeningEndingController>();
                 for (int i = 0; i < 100 && ending.FadeOutAlpha == 255; i++)
                     foreach (var w in Click(Anywhere)) yield return w;       // the ending picture, once shown
                 foreach (var w in Until(() => CL8MC.GetCurMMode() == MAINMODE.SELECT)) yield return w;
@@ -564,7 +552,7 @@ namespace RendaVia.Tests
                 float expected = tech + 1;
                 foreach (int p in Mine.PointNum) expected += 0.3f * GAMEDATA.P_Data[p].Diffence + 0.5f;
 
-                Find<Main>().NaiseiFunc_6(Me, false);
+                Game.Find<Main>().NaiseiFunc_6(Me, false);
                 Assert.Equal(2 + 2, soldier.Seni);                              // the leader's partner
                 Assert.Equal(15, Mine.C_Data[1].Time);                          // a land unit's card
                 Assert.Equal(expected, Mine.Gijyutu, 3);
