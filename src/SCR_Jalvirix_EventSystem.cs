@@ -65,6 +65,7 @@ namespace Jalvirix
             ChangePageButton = button;
 
             EventGraphPath = Directory.GetFiles(DataPath);
+            Array.Sort(EventGraphPath, StringComparer.OrdinalIgnoreCase);
 
             EventGraph = new Tex2D(1, EventGraphPath[CurPageNum]
                 , EveTexSize_X, EveTexSize_Y, EveTexPosi.X, EveTexPosi.Y, EveTexSize_X, EveTexSize_Y);

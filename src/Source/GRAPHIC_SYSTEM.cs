@@ -85,7 +85,7 @@ namespace Jalvirix
 			GV.VARIABLE.GraphicDevice = new Device(0, DeviceType.Hardware, GV.VARIABLE.Window, CreateFlags.SoftwareVertexProcessing, GV.VARIABLE.PresentParams);
 			
 			//射影変換行列の作成
-			GV.VARIABLE.GraphicDevice.Transform.Projection = Matrix.PerspectiveFovLH((0.20943952f), (float)(GV.P_System.GetDrawAreaWidth() / GV.P_System.GetDrawAreaHeight()), 1.0f, 1800.0f);
+			GV.VARIABLE.GraphicDevice.Transform.Projection = Matrix.PerspectiveFovLH((0.20943952f), (float)GV.P_System.GetDrawAreaWidth() / GV.P_System.GetDrawAreaHeight(), 1.0f, 1800.0f);
 
 			//耐精度スキニングの設定
 			GV.VARIABLE.GraphicDevice.RenderState.IndexedVertexBlendEnable = true;
@@ -448,7 +448,7 @@ namespace Jalvirix
 		public Matrix GetProjMatrix()
 		{
 			//射影変換行列の作成
-			GV.VARIABLE.GraphicDevice.Transform.Projection = Matrix.PerspectiveFovLH((0.20943952f), (float)(GV.P_System.GetDrawAreaWidth() / GV.P_System.GetDrawAreaHeight()), 1.0f, 1800.0f);
+			GV.VARIABLE.GraphicDevice.Transform.Projection = Matrix.PerspectiveFovLH((0.20943952f), (float)GV.P_System.GetDrawAreaWidth() / GV.P_System.GetDrawAreaHeight(), 1.0f, 1800.0f);
 			return GV.VARIABLE.GraphicDevice.Transform.Projection;
 		}//GetViewMatrix
 
@@ -494,7 +494,7 @@ namespace Jalvirix
 			//ビュー変換行列の作成
 			GV.VARIABLE.GraphicDevice.Transform.View = Matrix.LookAtLH(GV.VARIABLE.CameraParam[0], GV.VARIABLE.CameraParam[1], new Vector3(0, 1.0f, 0.0f));
 			//射影変換行列の作成
-			GV.VARIABLE.GraphicDevice.Transform.Projection = Matrix.PerspectiveFovLH((0.20943952f), (float)(GV.P_System.GetDrawAreaWidth() / GV.P_System.GetDrawAreaHeight()), 1.0f, 1800.0f);
+			GV.VARIABLE.GraphicDevice.Transform.Projection = Matrix.PerspectiveFovLH((0.20943952f), (float)GV.P_System.GetDrawAreaWidth() / GV.P_System.GetDrawAreaHeight(), 1.0f, 1800.0f);
 
 		}//SetCamera
 		/// <summary>

@@ -282,7 +282,9 @@ namespace RendaVia.Tests
                 Vector3 target = GV.P_Graphic.GetCameraParam(CAMERADATA.TARGET);
                 Near(-9f, target.Z);
                 Near(10f, view.M43);                    // 原点はカメラの 10 先
-                Assert.Equal(1800f / 1799f, GV.P_Graphic.GetProjMatrix().M33, 4);
+                Matrix proj = GV.P_Graphic.GetProjMatrix();
+                Assert.Equal(1800f / 1799f, proj.M33, 4);
+                Assert.Equal(1.5f, proj.M22 / proj.M11, 4);   // 990/660 の縦横比
 
                 Vector3 far = GV.P_Input.GetCursolVector3D();
                 Near(0f, far.X); Near(0f, far.Y);
@@ -313,8 +315,11 @@ namespace RendaVia.Tests
         [Fact]
         public void ACharacterStepsItsFramesAndAnEffectPlaysStopsAndSavesWithBillboards()
         {
-            string chara = Dir("chara"), copy = Dir("chara_copy"), effect = Dir("effect");
+            string chara = Dir("chara"), copy = Dir("chara_copy"), effect = Dir("effect"), fxchara = Dir("fxchara");
             Png(Path.Combine(chara, "0.png"), 16);
+            // エフェクト用のキャラ（2行目が1）も main.dat のフォルダから絵を読む
+            Png(Path.Combine(fxchara, "0.png"), 16);
+            File.WriteAllText(Path.Combine(fxchara, "main.dat"), "1\n1\n0\n");
             // テクスチャ1枚の普通のキャラ、アニメ1つ（0.05秒ごと、2フレーム目はテクスチャなし）
             File.WriteAllText(Path.Combine(chara, "main.dat"), "1\n-1\n1\nwalk\n0.05\n-1\n2\n0\n5\n0\n255\n1\ntrue\n-1\n0\n0\n255\n1\nfalse\n");
             Png(Path.Combine(effect, "0.png"), 16);
@@ -333,6 +338,7 @@ namespace RendaVia.Tests
                 inst.SetCurrentAnimFrameAndTime(1, 0.05f);
                 Assert.Equal(0, inst.Draw());           // 最後のフレームの次は最初に戻る
                 ch.End();
+                new Character(fxchara).End();
 
                 var edit = new CharaForEdit(chara);
                 edit.AddAnimation("run");
@@ -387,14 +393,21 @@ namespace RendaVia.Tests
         {
             string dir = Dir("event"), pics = Path.Combine(dir, "pics");
             Directory.CreateDirectory(pics);
-            Png(Path.Combine(pics, "0.png"), 16);
-            Png(Path.Combine(pics, "1.png"), 16);
+            // 絵 i は赤 20*i の一色。フォルダの並びは名前順とは限らない
+            for (int i = 0; i < 8; i++)
+                using (var bmp = new Bitmap(16, 16))
+                {
+                    using (var g = Graphics.FromImage(bmp)) g.Clear(Color.FromArgb(20 * i, 0, 0));
+                    bmp.Save(Path.Combine(pics, i + ".png"));
+                }
             // 1行目は見出し。イベント1が2ページ、イベント2が1ページ
-            File.WriteAllText(Path.Combine(dir, "event.csv"), "番号,題,絵,本文\n1,\"はじめ\",0,一行目\\n二行目\n1,\"つづき\",1,本文\n2,\"つぎ\",0,本文\n", Sjis);
+            File.WriteAllText(Path.Combine(dir, "event.csv"), "番号,題,絵,本文\n1,\"はじめ\",0,一行目\\n二行目\n1,\"つづき\",1,本文\n2,\"つぎ\",7,本文\n", Sjis);
             File.WriteAllText(Path.Combine(dir, "a.txt"), "TexPath " + Png(Path.Combine(dir, "s.png"), 16) + "\nGraph 0,0,0,64,64\nText こんにちは 世界\nChange 0,0,10,20\n", Sjis);
             File.WriteAllText(Path.Combine(dir, "b.txt"), "TexPath " + Path.Combine(dir, "s.png") + "\nTexPath " + Path.Combine(dir, "s.png") + "\nText つぎ\n", Sjis);
             Jalvirix.EventSystem ev = null;
             var pages = new System.Collections.Generic.List<int>();
+            var shown = new System.Collections.Generic.List<int>();
+            string capture = Path.Combine(dir, "capture.bmp");
             Game.Run(frame =>
             {
                 if (frame == 1)
@@ -410,6 +423,8 @@ namespace RendaVia.Tests
                 Assert.Equal(-1, ev.Draw());
                 if (frame % 10 != 0) return true;
                 pages.Add(ev.GetCurEventNun());
+                GRAPHICSYSTEM.SaveCaptureBMP(capture);
+                using (var bmp = new Bitmap(capture)) shown.Add(bmp.GetPixel(100, 100).R / 20);
                 switch (frame)
                 {
                     case 10: Game.Click(140, 570); break;   // 次へ
@@ -421,6 +436,7 @@ namespace RendaVia.Tests
                 return true;
             });
             Assert.Equal(new[] { 0, 1, 1, 2, 1 }, pages);
+            Assert.Equal(new[] { 0, 1, 1, 7, 1 }, shown);   // ページの絵の番号は名前順の何番目か
         }
 
         [Fact]

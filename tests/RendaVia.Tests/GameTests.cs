@@ -407,6 +407,7 @@ namespace RendaVia.Tests
                 foreach (var w in Until(() => CL8MC.GetCurMMode() == MAINMODE.SELECT)) yield return w;
                 Assert.Equal("SELECT," + (int)DSELECT.OPENING, Mode());       // the title's logo, then its menu
                 Assert.Equal(-1, CL8G.IsEnding);
+                Assert.True(CL8G.E_Data.Timer <= 0.25f, "the your-turn box is left on the title");
             }
         }
 

@@ -762,6 +762,7 @@ namespace RendaVia
                 CL8MC.SetNextMode(MAINMODE.SELECT, 1);
                 FuncNumber = 0;
                 CL8G.IsEnding = 2;
+                CL8G.E_Data.Timer = -1;
                 GV.GD.MoveData.X = 0;
                 GV.GD.MoveData.Y = 0;
                 GV.VARIABLE.MControl.SetDataAndPlay("data/sound/aruharetahinoumi.mp3");

@@ -48,7 +48,7 @@ namespace Jalvirix
 				}
 				else
 				{
-					CharaTex[i]=new BillBoard("data/chara/"+path+"/"+i.ToString()+".png",1024,64,0,0.26f,0,0.5f,0.5f,false,true);
+					CharaTex[i]=new BillBoard(path+"/"+i.ToString()+".png",1024,64,0,0.26f,0,0.5f,0.5f,false,true);
 					for(int j=0;j<8;j++)
 					{
 						for(int k=0;k<8;k++)
