@@ -120,6 +120,7 @@ namespace RendaVia
             UnitGetSound.End();
             UnitResetSound.End();
             UnitSetSound.End();
+            SkillGetSound.End();
         }
     }
 

@@ -67,11 +67,12 @@ namespace RendaVia.Tests
         [Fact]
         public void BramenPagesWithinItsListAndRightClicksLeadBackToTheMenu()
         {
-            // two entries: ▶ at the last and ◀ at the first do nothing
+            // two entries: ▶ at the last and ◀ at the first do nothing; an entry with no picture in the list opens nothing
             var seen = Play(g => g.FuncNumber == 4 ? Field(g, "CurEventNum") : "",
-                () => Item(5), () => Entry(0), Next, Next, Prev, Prev, Right, Right);
+                () => Item(5), () => Entry(0), Next, Next, Prev, Prev, Right,
+                () => { ((List<string>)Field(Game.Find<GallaryTask>(), "Buramen_Path"))[1] = ""; Entry(1); }, Right);
             Assert.Equal(new[] { "SELECT 0 ", "GALLARY_BRAMEN 2 ", "GALLARY_BRAMEN 4 0", "GALLARY_BRAMEN 4 1",
-                "GALLARY_BRAMEN 4 1", "GALLARY_BRAMEN 4 0", "GALLARY_BRAMEN 4 0", "GALLARY_BRAMEN 2 ", "SELECT 0 " }, seen);
+                "GALLARY_BRAMEN 4 1", "GALLARY_BRAMEN 4 0", "GALLARY_BRAMEN 4 0", "GALLARY_BRAMEN 2 ", "GALLARY_BRAMEN 2 ", "SELECT 0 " }, seen);
         }
 
         [Fact]

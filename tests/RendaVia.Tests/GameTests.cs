@@ -434,6 +434,7 @@ namespace RendaVia.Tests
 
                 foreach (var w in EndTurn()) yield return w;
                 foreach (var w in Until(() => CL8G.IsEnding == 0 && CL8G.E_Data.Timer >= 1.5f)) yield return w;
+                Assert.False(CL8G.E_Data.IsPlayTurnSound, "the message's sound was not played");
                 foreach (var w in Click(Anywhere)) yield return w;           // after あなたの勢力は目標数の拠点占拠を達成しました！
                 foreach (var w in Until(() => CL8MC.GetCurMMode() == MAINMODE.ENDING)) yield return w;
                 var ending = Game.Find<OpeningEndingController>();

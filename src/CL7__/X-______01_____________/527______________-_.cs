@@ -826,7 +826,7 @@ namespace RendaVia {
 				}
 			}
 			//書き込み分は暗色
-			for(int i=DataNum; i<30; i++) {
+			for(int i=DataNum+TownSkillNum; i<30; i++) {
 				Data_SkillName.Add("           -");
 				Data_SkillGetTiming.Add(-1);
 			}

@@ -1210,7 +1210,7 @@ namespace RendaVia
                 TextBoxText2.Draw();
 
                 int NameShikiHanteiNum = 0;
-                if (50 - GAMEDATA.Turn < 5)
+                if (30 - GAMEDATA.Turn < 5)
                 {
                     NameShikiHanteiNum = 1;
                 }

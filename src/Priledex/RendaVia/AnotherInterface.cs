@@ -451,7 +451,7 @@ namespace RendaVia
 								}
 							}
 							else {
-								if( !CL8G.E_Data.IsPlayTurnSound ) {
+								if( CL8G.E_Data.IsPlayTurnSound ) {
 									CL7M.NextTurnSound.Play();
 									CL8G.E_Data.IsPlayTurnSound = false;
 								}
@@ -470,7 +470,7 @@ namespace RendaVia
 								}
 								else {
 									if( CL8G.IsEnding != -1 ) {
-										if( !CL8G.E_Data.IsPlayTurnSound ) {
+										if( CL8G.E_Data.IsPlayTurnSound ) {
 											CL7M.NextTurnSound.Play();
 											CL8G.E_Data.IsPlayTurnSound = false;
 										}

@@ -94,6 +94,10 @@ namespace RendaVia
                     this.BackTex[i].End();
                 }
             }
+            if (this.MessageText != null)
+            {
+                this.MessageText.End();
+            }
             Dispose();
         }
 

@@ -248,7 +248,7 @@ namespace RendaVia
             }
             for (int i = 0; i < GallaryButton.Length; i++)//﻿JalvirixButtonの描画
             {
-                if (GallaryButton[i].GetButtonStatusAndDraw() == JalvirixButton.ButtonStatus.CLICK && i < contents.Count)
+                if (GallaryButton[i].GetButtonStatusAndDraw() == JalvirixButton.ButtonStatus.CLICK && i < contents.Count && (mode == 0 || path[i] != ""))
                 {
                     FuncNumber += 2;
                     TextForEvent = new EventTextDraw(50, 50);

@@ -559,7 +559,7 @@ namespace RendaVia
                         {
                             GAMETEXData.UnitMarkTex.ChangeAlpha((int)CL8G.HensyuuUnit_Alpha);
                         }
-                        GAMETEXData.UnitMarkTex.ChangePosition((i * 35 + 10 + c_m2), (4 + c_m));
+                        GAMETEXData.UnitMarkTex.ChangePosition(2 + c_m + 890, i * 47 + c_m2 + 5);
                         GAMETEXData.UnitMarkTex.Draw();
                         GAMETEXData.UnitMarkTex.ChangeAlpha(255);
 
@@ -604,6 +604,7 @@ namespace RendaVia
                         CardMarkWakuTex.ChangeUseVertexNum(7);
                         CardMarkWakuTex.ChangeAlpha(255);
                         CardMarkWakuTex.ChangePosition(2 + c_m + 890, i * 47 + c_m2 + 5);
+                        CardMarkWakuTex.Draw();
                         CardMarkWakuTex.ChangeUseVertexNum(0);
 
                     }
