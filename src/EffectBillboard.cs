@@ -386,22 +386,23 @@ namespace Jalvirix
             if (EffectData[CurrentEffectNum].UseFrameTime[CurrentEffectFrameNum] <= CurrentEffectTime)
             {
                 CurrentEffectTime = 0f;
+                int endframe = CurrentEffectFrameNum;
                 CurrentEffectFrameNum ++;
                 //フレーム番号更新
                 if (CurrentEffectFrameNum >= EffectData[CurrentEffectNum].NumFrame)
                 {
                     CurrentEffectFrameNum = 0;
                 }
-                //エフェクト番号更新
-                if (EffectData[CurrentEffectNum].UseNextEffectNum[CurrentEffectFrameNum] == -2)
+                //エフェクト番号更新（描き終わったフレームの値で）
+                if (EffectData[CurrentEffectNum].UseNextEffectNum[endframe] == -2)
                 {
                     //停止して終了
                     SetEffectState(0);
                 }
-                else if (EffectData[CurrentEffectNum].UseNextEffectNum[CurrentEffectFrameNum] != -1)
+                else if (EffectData[CurrentEffectNum].UseNextEffectNum[endframe] != -1)
                 {
                     //-2以上の数字が有ればアニメーション変更
-                    ChangeAnimNum(EffectData[CurrentEffectNum].UseNextEffectNum[CurrentEffectFrameNum]);
+                    ChangeAnimNum(EffectData[CurrentEffectNum].UseNextEffectNum[endframe]);
                 }
             }
             int texnum = EffectData[CurrentEffectNum].UseTexNum[CurrentEffectFrameNum];

@@ -73,7 +73,7 @@ public class C_object : System.IDisposable
 			System.Windows.Forms.MessageBox.Show("LoadFormCOFile:メッシュ宣言において異常な値が入っています");
 		}
 
-		if (MeshData.IsSkin == true)
+		if (MeshData != null && MeshData.IsSkin == true)
 		{
 			FirstAnimFrame = new AnimBone();
 			FirstAnimFrame.LoadAnimBone();

@@ -376,7 +376,7 @@ namespace Jalvirix
 
         public void Load(string path)
         {
-            StreamReader sr = new StreamReader(path + "/all.cma", Encoding.GetEncoding("shift_jis"));
+            using StreamReader sr = new StreamReader(path + "/all.cma", Encoding.GetEncoding("shift_jis"));
 
             int objnum = int.Parse(sr.ReadLine());
             for (int i = 0; i < objnum; i++)

@@ -64,7 +64,8 @@ namespace Jalvirix
 		public float	blend1;
 		public float	blend2;
 		public float	blend3;
-		public long		index;
+		public float	blend4;
+		public int		index;
 		public int		col;
 		public Vector2  tex1;
 

@@ -73,6 +73,8 @@ namespace Jalvirix
             {
                 this.TransKey[i] = new PosiData(numflame);
                 this.ScaleKey[i] = new PosiData(numflame);
+                this.ScaleKey[i].Add(0, 1);                 //拡大は始点と終点を1にする
+                this.ScaleKey[i].Add(numflame - 1, 1);
                 this.RotaKey[i] = new PosiData(numflame); 
             }
 
@@ -92,7 +94,7 @@ namespace Jalvirix
             Matrix ScaleDest;
             Quaternion RDest;
             Matrix mResult = Matrix.Identity;
-            if(frame != 59)
+            if(frame != NumFlame - 1)
             {
             Dest =GV.P_Graphic.MatrixMultipltWithFloat(TransMat[frame], (1.0f - time)) //frameの移動行列
                 + GV.P_Graphic.MatrixMultipltWithFloat(TransMat[frame + 1], time);     //nextframeの移動行列
@@ -128,7 +130,7 @@ namespace Jalvirix
                                             TransKey[1].CalcedKeyData[i],
                                             TransKey[2].CalcedKeyData[i]);
 
-                ScaleMat[i] = Matrix.Translation(ScaleKey[0].CalcedKeyData[i],
+                ScaleMat[i] = Matrix.Scaling(ScaleKey[0].CalcedKeyData[i],
                                             ScaleKey[1].CalcedKeyData[i],
                                             ScaleKey[2].CalcedKeyData[i]);
                 RotaQuat[i] = Quaternion.RotationYawPitchRoll(RotaKey[0].CalcedKeyData[i],
@@ -196,7 +198,7 @@ namespace Jalvirix
                     else break;
                 }
             }
-            for (int i = I.Low; i < this.NumFlame; i++)
+            for (int i = keynum; i < this.NumFlame; i++)
             {
                 if (A[i, (int)vec].isenable)
                 {
@@ -274,6 +276,7 @@ namespace Jalvirix
                         keyflame++;
                     }
                 }
+                CalcedKeyData[KeyNum[KeyNum.Count - 1]] = Data[Data.Count - 1];     //最後のキー
             }
 
             public void GetKeyData(int numkey,float time)

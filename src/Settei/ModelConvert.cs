@@ -555,6 +555,8 @@ namespace Jalvirix
                                 }
                             case 3:
                                 {
+                                    CG.SW.Index[huhu] = CG.SW.Index[huhu] | ((long)ii * 256 * 256 * 256);
+
                                     CG.SW.Blend[huhu, 3] = CG.SWeightsBefore[ii].Weights[hu];
                                     break;
                                 }

@@ -215,7 +215,13 @@ namespace Jalvirix
 						}//try
 						catch (InvalidCallException)
 						{
+							System.Threading.Thread.Sleep(20);
 						}//catch
+					}//else if
+					else
+					{
+						//回復できないエラーなのでループを抜ける
+						break;
 					}//else
 				}//while
 
@@ -433,7 +439,7 @@ namespace Jalvirix
 			Matrix mat = Matrix.RotationYawPitchRoll(GV.VARIABLE.CameraRotateParam.X, GV.VARIABLE.CameraRotateParam.Y, GV.VARIABLE.CameraRotateParam.Z);
 
 			//回転行列から、カメラが向いている方向の作成
-			GV.VARIABLE.CameraParam[1] = Vector3.TransformCoordinate(new Vector3(0, 1.0f, 0.0f), mat);
+			GV.VARIABLE.CameraParam[1] = Vector3.TransformCoordinate(new Vector3(0, 0.0f, 1.0f), mat);
 			GV.VARIABLE.CameraParam[1] += GV.VARIABLE.CameraParam[0];
 
 
@@ -488,7 +494,7 @@ namespace Jalvirix
 
 
 			//回転行列から、カメラが向いている方向の作成
-			GV.VARIABLE.CameraParam[1] = Vector3.TransformCoordinate(new Vector3(0, 1.0f, 0.0f), mat);
+			GV.VARIABLE.CameraParam[1] = Vector3.TransformCoordinate(new Vector3(0, 0.0f, 1.0f), mat);
 			GV.VARIABLE.CameraParam[1] += GV.VARIABLE.CameraParam[0];
 
 			//ビュー変換行列の作成
@@ -530,12 +536,6 @@ namespace Jalvirix
 			//次の1行を呼び出し
 			GV.VARIABLE.Model_tempString = GV.VARIABLE.Model_Reader.ReadLine();
 
-			if (GV.VARIABLE.Model_tempString == null)
-			{
-				System.Windows.Forms.MessageBox.Show("もう終わり");
-				return;
-			}//ifif
-
 			//空行の場合
 			if (GV.VARIABLE.Model_tempString == "" || GV.VARIABLE.Model_tempString == " ")
 			{
@@ -546,6 +546,12 @@ namespace Jalvirix
 					GV.VARIABLE.Model_tempString = GV.VARIABLE.Model_Reader.ReadLine();
 				}//if
 			}//if
+
+			if (GV.VARIABLE.Model_tempString == null)
+			{
+				System.Windows.Forms.MessageBox.Show("もう終わり");
+				return;
+			}//ifif
 
 			//文字列の置き換え（指定された文字列からアットに置き換える）
 			string temp = GV.VARIABLE.Model_tempString.Replace(bunkatumoji, "@");

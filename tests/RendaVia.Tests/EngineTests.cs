@@ -100,14 +100,17 @@ namespace RendaVia.Tests
             string[] tco = File.ReadAllLines(Path.Combine(skin, "model.tco"));
             Assert.Equal("SkinnedMesh", tco[0]);
             int sw = Array.IndexOf(tco, "SkinWeight");
-            // 頂点0は4本：ボーン番号は3本目まで（0,1,2）、重さも3つ目まで書かれる
-            Assert.Equal(new[] { "20100", "0", "1", "302" }, tco.Skip(sw + 2).Take(4));
+            // 頂点0は4本：ボーン番号は4本とも（0,1,2,3）、重さは3つ目まで書かれる（4つ目は残り）
+            Assert.Equal(new[] { "3020100", "0", "1", "302" }, tco.Skip(sw + 2).Take(4));
             Assert.Equal(new[] { "0.25", "1", "1", "0.5" }, tco.Skip(sw + 6).Take(4));
             Assert.Equal("BONE { 0", tco[Array.IndexOf(tco, "} 1 e") + 1]);
             Assert.Equal(new[] { "TexNum 1", "AnimNum 1", "EffectNum 0", "AnimSpeed", "1" }, File.ReadAllLines(Path.Combine(skin, "all.ad")));
             Assert.True(File.Exists(Path.Combine(skin, "tex0.png")) && File.Exists(Path.Combine(skin, "model0.tcm")));
             Assert.Equal("Mesh", File.ReadAllLines(Path.Combine(mesh, "model.tco"))[0]);
             Assert.False(File.Exists(Path.Combine(mesh, "model0.tcm")));
+            // キーが60フレーム目まであっても変換でき、59フレーム目までが書かれる（X は60フレームで 0→59）
+            string[] tcm = File.ReadAllLines(Path.Combine(Convert(dir, "long", SkinnedX.Replace("\n59;", "\n60;"), true), "model0.tcm"));
+            Assert.Equal("58.01667 0 0", tcm[Array.IndexOf(tcm, "TransKey {") + 60]);
 
             Game.Run(frame =>
             {
@@ -168,6 +171,14 @@ namespace RendaVia.Tests
                 // Bone0 = オフセット(Z+2) × 親の逆行列(Y-1) × キー(X 2.5)、Bone1 はその親の動きに自分のキー(X+1)を足す
                 Near(2.5f, bone0.M41); Near(-1f, bone0.M42); Near(2f, bone0.M43);
                 Near(3.5f, bone1.M41); Near(-1f, bone1.M42); Near(0f, bone1.M43);
+                // キーが2つのアニメーションは、キー2 で最初のキーに戻る
+                var two = new C_object(skin, false, false);
+                foreach (Animation a in two.AnimSet[0].AnimData) a.Key.NumKey = 2;
+                var twoInst = new ModelInstance(two);
+                Delta(2.5f / 60);
+                twoInst.AnimCalc(Matrix.Identity, 0, 0);
+                Assert.Equal(0, twoInst.GetKeyNum());
+                Near(0.5f, twoInst.GetMatrix(0).M41);
 
                 // all.ad を書き直して読み直しても、エフェクトキーが同じように効く
                 var obj = new C_object(mesh, false, false);
@@ -276,8 +287,10 @@ namespace RendaVia.Tests
                 }
                 if (frame < 4) return true;             // レイは1フレーム前のカーソル位置から取られる
                 GV.P_Graphic.SetCameraParam(CAMERADATA.POSITION, 0, 0, -10);
-                GV.P_Graphic.SetCameraAngleParam(0, (float)Math.PI / 2, 0);   // ピッチ90度で +Z を向く
+                GV.P_Graphic.SetCameraAngleParam(0, 0, 0);   // 回転なしで +Z を向く
                 Matrix view = GV.P_Graphic.GetViewMatrix();
+                GV.P_Graphic.SetCamera();
+                Assert.Equal(view, GV.VARIABLE.GraphicDevice.Transform.View);
                 Assert.Equal(new Vector3(0, 0, -10), GV.P_Graphic.GetCameraParam(CAMERADATA.POSITION));
                 Vector3 target = GV.P_Graphic.GetCameraParam(CAMERADATA.TARGET);
                 Near(-9f, target.Z);
@@ -291,9 +304,10 @@ namespace RendaVia.Tests
                 Assert.True(far.Z > 1000);
 
                 var point = new Vector3();
-                Vector3[] square = { new Vector3(-1, 1, 0), new Vector3(1, 1, 0), new Vector3(-1, -1, 0), new Vector3(1, -1, 0) };
+                // 板は z=1 に置く（原点で交わると、交差なしの (0,0,0) と見分けられない）
+                Vector3[] square = { new Vector3(-1, 1, 1), new Vector3(1, 1, 1), new Vector3(-1, -1, 1), new Vector3(1, -1, 1) };
                 Assert.True(GV.P_Input.IsCursolOnSquare(square, ref point));
-                Near(0f, point.X); Near(0f, point.Z);
+                Near(0f, point.X); Near(1f, point.Z);
                 Vector3[] aside = { new Vector3(2, 1, 0), new Vector3(4, 1, 0), new Vector3(2, -1, 0), new Vector3(4, -1, 0) };
                 Assert.False(GV.P_Input.IsCursolOnSquare(aside, ref point));
                 Assert.True(GV.P_Input.IsCursolOnCursol(new Vector3(0, 0, 5), 0.5f, ref point));
@@ -337,6 +351,10 @@ namespace RendaVia.Tests
                 Assert.Equal(-1, inst.Draw());          // 2フレーム目（テクスチャ -1）へ進む
                 inst.SetCurrentAnimFrameAndTime(1, 0.05f);
                 Assert.Equal(0, inst.Draw());           // 最後のフレームの次は最初に戻る
+                var special = new SpecialInst(ref ch);
+                special.SetCurrentAnimFrameAndTime(1, 0.05f);
+                Assert.Equal(0, special.Draw());        // 特殊アニメの終わり：次のアニメ(-1)がないので通常に戻る
+                Assert.Equal(1, special.GetAnimState());
                 ch.End();
                 new Character(fxchara).End();
 
@@ -361,7 +379,10 @@ namespace RendaVia.Tests
                 Assert.Equal(0, eff.Draw());
                 Near(155f, eff.CurrentAlpha); Near(1.5f, eff.CurrentScale); Near(0.5f, eff.CurrentPosition.Y);
                 eff.CurrentEffectTime = 0.1f;
-                Assert.Equal(1, eff.Draw());            // 2フレーム目へ。その次が -2 なので止まる
+                Assert.Equal(1, eff.Draw());            // 2フレーム目へ
+                Assert.Equal(1, eff.Draw());            // 2フレーム目（次は -2）は描き終わるまで止まらない
+                eff.CurrentEffectTime = 0.1f;
+                eff.Draw();
                 Assert.Equal(-1, eff.Draw());
                 eff.SetIsDest(false);
                 eff.SetEffectName(0, "slash");
@@ -382,6 +403,11 @@ namespace RendaVia.Tests
                 GV.P_System.SetTimeRate(true, 1);
                 return false;
             });
+        }
+
+        class SpecialInst : Character.CharaInst
+        {
+            public SpecialInst(ref Character parent) : base(ref parent) { AnimState = 2; }
         }
 
         // ---- 6. イベント ----
@@ -484,12 +510,22 @@ namespace RendaVia.Tests
                 Assert.Equal(CustomVertex.PositionColored.Format, GV.VARIABLE.GraphicDevice.VertexFormat);
                 line.End();
 
-                // X のキー：フレーム0で0、フレーム30で3 → フレーム15と16の真ん中は 1.55
+                // X のキー：フレーム0で0、フレーム30で3 → フレーム15と16の真ん中は 1.55。拡大 X も 1→3 で 2.0333
                 var posi = new ObjectPosition(60);
                 posi.TransKey[0].Add(30, 3f);
+                posi.ScaleKey[0].Add(30, 3f);
                 posi.CalcMat();
                 Matrix m = posi.GetEffectMatrix(15, 0.5f);
-                Near(1.55f, m.M41); Near(0f, m.M42); Near(1f, m.M11);
+                Near(1.55f, m.M41); Near(0f, m.M42); Near(2.0333f, m.M11); Near(1f, m.M22);
+                // 30フレームの姿勢：最後のフレーム（Y=2）とフレーム0（Y=0）の真ん中
+                var last = new ObjectPosition(30);
+                last.TransKey[1].Add(29, 2f);
+                last.CalcMat();
+                Near(1f, last.GetEffectMatrix(29, 0.5f).M42);
+                last.AddFrame(0, DATATYPE.POSI, DATAVEC.X, 0);
+                last.AddFrame(20, DATATYPE.POSI, DATAVEC.X, 2);
+                ObjectPosition.IntSet set = last.GetCalcDataSet(DATATYPE.POSI, DATAVEC.X, 10);
+                Assert.Equal(new[] { 0, 20 }, new[] { set.Low, set.High });
                 return false;
             }, dialog: dialog);
             Assert.Equal(1, clicked);

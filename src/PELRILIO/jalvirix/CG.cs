@@ -281,7 +281,7 @@ namespace Jalvirix
                 step_y = (rotakey[i + 1].Y - rotakey[i].Y) / (time[i + 1] - time[i]);
                 step_z = (rotakey[i + 1].Z - rotakey[i].Z) / (time[i + 1] - time[i]);
                 step_w = (rotakey[i + 1].W - rotakey[i].W) / (time[i + 1] - time[i]);
-                for (j = time[i]; j < time[i + 1] + 1; j++)
+                for (j = time[i]; j < time[i + 1] + 1 && j < 60; j++)
                 {
                     count = j - time[i];
                     Key[keynum].RotateKey[j].X = rotakey[i].X + count * step_x;
@@ -316,7 +316,7 @@ namespace Jalvirix
                 step_x = (scalekey[i + 1].X - scalekey[i].X) / (time[i + 1] - time[i]);
                 step_y = (scalekey[i + 1].Y - scalekey[i].Y) / (time[i + 1] - time[i]);
                 step_z = (scalekey[i + 1].Z - scalekey[i].Z) / (time[i + 1] - time[i]);
-                for (j = time[i]; j < time[i + 1] + 1; j++)
+                for (j = time[i]; j < time[i + 1] + 1 && j < 60; j++)
                 {
                     count = j - time[i];
                     Key[keynum].ScaleKey[j].X = scalekey[i].X + count * step_x;
@@ -351,7 +351,7 @@ namespace Jalvirix
                 step_x = (poskey[i + 1].X - poskey[i].X) / (time[i + 1] - time[i]);
                 step_y = (poskey[i + 1].Y - poskey[i].Y) / (time[i + 1] - time[i]);
                 step_z = (poskey[i + 1].Z - poskey[i].Z) / (time[i + 1] - time[i]);
-                for (j = time[i]; j < time[i + 1] + 1; j++)
+                for (j = time[i]; j < time[i + 1] + 1 && j < 60; j++)
                 {
                     count = j - time[i];
                     Key[keynum].TransKey[j].X = poskey[i].X + count * step_x;

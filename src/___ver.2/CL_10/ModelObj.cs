@@ -194,7 +194,7 @@ namespace Jalvirix
             for (int i = 0; i < nVert; i++)
             {
                 EG.GetNextLineCharSet(" ");
-                v[i].index = Convert.ToInt64(EG.CharSet[0], 16);
+                v[i].index = Convert.ToInt32(EG.CharSet[0], 16);
 
             }
 
@@ -405,6 +405,7 @@ namespace Jalvirix
                     }
                 }
 
+                indexBuffer.Dispose();
                 indexBuffer = new IndexBuffer(typeof(short), numIndex, GV.VARIABLE.GraphicDevice, Usage.None, Pool.Managed);
                 indexBuffer.SetData(SeaFace, 0, LockFlags.None);
                 

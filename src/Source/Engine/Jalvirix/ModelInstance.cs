@@ -290,7 +290,7 @@ namespace Jalvirix
 		/// </summary>
 		public void Render(){
 			if( ModelData.EffectData != null && IsEffect != 0 ){
-				if( ModelData.EffectData[CurrentMotionSystemNumber].IsDest[CurrentAnimKeyNum] == 1 ){
+				if( ModelData.EffectData[CurrentMotionSystemNumber].IsDest[EffectAnimKeyNum] == 1 ){
 					GV.VARIABLE.GraphicDevice.RenderState.DestinationBlend = Blend.One;
 				}else{
 					GV.VARIABLE.GraphicDevice.RenderState.DestinationBlend = Blend.InvSourceAlpha;
@@ -369,7 +369,7 @@ namespace Jalvirix
 			CalcAnimKey(this.ModelData , baseMat , false);
 			GV.VARIABLE.GraphicDevice.RenderState.CullMode = Cull.None;
 			if( ModelData.EffectData != null && IsEffect != 0 ){
-				if( ModelData.EffectData[CurrentMotionSystemNumber].IsDest[CurrentAnimKeyNum] == 1 ){
+				if( ModelData.EffectData[CurrentMotionSystemNumber].IsDest[EffectAnimKeyNum] == 1 ){
 					GV.VARIABLE.GraphicDevice.RenderState.DestinationBlend = Blend.One;
 				}else{
 					GV.VARIABLE.GraphicDevice.RenderState.DestinationBlend = Blend.InvSourceAlpha;
@@ -389,6 +389,9 @@ namespace Jalvirix
 			if( ModelData.EffectData != null && IsEffect != 0 ){
 				GV.VARIABLE.GraphicDevice.TextureState[0].AlphaArgument1 = TextureArgument.TFactor;
 				GV.VARIABLE.GraphicDevice.RenderState.TextureFactor = Color.FromArgb( (int)ModelData.EffectData[CurrentMotionSystemNumber].AlphaKey[EffectAnimKeyNum] , 155 , 255 , 255 ).ToArgb();
+			}else{
+				GV.VARIABLE.GraphicDevice.TextureState[0].AlphaArgument1 = TextureArgument.TFactor;
+				GV.VARIABLE.GraphicDevice.RenderState.TextureFactor = Color.FromArgb( (int)TexAlpha , 155 , 255 , 255 ).ToArgb();
 			}
 			if( ModelData.AnimSet != null ){
 				if( ModelData.AnimSet[CurrentUseAnimNum].AnimData != null ){
@@ -412,7 +415,7 @@ namespace Jalvirix
 			CalcAnimKey(this.ModelData , baseMat , true);
 			GV.VARIABLE.GraphicDevice.RenderState.CullMode = Cull.Clockwise;
 			if( ModelData.EffectData != null && IsEffect != 0 ){
-				if( ModelData.EffectData[CurrentMotionSystemNumber].IsDest[CurrentAnimKeyNum] == 1 ){
+				if( ModelData.EffectData[CurrentMotionSystemNumber].IsDest[EffectAnimKeyNum] == 1 ){
 					GV.VARIABLE.GraphicDevice.RenderState.DestinationBlend = Blend.One;
 				}else{
 					GV.VARIABLE.GraphicDevice.RenderState.DestinationBlend = Blend.InvSourceAlpha;
@@ -565,7 +568,7 @@ namespace Jalvirix
 			while(this.CurrentAnimTime >= 1){
 				CurrentAnimTime--;
 				CurrentAnimKeyNum++;
-				if(CurrentAnimKeyNum == 60){
+				if(CurrentAnimKeyNum == obj.AnimSet[this.CurrentUseAnimNum].AnimData[bone.BoneNum].Key.NumKey){
 					CurrentAnimKeyNum = 0;
 				}
 			}
@@ -587,7 +590,7 @@ namespace Jalvirix
 			while(this.CurrentAnimTime >= 1){
 				CurrentAnimTime--;
 				CurrentAnimKeyNum++;
-				if(CurrentAnimKeyNum == 60){
+				if(CurrentAnimKeyNum == obj.AnimSet[this.CurrentUseAnimNum].AnimData[bone.BoneNum].Key.NumKey){
 					CurrentAnimKeyNum = 0;
 				}
 			}

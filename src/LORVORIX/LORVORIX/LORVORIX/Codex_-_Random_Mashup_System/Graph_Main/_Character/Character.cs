@@ -256,7 +256,8 @@ namespace Jalvirix
 						//特殊アニメーション場合
 						if(AnimState==2)
 						{
-							CurrentAnimNum=ParentData.AnimData[CurrentAnimNum].NextAnimNum;
+							if(ParentData.AnimData[CurrentAnimNum].NextAnimNum!=-1)
+								CurrentAnimNum=ParentData.AnimData[CurrentAnimNum].NextAnimNum;
 							//次のアニメーションがなかったら、通常アニメーションに戻す
 							if(ParentData.AnimData[CurrentAnimNum].NextAnimNum==-1
 								||ParentData.AnimData[CurrentAnimNum].NextAnimNum==CurrentAnimNum)
