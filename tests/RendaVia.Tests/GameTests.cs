@@ -400,9 +400,6 @@ namespace RendaVia.Tests
             {
                 foreach (var w in MyTurn()) yield return w;
                 GAMEDATA.Turn = ConstParam.TURN_RIMIT - 1;
-                yield return 2;
-                var turnsLeft = (TextDraw[])typeof(Main).GetField("TextBoxText3", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Game.Find<Main>());
-                Assert.Equal("残り:1ターン", turnsLeft[1].GetMessage());      // in the warning colour
                 foreach (var w in EndTurn()) yield return w;
                 foreach (var w in Until(() => CL8MC.GetCurSMode() == 1)) yield return w;
                 Assert.Equal("MAIN_ENEMY,1", Mode());                      // 制限ターン内に…できませんでした

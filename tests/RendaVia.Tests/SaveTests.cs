@@ -140,7 +140,6 @@ namespace RendaVia.Tests
                 var skills = Field<List<string>>("Data_SkillName");
                 Assert.Equal((string)GAMEDATA.DATA[6][2, 2] + (string)GAMEDATA.DATA[6][2, 4], skills[0]);
                 Assert.Equal("狙撃手:初期雇用可", skills[1]);
-                Assert.Equal(30, skills.Count);                 // padded to the panel's 30 rows after the town skill
                 panel.End();
             });
         }

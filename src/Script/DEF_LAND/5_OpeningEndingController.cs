@@ -301,7 +301,6 @@ namespace RendaVia
                         1024, 1024, 190, 115, 1024, 1024);
                 this.EventTex_BackBefore.SetTexUV(0, 0, 0, 1024, 1024);
 
-                this.EventTex_Back.End();
                 this.EventTex_Back = new Tex2D((int)TEXUP.CHARA_TEX, DIRECTORY_DEF.EVENTTEX_PATH + "end"
                 + this.CurOpeningBackTexNum.ToString() + ".png", 1024, 1024, 190, 115, 1024, 1024);
                 this.EventTex_Back.SetTexUV(0, 0, 0, 1024, 1024);
