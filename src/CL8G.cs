@@ -877,7 +877,7 @@ namespace RendaVia
 
                 for (int z = 0; z < S_Data.C_Data.Count; z++)
                 {
-                    if (MD.GetInt(DDT.UNIT, S_Data.C_Data[z].CardType, 15) == ConstParam.SENSYA)
+                    if (MD.GetInt(DDT.UNIT, S_Data.C_Data[z].CardType, 15) != ConstParam.SENSYA)
                         continue;
                     if (c_data[S_Data.C_Data[z].CardNum].CurNumUnitSetted >= 1)//ユニットをセットしていたら
                         continue;
@@ -964,7 +964,7 @@ namespace RendaVia
 
                 for (int i = 0; i < PoList.Count; i++)
                 {
-                    if (PoList[i].SeiryokuNum == final_selected_seiryoku)
+                    if (PoList[i].RP_Enemy.Exists(rp => rp.SeiryokuNum == final_selected_seiryoku))
                     {
                         bool can_candidate = true;
                         for (int u = 0; u < OrderList.Count; u++)
@@ -1061,7 +1061,7 @@ namespace RendaVia
                             {
                                 maxtime = c_data.Time;
                             }
-                            mentai = (float)GAMEDATA.P_Data[PoList[z].PointNum].Card[u].HP / (float)GAMEDATA.P_Data[PoList[z].PointNum].Card[u].HP_Max;
+                            mentai = (float)GAMEDATA.P_Data[PoList[z].PointNum].Card[u].HP * 100 / (float)GAMEDATA.P_Data[PoList[z].PointNum].Card[u].HP_Max;
                         }
 
                         if (MD.GetInt(DDT.UNIT, c_data.Type, 7) >= 1)

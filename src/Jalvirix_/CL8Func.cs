@@ -1536,6 +1536,10 @@ namespace RendaVia
                 {
                     Tar_Seni[tar_sub_po] = Tar_Card[tar_sub_po].Seni - Tar_Seni_Damage[tar_sub_po];
                 }
+                else
+                {
+                    Tar_Seni[tar_sub_po] = 0;
+                }
 
                 if (Tar_Damage[tar_sub_po] > Tar_Card[tar_sub_po].HP)
                 {
@@ -1565,7 +1569,7 @@ namespace RendaVia
                 }
                 else if (Base_Card.Status == CardInfo.UnitStatus.KISSYUU)
                 {//直接攻撃状態の迎撃ダメージ
-                    Base_Damage = (int)(Tar_Card[tar_sub_po].Deffence + Tar_Card[tar_sub_po].AddAttack(false) + 1.25f);
+                    Base_Damage = (int)((Tar_Card[tar_sub_po].Deffence + Tar_Card[tar_sub_po].AddAttack(false)) * 1.25f);
                 }
                 else
                 {

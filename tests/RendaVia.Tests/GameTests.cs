@@ -372,6 +372,18 @@ namespace RendaVia.Tests
                 Unit(f, 4, 11, 0);
 
                 var e = CL8G.E_Data;
+
+                // faction 2 (24, 25) with only its diplomat ready borders faction 6 alone, which has more than
+                // twice its points: the diplomat goes to a point on that border
+                foreach (int p in new[] { 18, 19, 26 }) Take(6, p);
+                foreach (var c in GAMEDATA.S_Data[2].C_Data) c.Time = 0;
+                GAMEDATA.S_Data[2].C_Data[17].LevelSet(1, true, true, false);
+                GAMEDATA.S_Data[2].C_Data[17].Time = 100;
+                e.CalcForFirst(2);
+                e.Hantei(2);
+                e.Think(2);
+                Assert.Contains(e.OrderList, o => o.Type == (int)ORDERTYPE.CARDSET_0 && o.TargetCardNum == 17 && (o.ToPoint1 == 24 || o.ToPoint1 == 25));
+
                 e.CalcForFirst(f);
                 e.Hantei(f);
                 e.Think(f);
@@ -531,6 +543,11 @@ namespace RendaVia.Tests
                 Assert.True(Empty(4, 0));
                 Assert.Equal(0, GAMEDATA.S_Data[1].C_Data[1].CurNumUnitSetted);
                 Assert.Equal(1, GAMEDATA.P_Data[4].Syozoku);
+
+                // a defender with less morale than the attack's morale damage is left with none
+                Unit(1, 1, 4, 0).Seni = MD.GetInt(DDT.UNIT, 0, 8) - 1;
+                CL8Func.BattleCalc(Me, new CL8G.EnemyTurn.Order((int)ORDERTYPE.ATTACK_2, 3, 0, 4, 0, -1), 0);
+                Assert.Equal(0, CL8G.E_Data.B_Result.ToArea_CardSeni[0]);
             }
         }
 
@@ -586,6 +603,13 @@ namespace RendaVia.Tests
                     Assert.NotEqual(first, second);
                     Assert.True(points.Single(p => p.PointNum == first).IsNaiseiUnitSet_Yotei, f.Method.Name);
                 }
+
+                // no tech lacking anywhere: a development gap next door gives no point for a tech unit
+                foreach (int p in Mine.PointNum) GAMEDATA.P_Data[p].Gijyutu = GAMEDATA.P_Data[p].Gijyutu_Max;
+                GAMEDATA.P_Data[2].Hatten = GAMEDATA.P_Data[2].Hatten_Max - 10;
+                CL8G.E_Data.CalcForFirst(Me);
+                Assert.Equal(-1, UnitSetThinkFunc.Gijyutu_Huku(new List<int>(), CL8G.E_Data.PoList));
+                Assert.Equal(-1, UnitSetThinkFunc.Gijyutu_Zen(new List<int>(), CL8G.E_Data.PoList));
                 yield return 1;
             }
         }

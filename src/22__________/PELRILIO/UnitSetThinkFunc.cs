@@ -55,7 +55,7 @@ namespace RendaVia
                     siyou = 1;
 
                     if (pointlist[i].RP_My[j].IsEPoLinsetu == false) siyou += 0.25f;
-                    int kan = (int)((pointlist[i].RP_My[j].Max_Hatten - pointlist[i].RP_My[j].Hatten) * siyou);
+                    int kan = (int)((pointlist[i].RP_My[j].Max_Gijyutu - pointlist[i].RP_My[j].Gijyutu) * siyou);
                     kangaekata += kan;
                 }
 
@@ -98,7 +98,7 @@ namespace RendaVia
                     siyou = 1;
 
                     if (pointlist[i].RP_My[j].IsEPoLinsetu == false) siyou += 0.25f;
-                    int kan = (int)((pointlist[i].RP_My[j].Max_Hatten - pointlist[i].RP_My[j].Hatten) * siyou);
+                    int kan = (int)((pointlist[i].RP_My[j].Max_Gijyutu - pointlist[i].RP_My[j].Gijyutu) * siyou);
                     kangaekata += kan;
                 }
 

@@ -155,6 +155,7 @@ namespace RendaVia
 						else {
 							Jalvirix.GV.VARIABLE.MControl.SetDataAndPlay( "data/sound/yuuzoranotandokuhikou.mp3", true );
 						}
+						IsCurEvent = -1;
 					}
 					break;
 				

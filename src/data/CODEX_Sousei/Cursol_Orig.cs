@@ -288,7 +288,7 @@ namespace RendaVia
                                     {
                                         //őIƓ|CgAULIەɈړ̏ꍇ
                                         if (CL8G.CurSelectPoint1 == i ||
-                                              MD.GetInt(DDT.UNIT, GAMEDATA.P_Data[i].Card[j].Type, (int)DATA_UNIT.TYPE) == (int)UNITTYPE.HIGEKI)
+                                              MD.GetInt(DDT.UNIT, GAMEDATA.P_Data[CL8G.CurSelectPoint1].Card[CL8G.CurSelectPoint2].Type, (int)DATA_UNIT.TYPE) == (int)UNITTYPE.HIGEKI)
                                         {
                                             continue;
                                         }

@@ -137,8 +137,8 @@ namespace RendaVia
             UnitLevel_Setted = level_setted;
             UnitLevel_CardList = level_list;
 
-            LevelSet(level_setted, false, true, CL8Func.IsPlayer(seiryoku));
-            LevelSet(level_list, true, true, CL8Func.IsPlayer(seiryoku));
+            LevelSet(level_setted, false, false, CL8Func.IsPlayer(seiryoku));
+            LevelSet(level_list, true, false, CL8Func.IsPlayer(seiryoku));
             this.Kyouka = kyouka_hosei;
             Gijyutu = (int)(MD.GetInt(DDT.UNIT, Type, 2) * (1.0f + (float)UnitLevel_CardList * 0.5f));//技術力
         }
@@ -270,16 +270,16 @@ namespace RendaVia
                                 HP_Max = MD.GetInt(DDT.UNIT, Type, 3) + bonus * 40;
                                 Attack = MD.GetInt(DDT.UNIT, Type, 4) + bonus * 10;
                                 Deffence = MD.GetInt(DDT.UNIT, Type, 5) + bonus * 10;
-                                return;
+                                break;
                             case 19:
                                 Attack = MD.GetInt(DDT.UNIT, Type, 4) + bonus * 40;
                                 Deffence = MD.GetInt(DDT.UNIT, Type, 5) + bonus * 35;
-                                return;
+                                break;
                             case 22:
                                 HP_Max = MD.GetInt(DDT.UNIT, Type, 3) + bonus * 20;
                                 Attack = MD.GetInt(DDT.UNIT, Type, 4) + bonus * 10;
                                 Deffence = MD.GetInt(DDT.UNIT, Type, 5) + bonus * 5;
-                                return;
+                                break;
                             default:
                                 System.Windows.Forms.MessageBox.Show("実装されていないユニットです：LevelSet()");
                                 return;
@@ -370,7 +370,7 @@ namespace RendaVia
             {
                 return true;
             }
-            if (skill_type == 3 || seiryoku == CL8G.PlayerSyozoku)
+            if (skill_type == 3 && seiryoku == CL8G.PlayerSyozoku)
             {
                 if (GAMEDATA.Skill_HojyoSkill[Type] >= 0)
                 {

@@ -54,7 +54,7 @@ namespace RendaVia
 			Tikei[2]=MD.GetInt(DDT.POINT,num,19);
 			AreaSyozoku=MD.GetInt(DDT.POINT,num,10);		
 		
-			Gijyutu_Max=100;
+			Gijyutu=100;
 			Gijyutu_Max=250;
 
 			Card=new CardInfo[ConstParam.POINT_PONUM];
