@@ -709,7 +709,8 @@ namespace CEdit
 			DataSetListDataUpdateButton.Enabled = false;
 			DataSetListBox.Items.Clear();
 
-			
+			//前のファイルのフォームを読み込んだデータに書き込まない
+			CEditGLOBAL.DataSetIndex = -1;
 			EditData.Load(path);
 			CEditGLOBAL.FilePath = path;
 
@@ -726,7 +727,8 @@ namespace CEdit
 			DataListFormSet(0);
 			if (DataSetListBox.Items.Count != 0)
 			{
-				CEditGLOBAL.DataSetIndex = 0;
+				//作り直した空のフォームを書き込まない
+				CEditGLOBAL.DataSetIndex = -1;
 				DataSetListBox.SelectedIndex = 0;
 				F_DataSetListClick(null, null);
 			}

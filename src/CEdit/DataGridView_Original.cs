@@ -66,18 +66,17 @@ namespace CEdit
                             {
                                 int p = int.Parse(this.Data[i, 1]);
                                 int q = int.Parse(this.Data[i, 2]);
-                                double d;
+                                int g;
 
-                                if (p != -1 && q != -1 && double.TryParse(this.Data[i, j], out d))
+                                if (p != -1 && q != -1 && int.TryParse(this.Data[i, j], out g))
                                 {
-                                    int g = int.Parse(this.Data[i, j]);
                                     if (gridview.Data.Count <= p)
                                     {
                                         gridview.GridView[i, j].Value = "Error!";
                                         continue;
                                     }
 
-                                    if (gridview.Data[p].Data.GetLength(1) <= q)
+                                    if (gridview.Data[p].Data.GetLength(0) <= q)
                                     {
                                         gridview.GridView[i, j].Value = "Error!";
                                         continue;
@@ -171,12 +170,14 @@ namespace CEdit
         {
             if (this.IsLinkMode)
             {
+                Data[CurrentPageNum].SetDataFromGridView(this);
                 this.IsLinkMode = false;
                 Data[CurrentPageNum].SetDataToGridView(this);
             }
             else
             {
                 this.IsLinkMode = true;
+                Data[CurrentPageNum].SetDataToGridView(this);
             }
             return this.IsLinkMode;
         }
@@ -208,8 +209,8 @@ namespace CEdit
                     //リンクページとリンク列に数値化出来ない文字が入っていないかどうかチェック
                     if (i == 1 || i == 2) {
 
-                        double d;
-                        if (double.TryParse((string)GridView[j, i].Value, out d) == false)
+                        int d;
+                        if (int.TryParse((string)GridView[j, i].Value, out d) == false)
                         {
                             GridView[j, i].Value = "-1";
                         }
@@ -353,12 +354,11 @@ namespace CEdit
                         {
                             int columcount = Data[k].Data.GetLength(1);
 
-                            for (int j = 0; j < columcount; j++)
+                            for (int j = 3; j < columcount; j++)
                             {
-                                double d;
-                                if (double.TryParse(Data[k].Data[i, j], out d))
+                                int num;
+                                if (int.TryParse(Data[k].Data[i, j], out num))
                                 {
-                                    int num = int.Parse(Data[k].Data[i, j]);
                                     if (num >= gyounum) //挿入によってずらす
                                     {
                                         Data[k].Data[i, j] = (num + 1).ToString();
@@ -405,6 +405,30 @@ namespace CEdit
                     else
                     {
                         this.GridView[j, i].Value = "";
+                    }
+                }
+            }
+
+            //初期化等の都合上再度チェックをかける
+            this.F_GridView_CellValidated(null, null);
+
+            RepairInsertRowLink(this.CurrentPageNum, colnum);
+        }
+
+        /// <summary>
+        /// 列の挿入でずれるリンク列を修正する。
+        /// </summary>
+        /// <param name="pagenum"></param>
+        /// <param name="retunum"></param>
+        public void RepairInsertRowLink(int pagenum, int retunum)
+        {
+            for (int k = 0; k < this.Data.Count; k++)
+            {
+                for (int i = 1; i < Data[k].Data.GetLength(0); i++)
+                {
+                    if (int.Parse(Data[k].Data[i, 1]) == pagenum && int.Parse(Data[k].Data[i, 2]) >= retunum) //挿入によってずらす
+                    {
+                        Data[k].Data[i, 2] = (int.Parse(Data[k].Data[i, 2]) + 1).ToString();
                     }
                 }
             }
@@ -539,16 +563,14 @@ namespace CEdit
                 for (int j = 0; j < this.Data[i].Data.GetLength(0); j++)
                 {
                     if (j != 0) {
-                        if (int.Parse(this.Data[i].Data[j, 1]) == pagenum && int.Parse(this.Data[i].Data[j, 2]) == yokonum)
+                        if (int.Parse(this.Data[i].Data[j, 1]) == pagenum)
                         {
                             for (int k = 3; k < this.Data[i].Data.GetLength(1); k++)
                             {
-                                double d;
+                                int n;
 
-                                if (double.TryParse(this.Data[i].Data[j, k], out d))
+                                if (int.TryParse(this.Data[i].Data[j, k], out n))
                                 {
-                                    int n = int.Parse(this.Data[i].Data[j, k]);
-
                                     if (n == tate1)
                                     {
                                         this.Data[i].Data[j, k] = tate2.ToString();
@@ -578,16 +600,12 @@ namespace CEdit
                             if (int.Parse(Data[i].Data[j, 2]) == yoko1)
                             {
                                 Data[i].Data[j, 2] = yoko2.ToString();
-                                return;
                             }
 
                             else if (int.Parse(Data[i].Data[j, 2]) == yoko2)
                             {
                                 Data[i].Data[j, 2] = yoko1.ToString();
                             }
-
-
-                            return;
                         }
                     }
                 }
@@ -734,15 +752,26 @@ namespace CEdit
         //+-------------------------
         public void Load(string filepath)
         {
-            this.Data.Clear();
+            List<GridDataList> olddata = this.Data;
+            this.Data = new List<GridDataList>();
 
-            SR = new StreamReader(filepath, Encoding.GetEncoding("shift_jis"));
-
-            int pagecount = int.Parse(SR.ReadLine());
-
-            for (int k = 0; k < pagecount; k++)
+            try
             {
-                LoadPage(k);
+                SR = new StreamReader(filepath, Encoding.GetEncoding("shift_jis"));
+
+                int pagecount = int.Parse(SR.ReadLine());
+
+                for (int k = 0; k < pagecount; k++)
+                {
+                    LoadPage(k);
+                }
+            }
+            catch
+            {
+                //読めなかったときは今のページを残す
+                this.Data = olddata;
+                this.CurrentPageNum = this.PageListBox.SelectedIndex;
+                throw;
             }
 
             SR.Close();

@@ -31,7 +31,7 @@ namespace CEdit
             //列を読み飛ばす
             SR.ReadLine();
 
-            double d;
+            int d;
             int columcount = int.Parse(SR.ReadLine());
             int rowcount = int.Parse (SR.ReadLine());
 
@@ -54,9 +54,9 @@ namespace CEdit
 
                     string str = SR.ReadLine();
 
-                    if (double.TryParse(str, out d))
+                    if (int.TryParse(str, out d))
                     {
-                        edit.Data[i, j] = int.Parse(str);
+                        edit.Data[i, j] = d;
                         edit.DataType[i, j] = 1;
                     }
                     else

@@ -123,6 +123,7 @@ namespace RendaVia.Tests
             d.F_DataSetListUpdateButton(null, null);
 
             Pick(d, 2);
+            d.DataForm_TextBox[19].Text = "騎士団@星";
             d.OptionListBox.SelectedIndex = 0;
             d.F_OpListDownButton(null, null);
             Assert.Equal(1, d.OptionListBox.SelectedIndex);
@@ -135,10 +136,18 @@ namespace RendaVia.Tests
             Assert.Equal(10, d.AllListBox.Items.Count);
             Assert.Equal("0 POINT", d.AllListBox.Items[0]);
             d.F_FileSaveClick(null, null);
+            // 開き直す: 前のファイルで選んでいた行のフォームを書き込まない
+            Pick(d, 1, 2);
+            d.OpenFileFromFileClick(path);
+            string first = d.DataForm_TextBox[0].Text;
+            Pick(d, 0, 2);
+            Assert.Equal(new[] { "158", "777" }, new[] { first, d.DataForm_TextBox[0].Text });
             d.Close();
 
-            var again = new CD3Data(false, path);
+            CD3Data again;
+            using (new Modal()) again = new CD3Data(false, path);
             Assert.Equal(10, again.Main_Data2.Count);
+            Assert.Equal("騎士団@星", again.Main_Data2[1].OpList[0].DataSet[0].Data[19]);
             Assert.Equal("777", again.Main_Data2[0].OpList[0].DataSet[2].Data[0]);
             Assert.Equal(new[] { "シナリオ1", "シナリオ2", "シナリオ3", "シナリオ4", "シナリオ5", "シナリオ1" },
                 again.Main_Data2[1].OpList.Select(o => o.Name));
@@ -225,6 +234,11 @@ namespace RendaVia.Tests
             Assert.Equal(new[] { "-1", "2" }, rows[1].Data.Skip(2).Take(2));
             // SEIRYOKU の INITPOINTNUM(POINTへの外部リンク) も同じく: 0,1,6 → 0,-1,5
             Assert.Equal(new[] { "0", "-1", "5" }, after.Main_Data2[2].OpList[0].DataSet[0].Data.Take(3));
+            // 勢力(シナリオ2)の行の入れ替え・末尾の削除: オプション1つの POINT の SYOZOKU_SEIRYOKU も直す
+            after.Main_Data2[2].CurOpNum = 1;
+            after.LinkRepair_SubDataMoveOrErase_Out(2, 0, 2);
+            after.LinkRepair_SubDataMoveOrErase_Out(2, 0, 0);
+            Assert.Equal(new[] { "1", "-1", "-1", "0" }, rows.Take(4).Select(r => r.Data[21]));
             File.Delete(path);
         }
 
@@ -286,8 +300,13 @@ namespace RendaVia.Tests
                 if (f == 1) Pick(d, 7, 0);
                 if (f == 4) { first = d.DataForm_TextBox[7].Text; Game.Key(Keys.Right); }
                 if (f == 8) Game.Click(300, 250, true);
-                if (f == 24) moved = MD.AllData.GetStringData(7, 0, 7);
-                return f < 24;
+                if (f == 24)
+                {
+                    moved = MD.AllData.GetStringData(7, 0, 7);
+                    d.DataForm_TextBox[5].Text = "x";
+                    d.F_DataSetListUpdateButton(null, null);
+                }
+                return f < 30;
             });
             Assert.Equal("SampleTex = new Tex2D(0, 1, 100, 100, 32, 32);\r\nSampleTex.SetTexUV(0, 0, 0, 32, 32);", first);
             Assert.Equal("SampleTex = new Tex2D(0, 1, 300, 250, 32, 32);\r\nSampleTex.SetTexUV(0, 1, 0, 32, 32);", moved);
@@ -377,13 +396,50 @@ namespace RendaVia.Tests
             var a = again.GridData.GridView;
             Assert.Equal(new[] { "値", "20", "10" }, new[] { a[1, 0].Value, a[1, 3].Value, a[1, 4].Value });
             Assert.Equal(new[] { "名前", "に", "いち" }, new[] { a[2, 0].Value, a[2, 3].Value, a[2, 4].Value });
+
+            // 表2 から 表1 へのリンク: 小数のリンク番号は -1 に、表示切り替えは未反映の入力から、小数の値や表1にない列でも落ちない
+            again.PageListBox.SelectedIndex = 1;
+            again.F_PageListBox_Click(null, null);
+            again.F_AddColumnButton(null, null);
+            again.F_AddRowButton(null, null);
+            a[2, 1].Value = "0.5";
+            again.F_AddRowButton(null, null);
+            Assert.Equal("-1", a[2, 1].Value);
+            a[1, 1].Value = "0"; a[1, 2].Value = "2"; a[1, 3].Value = "3"; a[1, 4].Value = "1.5";
+            a[2, 1].Value = "0"; a[2, 2].Value = "3"; a[2, 3].Value = "3";
+            again.GridData.ChangeDisplayMode();
+            Assert.Equal(new[] { "に", "1.5", "Error!" }, new[] { a[1, 3].Value, a[1, 4].Value, a[2, 3].Value });
+            again.GridData.ChangeDisplayMode();
+            Assert.Equal("3", a[1, 3].Value);
+
+            // 表1 の列挿入・列移動・行移動・行挿入で 表2 のリンク列と行番号を直す
+            a[2, 2].Value = "1";
+            again.PageListBox.SelectedIndex = 0;
+            again.F_PageListBox_Click(null, null);
+            a.CurrentCell = a[1, 3];
+            again.F_InsertColumnButton(null, null);
+            a.CurrentCell = a[2, 3];
+            again.F_RightButton(null, null);
+            again.F_DownButton(null, null);
+            a.CurrentCell = a[1, 3];
+            again.F_InsertRowButton(null, null);
+            var link = again.GridData.Data[1].Data;
+            Assert.Equal(new[] { "0", "2", "5", "0", "3", "5" }, new[] { link[1, 1], link[1, 2], link[1, 3], link[2, 1], link[2, 2], link[2, 3] });
+
+            // 開けないファイルを開こうとしても今のページは残る
+            Assert.Throws<FileNotFoundException>(() => again.GridData.Load(path + ".none"));
+            Assert.Equal(2, again.GridData.GetNumPage());
+            again.GridData.Save(path + ".2");
             again.Close();
 
             var pages = new EditData[2];
             LoadSaveFunc.Load(path, pages);
             Assert.Equal(20, pages[0].GetIntData(3, 1));
             Assert.Equal("に", pages[0].GetStringData(3, 2));
+            LoadSaveFunc.Load(path + ".2", pages);
+            Assert.Equal("1.5", pages[1].GetStringData(4, 1));
             File.Delete(path);
+            File.Delete(path + ".2");
         }
     }
 }

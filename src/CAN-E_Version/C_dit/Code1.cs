@@ -592,8 +592,10 @@ namespace CEdit
                     this.BaseData.New_SetDataFromGameWindow(this.E_MD_Num, 0, this.E_DS_V, (Tex_V + 1).ToString());
                 }
 
-                Tex_Po_X = int.Parse(opdata[this.E_DS_PO_X]);
-                Tex_Po_Y = int.Parse(opdata[this.E_DS_PO_Y]);
+                if (!int.TryParse(opdata[this.E_DS_PO_X], out Tex_Po_X) || !int.TryParse(opdata[this.E_DS_PO_Y], out Tex_Po_Y))
+                {
+                    return;
+                }
                 this.SampleTex.ChangePosition(Tex_Po_X, Tex_Po_Y);
                 this.SampleTex.Draw();
 

@@ -914,23 +914,25 @@ namespace CEdit
 		}
 		private void LinkRepair_Out(int main_num, int sub_data1, int sub_data2)
 		{
-			int op_num = Main_Data2[main_num].CurOpNum;
 			for (int a = 0; a < Main_Data2.Count; a++)
 			{
 				for(int b=0;b<Main_Data2[a].Format.Count;b++)
 				{
 					if (Main_Data2[a].Format[b].Format == DATAFORMAT.DATALINKTEXTBOX_OUT && Main_Data2[a].Format[b].LinkNum == main_num)
 					{
-						for (int c = 0; c < Main_Data2[a].OpList[op_num].DataSet.Count; c++)
+						for (int op_num = 0; op_num < Main_Data2[a].OpList.Count; op_num++)
 						{
-							int data = int.Parse(Main_Data2[a].OpList[op_num].DataSet[c].Data[b]);
-							if ( data== sub_data1)
+							for (int c = 0; c < Main_Data2[a].OpList[op_num].DataSet.Count; c++)
 							{
-								Main_Data2[a].OpList[op_num].DataSet[c].Data[b] = (sub_data2).ToString();
-							}
-							else if (data==sub_data2)
-							{
-								Main_Data2[a].OpList[op_num].DataSet[c].Data[b] = (sub_data1).ToString();
+								int data = int.Parse(Main_Data2[a].OpList[op_num].DataSet[c].Data[b]);
+								if ( data== sub_data1)
+								{
+									Main_Data2[a].OpList[op_num].DataSet[c].Data[b] = (sub_data2).ToString();
+								}
+								else if (data==sub_data2)
+								{
+									Main_Data2[a].OpList[op_num].DataSet[c].Data[b] = (sub_data1).ToString();
+								}
 							}
 						}
 					}
@@ -967,12 +969,15 @@ namespace CEdit
 				{
 					if (Main_Data2[a].Format[b].Format == DATAFORMAT.DATALINKTEXTBOX_OUT&&Main_Data2[a].Format[b].LinkNum == main_num)
 					{
-						for (int c = 0; c < Main_Data2[a].OpList[op_num].DataSet.Count; c++)
+						for (int o = 0; o < Main_Data2[a].OpList.Count; o++)
 						{
-							int data = int.Parse(Main_Data2[a].OpList[op_num].DataSet[c].Data[b]);
-							if (data == list_num)
+							for (int c = 0; c < Main_Data2[a].OpList[o].DataSet.Count; c++)
 							{
-								Main_Data2[a].OpList[op_num].DataSet[c].Data[b] = "-1";
+								int data = int.Parse(Main_Data2[a].OpList[o].DataSet[c].Data[b]);
+								if (data == list_num)
+								{
+									Main_Data2[a].OpList[o].DataSet[c].Data[b] = "-1";
+								}
 							}
 						}
 					}
@@ -1317,14 +1322,14 @@ namespace CEdit
                         {
                             sr.Read(-1, '@');
 
-                            if (sr.SplitData.Length == 2)
+                            if (sr.ReadData.EndsWith("@k"))
                             {
-                                text = text += sr.SplitData[0];
+                                text = text += sr.ReadData.Substring(0, sr.ReadData.Length - 2);
                                 
                                 Data.Add(text);
                                 break;
                             }
-                            text = text + sr.SplitData[0] + "\r\n";
+                            text = text + sr.ReadData + "\r\n";
                             
 
                         }
