@@ -136,16 +136,18 @@ namespace RendaVia.Tests
             Assert.Equal(10, d.AllListBox.Items.Count);
             Assert.Equal("0 POINT", d.AllListBox.Items[0]);
             d.F_FileSaveClick(null, null);
-            // 開き直す: 前のファイルで選んでいた行のフォームを書き込まない
-            Pick(d, 1, 2);
-            d.OpenFileFromFileClick(path);
-            string first = d.DataForm_TextBox[0].Text;
-            Pick(d, 0, 2);
-            Assert.Equal(new[] { "158", "777" }, new[] { first, d.DataForm_TextBox[0].Text });
-            d.Close();
-
             CD3Data again;
-            using (new Modal()) again = new CD3Data(false, path);
+            using (new Modal())
+            {
+                // 開き直す: 前のファイルで選んでいた行のフォームも作り直した空のフォームも書き込まない
+                Pick(d, 1, 2);
+                d.OpenFileFromFileClick(path);
+                string first = d.DataForm_TextBox[0].Text;
+                Pick(d, 0, 2);
+                Assert.Equal(new[] { "158", "777" }, new[] { first, d.DataForm_TextBox[0].Text });
+                d.Close();
+                again = new CD3Data(false, path);
+            }
             Assert.Equal(10, again.Main_Data2.Count);
             Assert.Equal("騎士団@星", again.Main_Data2[1].OpList[0].DataSet[0].Data[19]);
             Assert.Equal("777", again.Main_Data2[0].OpList[0].DataSet[2].Data[0]);
