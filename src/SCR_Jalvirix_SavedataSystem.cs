@@ -256,7 +256,7 @@ namespace Jalvirix
             file.WriteLine(IsAddScenario ? "1" : "0");
             for (int i = 0; i < NumData ; i++)
             {
-                file.WriteLine(ContinueNum[i] + "@" + DateInfo[i]);
+                file.WriteLine(ContinueNum[i] + "@" + (IsUse[i] ? DateInfo[i] : "nodata"));
             }
 
             file.Close();
@@ -266,6 +266,7 @@ namespace Jalvirix
         public void Delete(int deletedatanum)
         {
             ContinueNum[deletedatanum] = 0;
+            IsUse[deletedatanum] = false;
             DateInfo[deletedatanum] = "New Data";
 
             System.IO.StreamWriter file;
@@ -276,7 +277,7 @@ namespace Jalvirix
             file.WriteLine(IsAddScenario ? "1" : "0");
             for (int i = 0; i < NumData; i++)
             {
-                file.WriteLine(ContinueNum[i] + "@" + DateInfo[i]);
+                file.WriteLine(ContinueNum[i] + "@" + (IsUse[i] ? DateInfo[i] : "nodata"));
             }
 
             file.Close();

@@ -354,12 +354,13 @@ namespace Jalvirix
             {
                 MessageBox.Show("SetTexUVにおけるバーテックス番号が不正です");
             }
-            if (GlobalTexNum != -1)//グローバルから取ってくる
+            if (GlobalTexNum != -1)//グローバル（スクリプトのグラフィックならスクリプト側）から取ってくる
             {
-                tex_su[vertnum] = (float)te_su / (float)GV.VARIABLE.SystemTexture[GlobalTexNum].GetWidth();
-                tex_sv[vertnum] = (float)te_sv / (float)GV.VARIABLE.SystemTexture[GlobalTexNum].GetHeight();
-                tex_eu[vertnum] = (((float)te_su + (float)wid) / (float)GV.VARIABLE.SystemTexture[GlobalTexNum].GetWidth());
-                tex_ev[vertnum] = (((float)te_sv + (float)hei) / (float)GV.VARIABLE.SystemTexture[GlobalTexNum].GetHeight());
+                TexData g_tex = IsUseGlobalGraph ? GV.VARIABLE.SystemTexture[GlobalTexNum] : GV.Script_V.Tex[GlobalTexNum];
+                tex_su[vertnum] = (float)te_su / (float)g_tex.GetWidth();
+                tex_sv[vertnum] = (float)te_sv / (float)g_tex.GetHeight();
+                tex_eu[vertnum] = (((float)te_su + (float)wid) / (float)g_tex.GetWidth());
+                tex_ev[vertnum] = (((float)te_sv + (float)hei) / (float)g_tex.GetHeight());
             }
             else
             {
@@ -531,7 +532,7 @@ namespace Jalvirix
                 {
                     GV.Script_V.Tex[GlobalTexNum].Draw(this);
                 }
-                if (GlobalTexNum != -1)//２Dさんから持ってくる場合
+                else if (GlobalTexNum != -1)//２Dさんから持ってくる場合
                 {
                     GV.VARIABLE.SystemTexture[GlobalTexNum].Draw(this);
                 }
@@ -556,7 +557,7 @@ namespace Jalvirix
                 {
                     GV.Script_V.Tex[GlobalTexNum].Draw(this);
                 }
-                if (GlobalTexNum != -1)//２Dさんから持ってくる場合
+                else if (GlobalTexNum != -1)//２Dさんから持ってくる場合
                 {
                     GV.VARIABLE.SystemTexture[GlobalTexNum].Draw(this);
                 }
@@ -578,7 +579,7 @@ namespace Jalvirix
                 {
                     GV.Script_V.Tex[GlobalTexNum].Draw(this);
                 }
-                if (GlobalTexNum != -1)//２Dさんから持ってくる場合
+                else if (GlobalTexNum != -1)//２Dさんから持ってくる場合
                 {
                     GV.VARIABLE.SystemTexture[GlobalTexNum].Draw(this);
                 }

@@ -99,6 +99,7 @@ namespace Jalvirix
             if (mode == DEBUGMODE.NO_DEBUG || mode == DEBUGMODE.NO_DEBUG_NOMUSIC)
             {
                 MessageBox.Show("後からデバッグなしを設定することはできません");
+                return;
             }
 
             if (mode == DEBUGMODE.DEBUG)
@@ -106,6 +107,7 @@ namespace Jalvirix
                 if (this.DebugMode == DEBUGMODE.NO_DEBUG || this.DebugMode == DEBUGMODE.NO_DEBUG_NOMUSIC)
                 {
                     MessageBox.Show("現在、非デバッグモードのため、デバッグモードに移行できません");
+                    return;
                 }
             }
 

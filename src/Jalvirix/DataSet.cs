@@ -16,7 +16,7 @@ namespace Jalvirix
 
             IsMessageUse = message_use;
             IsSignalUse = signal_use;
-            ListData = new List<object>(listnum);
+            ListData = new List<object>(new object[listnum]);
         }
 
         /// <summary>
@@ -105,7 +105,7 @@ namespace Jalvirix
         {
             Signal = d.Signal;
             Message = d.Message;
-            ListData = d.ListData;
+            ListData = new List<object>(d.ListData);
         }
 
         private int IsUpdate_Signal = -1;

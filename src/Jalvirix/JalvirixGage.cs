@@ -105,12 +105,12 @@ namespace Jalvirix
             int time = 1;
             while (true)
             {
-                if (width >= 1024)
+                if (width > 1024)
                 {
                     System.Windows.Forms.MessageBox.Show("ゲージサイズが大きすぎます:JalvirixGage::Draw()");
                 }
 
-                if (width - pre == 0) break;
+                if (width - pre == 0 || time > 1024) break;
 
                 if (width - pre >= (1024 / time))
                 {

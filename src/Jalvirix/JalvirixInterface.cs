@@ -22,7 +22,7 @@ namespace Jalvirix
         {
             Tex = tex;
             Button = button;
-            if(Button!=null)ButtonInputData = new List<JalvirixButton.ButtonStatus>(Button.Count);
+            if(Button!=null)ButtonInputData = new List<JalvirixButton.ButtonStatus>(new JalvirixButton.ButtonStatus[Button.Count]);
         }
 
         public JalvirixInterface(string name,Sound click)
@@ -217,7 +217,7 @@ namespace Jalvirix
             {
                 for (int i = 0; i < Tex.Count; i++)
                 {
-                    if (GV.VARIABLE.InterfaceFlagData[TexFlagNum[i]][com_flagnum] == 1)//描画のみ
+                    if (TexFlagNum == null || GV.VARIABLE.InterfaceFlagData[TexFlagNum[i]][com_flagnum] == 1)//描画のみ
                     {
                         Tex[i].Draw();
                     }
@@ -227,7 +227,7 @@ namespace Jalvirix
             {
                 for (int i = 0; i < Button.Count; i++)
                 {
-                    switch (GV.VARIABLE.InterfaceFlagData[ButtonFlagNum[i]][com_flagnum])
+                    switch (ButtonFlagNum == null ? 1 : GV.VARIABLE.InterfaceFlagData[ButtonFlagNum[i]][com_flagnum])
                     {
                         case 1://全ての処理を行う
                             Button[i].GetButtonStatusAndDraw();

@@ -13,9 +13,8 @@ namespace Jalvirix{
             Width=wid;
             Height=hei;
 
-			System.IO.Stream ms=new System.IO.FileStream(Path,System.IO.FileMode.Open,System.IO.FileAccess.Read);
+			using(System.IO.Stream ms=new System.IO.FileStream(Path,System.IO.FileMode.Open,System.IO.FileAccess.Read))
             Tex=TextureLoader.FromStream(GV.VARIABLE.GraphicDevice,ms,0,0,1,0,Microsoft.DirectX.Direct3D.Format.Unknown,Pool.Managed,Filter.Linear,Filter.Linear,0);
-            ms.Dispose();
         }
         public int GetWidth(){
             return Width;

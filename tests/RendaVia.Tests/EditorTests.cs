@@ -42,7 +42,7 @@ namespace RendaVia.Tests
         }
 
         /// <summary>Closes every modal box (message box, error window) that opens while it watches, keeping its texts.</summary>
-        sealed class Modal : IDisposable
+        internal sealed class Modal : IDisposable
         {
             public readonly List<string> Seen = new List<string>();
             readonly Timer timer = new Timer { Interval = 50 };

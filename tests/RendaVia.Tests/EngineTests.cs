@@ -298,6 +298,9 @@ namespace RendaVia.Tests
                 Assert.False(GV.P_Input.IsCursolOnSquare(aside, ref point));
                 Assert.True(GV.P_Input.IsCursolOnCursol(new Vector3(0, 0, 5), 0.5f, ref point));
                 Assert.False(GV.P_Input.IsCursolOnCursol(new Vector3(3, 0, 5), 0.5f, ref point));
+                GV.P_Graphic.SetCameraParam(CAMERADATA.POSITION, 500, 0, -10);   // 軸から離れても、レイはカメラから前へ
+                Assert.True(GV.P_Input.IsCursolOnCursol(new Vector3(500, 0, 5), 0.5f, ref point));
+                GV.P_Graphic.SetCameraParam(CAMERADATA.POSITION, 0, 0, -10);
 
                 GV.P_Input.CalcViewVolume();
                 Assert.True(GV.P_Input.IsTargetSphereInView(new Vector3(0, 0, 0), 0));
@@ -403,7 +406,13 @@ namespace RendaVia.Tests
             // 1行目は見出し。イベント1が2ページ、イベント2が1ページ
             File.WriteAllText(Path.Combine(dir, "event.csv"), "番号,題,絵,本文\n1,\"はじめ\",0,一行目\\n二行目\n1,\"つづき\",1,本文\n2,\"つぎ\",7,本文\n", Sjis);
             File.WriteAllText(Path.Combine(dir, "a.txt"), "TexPath " + Png(Path.Combine(dir, "s.png"), 16) + "\nGraph 0,0,0,64,64\nText こんにちは 世界\nChange 0,0,10,20\n", Sjis);
-            File.WriteAllText(Path.Combine(dir, "b.txt"), "TexPath " + Path.Combine(dir, "s.png") + "\nTexPath " + Path.Combine(dir, "s.png") + "\nText つぎ\n", Sjis);
+            string halves = Path.Combine(dir, "halves.png");   // 左半分が赤、右半分が緑
+            using (var bmp = new Bitmap(16, 16))
+            {
+                using (var g = Graphics.FromImage(bmp)) { g.Clear(Color.Red); g.FillRectangle(Brushes.Lime, 8, 0, 8, 16); }
+                bmp.Save(halves);
+            }
+            File.WriteAllText(Path.Combine(dir, "b.txt"), "TexPath " + halves + "\nTexPath " + Path.Combine(dir, "s.png") + "\nText つぎ\n", Sjis);
             Jalvirix.EventSystem ev = null;
             var pages = new System.Collections.Generic.List<int>();
             var shown = new System.Collections.Generic.List<int>();
@@ -416,6 +425,12 @@ namespace RendaVia.Tests
                     Assert.Single(GV.Script_V.Tex);
                     GV.P_Event.Load(Path.Combine(dir, "b.txt"));   // 読み直すと前のテクスチャの一覧は入れ替わる
                     Assert.Equal(2, GV.Script_V.Tex.Count);
+                    // スクリプトの絵0（512四方として読まれる）の右半分だけが、その絵から一度だけ描かれる
+                    var sprite = new Tex2D(0, 1, 600, 100, 32, 32, true);
+                    sprite.SetTexUV(0, 256, 0, 256, 512);
+                    sprite.Draw();
+                    GRAPHICSYSTEM.SaveCaptureBMP(capture);
+                    using (var bmp = new Bitmap(capture)) Assert.Equal(Color.Lime.ToArgb(), bmp.GetPixel(616, 116).ToArgb());
 
                     var buttons = new[] { new JalvirixButton(0, 20, 560, 64, 32, 64, 32, null), new JalvirixButton(0, 120, 560, 64, 32, 64, 32, null) };
                     ev = new Jalvirix.EventSystem(pics, null, null, buttons, new Point(10, 10), 256, 256, new Point(10, 300), new Point(10, 280), Path.Combine(dir, "event.csv"));
@@ -457,6 +472,64 @@ namespace RendaVia.Tests
             });
             show.End();
             Assert.EndsWith("ashitaetudukusora.mp3", url);
+        }
+
+        // ---- 6b. 2D部品、入力、データ、フォルダのコピー ----
+
+        [Fact]
+        public void TwoDPartsInputDataSetsAndFolderCopiesWork()
+        {
+            string from = Dir("copy_from"), to = Dir("copy_to");
+            Directory.CreateDirectory(Path.Combine(from, "a", "b"));
+            File.WriteAllText(Path.Combine(from, "top.txt"), "1");
+            File.WriteAllText(Path.Combine(from, "a", "b", "deep.txt"), "2");
+            Game.Run(frame =>
+            {
+                GV.P_System.CopyInretFolderData(from, to);
+                Assert.Equal("2", File.ReadAllText(Path.Combine(to, "a", "b", "deep.txt")));   // 2段下のフォルダも
+                Assert.True(File.Exists(Path.Combine(to, "top.txt")));
+
+                var set = new DataSet(false, false, 2, false);
+                set.SetListData("x", 1);
+                var copy = new DataSet(false, false, 2, false);
+                copy.SetData(set);
+                set.End();                              // 写し先のリストは消えない
+                Assert.Equal("x", copy.GetListData(1));
+
+                var gage = new JalvirixGage(0, 1, 0, 0, 40, 4, 100);
+                gage.SetValue(-5);
+                gage.Draw();                            // 負の値は何も描かずに終わる
+                using (var modal = new EditorTests.Modal())
+                {
+                    gage.SetMaxWidth(1024);
+                    gage.SetValue(100);
+                    gage.Draw();                        // 幅1024の満タンは許される
+                    Assert.Empty(modal.Seen);
+                }
+
+                var value = new JalvirixFloat();
+                value.SetData(new[] { 0.1f, 0.1f }, new[] { 0f, 10f });
+                value.SetRepeatNum(0);
+                for (int i = 0; i < 3; i++) { Delta(0.15f); value.Calc(); }   // 最後のフレームを過ぎると、その終わり（0）で止まる
+                Near(0f, value.GetValue());
+                GV.P_System.SetTimeRate(true, 1);
+
+                var ui = new JalvirixInterface(new System.Collections.Generic.List<Tex2D> { new Tex2D(0, 1, 0, 0, 16, 16) },
+                    new System.Collections.Generic.List<JalvirixButton> { new JalvirixButton(0, 20, 560, 64, 32, 64, 32, null) }, null);
+                ui.GetInput();
+                ui.Draw();
+                ui.End();
+
+                var input = new InputData(GV.VARIABLE.Window);
+                Game.Button("OnMouseDown", 5, 5, false);
+                input.GetInput_0();
+                Assert.Equal(BUTTONSTATUS.ON, GV.P_Input.GetButtonData(BUTTONDATA.MOUSELEFT));
+                Game.Button("OnMouseUp", 5, 5, false);
+                input.GetInput_0();
+                Assert.Equal(BUTTONSTATUS.LEFT, GV.P_Input.GetButtonData(BUTTONDATA.MOUSELEFT));   // 離した
+                input.End();
+                return false;
+            });
         }
 
         // ---- 7. 設定パネル、線、姿勢 ----

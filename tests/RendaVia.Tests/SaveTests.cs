@@ -121,6 +121,13 @@ namespace RendaVia.Tests
             SaveLoad.GetScenarioOK();
             Assert.Equal(-1, SaveLoad.IsHardModeOK[6]);
             Assert.Equal(-1, SaveLoad.ScenarioOK[6]);
+            InGame(() =>
+            {
+                GV.Save.Update(6, true, 6);
+                GV.Save.Delete(6);
+                Assert.Equal("New Game", GV.Save.IsDataUse(6));
+                Assert.Equal("New Game", new SAVESYSTEM(8).IsDataUse(6));   // main.sav から読み直しても空き
+            });
         }
 
         [Fact]

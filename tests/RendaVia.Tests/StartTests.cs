@@ -14,6 +14,7 @@ namespace RendaVia.Tests
             Game.Run(frame =>
             {
                 last = frame;
+                if (frame == 100) Assert.InRange(GV.P_System.GetFPS() * GV.P_System.GetDeltaTime(false), 0.8f, 1.001f);   // 1秒のフレーム数
                 if (CL8MC.GetCurMMode() == MAINMODE.SELECT && CL8MC.GetCurSMode() == (int)DSELECT.INIT) menu = true;
                 if (frame > 300 && frame % 30 == 0) Game.Click(565 + 350 + 10, 97 + 8); // 終了
                 return frame < 2000;

@@ -690,7 +690,7 @@ namespace Jalvirix
 		{
 			Vector3 origin;
 			origin = GetCursolVector3D();
-			bool a = Geometry.SphereBoundProbe(target, range, GV.P_Graphic.GetCameraParam(CAMERADATA.POSITION), origin);
+			bool a = Geometry.SphereBoundProbe(target, range, GV.P_Graphic.GetCameraParam(CAMERADATA.POSITION), origin - GV.P_Graphic.GetCameraParam(CAMERADATA.POSITION));
 
 			if (a)
 				return true;

@@ -171,7 +171,7 @@ namespace Jalvirix
 
 		public bool IsYajirushiDrawOK()
 		{
-			if (GV.VARIABLE.MainText[0].IsMojiDrawEnd(false) && IsYajirushi)
+			if (GV.VARIABLE.MainText[Yellow].IsMojiDrawEnd(false) && IsYajirushi)
 				return true;
 			return false;
 		}

@@ -77,6 +77,8 @@ namespace Jalvirix
                     if (this.NumRepaet == 0 || (this.CurrentRepeatFrameNum == this.NumRepaet && this.NumRepaet != 0) )
                     {
                         this.IsStop = true;
+                        this.CurrentFrameNum = this.NumFrameCount - 1;
+                        this.CurrentTime = this.FrameTime[ this.CurrentFrameNum ];
                     }
                     else if( this.NumRepaet != -1 )
                     {

@@ -112,7 +112,7 @@ namespace Jalvirix
 
             DeltaTime = DeltaTime / DeltaAmountData;//移動平均の計算
 
-            FPS = (int)(0.6 / DeltaTime);
+            FPS = (int)(1.0 / DeltaTime);
 
             Sw.Reset();//ストップウォッチをリセット
             Sw.Start();//ストップウォッチの再スタート
@@ -190,6 +190,12 @@ namespace Jalvirix
                 string[] arr = files[i].Split('\\', '/');
                 File.Copy(files[i], copytofolderpath + "/" + foldername + "/" + arr[arr.Length - 1]);
             }
+            string[] folders = Directory.GetDirectories(copyfolder);
+            for (int i = 0; i < folders.Length; i++)
+            {
+                string[] arr = folders[i].Split('\\', '/');
+                CopyFolder(folders[i], copytofolderpath + "/" + foldername, arr[arr.Length - 1]);
+            }
         }
 
         /// <summary>
@@ -204,13 +210,13 @@ namespace Jalvirix
 
             for (int i = 0; i < files.Length; i++)
             {
-                string[] arr = files[i].Split('\\');
-                File.Copy(files[i], pastefolder + @"\" + arr[arr.Length - 1]);
+                string[] arr = files[i].Split('\\', '/');
+                File.Copy(files[i], pastefolder + "/" + arr[arr.Length - 1]);
             }
             foreach (string file in Directory.GetDirectories(copyfolder))
             {
-                string[] arr = file.Split('\\');
-                CopyFolder(copyfolder + @"\" + arr[arr.Length - 1], pastefolder, arr[arr.Length - 1]);
+                string[] arr = file.Split('\\', '/');
+                CopyFolder(copyfolder + "/" + arr[arr.Length - 1], pastefolder, arr[arr.Length - 1]);
             }
         }
 
