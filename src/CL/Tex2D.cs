@@ -611,7 +611,7 @@ namespace Jalvirix
             }
             if (OrigTexture != null)
             {
-                OrigTexture.Dispose();
+                OrigTexture.End();
             }
             Dispose();
         }
