@@ -433,20 +433,20 @@ namespace CEdit
                     {
                         data[b] = int.Parse(this.Main_Data2[md_num].OpList[cur_op].DataSet[b].Data[a]);
                     }
-                    int fast = -1;
+                    int first = -1;
                     int last = -1;
                     switch (type)
                     {
                         case -1:
-                            fast = ds_num;
+                            first = ds_num;
                             last = data.Length-1;
                             break;
                         case 0:
-                            fast = ds_num-1;
+                            first = ds_num-1;
                             last = ds_num;
                             break;
                         case 1:
-                            fast = ds_num;
+                            first = ds_num;
                             last = ds_num+1;
                             break;
                         default:
@@ -454,7 +454,7 @@ namespace CEdit
                             break;
                     }
 
-                    for(int b=fast;b<=last;b++)
+                    for(int b=first;b<=last;b++)
                     {
                         for (int c = 0; c < data.Length; c++)
                         {
@@ -463,7 +463,7 @@ namespace CEdit
                                 switch (type)
                                 {
                                     case -1:
-                                        if (b == fast)
+                                        if (b == first)
                                         {
                                             this.Main_Data2[md_num].OpList[cur_op].DataSet[c].Data[a] = "-1";
                                         }
@@ -473,7 +473,7 @@ namespace CEdit
                                         }
                                         break;
                                     case 0:
-                                        if (b == fast)
+                                        if (b == first)
                                         {
                                             this.Main_Data2[md_num].OpList[cur_op].DataSet[c].Data[a] = (b + 1).ToString();
                                             break;
@@ -481,7 +481,7 @@ namespace CEdit
                                         this.Main_Data2[md_num].OpList[cur_op].DataSet[c].Data[a] = (b - 1).ToString();
                                         break;
                                     default:
-                                        if (b == fast)
+                                        if (b == first)
                                         {
                                             this.Main_Data2[md_num].OpList[cur_op].DataSet[c].Data[a] = (b + 1).ToString();
                                             break;
@@ -512,20 +512,20 @@ namespace CEdit
                     }
                 }
             }
-            int fast = -1;
+            int first = -1;
             int last = -1;
             switch (type)
             {
                 case -1:
-                    fast = ds_num;
+                    first = ds_num;
                     last = this.Main_Data2[md_num].OpList[op_num].DataSet.Count-1;
                     break;
                 case 0:
-                    fast = ds_num - 1;
+                    first = ds_num - 1;
                     last = ds_num;
                     break;
                 case 1:
-                    fast = ds_num;
+                    first = ds_num;
                     last = ds_num + 1;
                     break;
                 default:
@@ -552,7 +552,7 @@ namespace CEdit
                 }
             }
 
-            for (int a = fast; a <= last; a++)
+            for (int a = first; a <= last; a++)
             {
                 for (int b = 0; b < out_link_md_num.Count; b++)
                 {
@@ -565,7 +565,7 @@ namespace CEdit
                                 switch (type)
                                 {
                                     case -1:
-                                        if (a == fast)
+                                        if (a == first)
                                         {
                                             this.Main_Data2[out_link_md_num[b]].OpList[c].DataSet[d].Data[out_link_index[b]] = "-1";
                                         }
@@ -575,7 +575,7 @@ namespace CEdit
                                         }
                                         break;
                                     case 0:
-                                        if (a == fast)
+                                        if (a == first)
                                         {
                                             this.Main_Data2[out_link_md_num[b]].OpList[c].DataSet[d].Data[out_link_index[b]] = (a + 1).ToString();
                                             break;
@@ -583,7 +583,7 @@ namespace CEdit
                                         this.Main_Data2[out_link_md_num[b]].OpList[c].DataSet[d].Data[out_link_index[b]] = (a - 1).ToString();
                                         break;
                                     default:
-                                        if (a == fast)
+                                        if (a == first)
                                         {
                                             this.Main_Data2[out_link_md_num[b]].OpList[c].DataSet[d].Data[out_link_index[b]] = (a + 1).ToString();
                                             break;

@@ -845,18 +845,18 @@ namespace CEdit
 			int addx_num = 0;
 
 
-			List<CD3Data.MainData2.MainData2_Format> Ch = EditData.Main_Data2[md_num].Format;
+			List<CD3Data.MainData2.MainData2_Format> formats = EditData.Main_Data2[md_num].Format;
 
 			DataForm_TextBox = new List<TextBox>();
 
-			for (int i = 0; i < Ch.Count; i++)
+			for (int i = 0; i < formats.Count; i++)
 			{
-				switch (Ch[i].Format)
+				switch (formats[i].Format)
 				{
 					#region SUBTEXTBOX
 					case CD3Data.DATAFORMAT.SUBTEXTBOX:
 						Label newlabel1 = null;
-						AddLabel(out newlabel1, 253, addy + 2, 435, 13, Ch[i].Name);
+						AddLabel(out newlabel1, 253, addy + 2, 435, 13, formats[i].Name);
 
 						LabelData.Add(newlabel1);
 
@@ -873,7 +873,7 @@ namespace CEdit
 					#region MAINTEXTBOX
 					case CD3Data.DATAFORMAT.MAINTEXTBOX:
 						Label newlabel2 = null;
-						AddLabel(out newlabel2, 253, addy + 2, 435, 13, Ch[i].Name);
+						AddLabel(out newlabel2, 253, addy + 2, 435, 13, formats[i].Name);
 
 						LabelData.Add(newlabel2);
 
@@ -891,7 +891,7 @@ namespace CEdit
 					#region NUMBERSETTEXTBOX
 					case CD3Data.DATAFORMAT.NUMBERSETTEXTBOX:
 						{
-							string temp = Ch[i].Name;
+							string temp = formats[i].Name;
 							bool islongname = false;
 
 							if (temp.Length < 10)
@@ -941,7 +941,7 @@ namespace CEdit
 					case CD3Data.DATAFORMAT.DATALINKTEXTBOX_OUT:
 
 						{
-							string temp = Ch[i].Name;
+							string temp = formats[i].Name;
 							bool islongname = false;
 
 							if (temp.Length < 10)
@@ -997,7 +997,7 @@ namespace CEdit
 					case CD3Data.DATAFORMAT.DATALINKTEXTBOX_IN:
 
 						{
-							string temp = Ch[i].Name;
+							string temp = formats[i].Name;
 							bool islongname = false;
 
 							if (temp.Length < 10)
@@ -1048,7 +1048,7 @@ namespace CEdit
 						break;
 					#endregion
 					default:
-						MessageBox.Show(Ch[i].Name);
+						MessageBox.Show(formats[i].Name);
 						MessageBox.Show("実装されていないフォーマットです：SubDataFormSet()");
 						break;
 				}
@@ -1172,7 +1172,7 @@ namespace CEdit
 							{
 								string str = EditData.Main_Data2[i].OpList[optionnumber].DataSet[k].Data[j];
 
-								int leo = int.Parse(str);
+								int number = int.Parse(str);
 
 							}
 							catch
@@ -1198,12 +1198,12 @@ namespace CEdit
 							}
 
 							bool isok = false;
-							int an = -1;
+							int linkIndex = -1;
 							try
 							{
 								string str = EditData.Main_Data2[i].OpList[optionnumber].DataSet[k].Data[j];
 
-								an = int.Parse(str);
+								linkIndex = int.Parse(str);
 
 							}
 							catch
@@ -1225,7 +1225,7 @@ namespace CEdit
 							if (!isok)
 							{
 
-								if (an <= -2)
+								if (linkIndex <= -2)
 								{
 									strs[check_num] = check_num.ToString() + ": " +
 										EditData.Main_Data2[i].Name + ": " +
@@ -1233,7 +1233,7 @@ namespace CEdit
 										EditData.Main_Data2[i].Format[j].Name;
 									check_num++;
 								}
-								else if (an >= EditData.Main_Data2[i].OpList[optionnumber].DataSet.Count)
+								else if (linkIndex >= EditData.Main_Data2[i].OpList[optionnumber].DataSet.Count)
 								{
 									strs[check_num] = check_num.ToString() + ": " +
 										EditData.Main_Data2[i].Name + ": " +

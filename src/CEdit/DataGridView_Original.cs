@@ -64,44 +64,44 @@ namespace CEdit
                         {
                             if (j > 2 && i != 0)
                             {
-                                int p = int.Parse(this.Data[i, 1]);
-                                int q = int.Parse(this.Data[i, 2]);
-                                int g;
+                                int linkPage = int.Parse(this.Data[i, 1]);
+                                int linkColumn = int.Parse(this.Data[i, 2]);
+                                int linkRow;
 
-                                if (p != -1 && q != -1 && int.TryParse(this.Data[i, j], out g))
+                                if (linkPage != -1 && linkColumn != -1 && int.TryParse(this.Data[i, j], out linkRow))
                                 {
-                                    if (gridview.Data.Count <= p)
+                                    if (gridview.Data.Count <= linkPage)
                                     {
                                         gridview.GridView[i, j].Value = "Error!";
                                         continue;
                                     }
 
-                                    if (gridview.Data[p].Data.GetLength(0) <= q)
+                                    if (gridview.Data[linkPage].Data.GetLength(0) <= linkColumn)
                                     {
                                         gridview.GridView[i, j].Value = "Error!";
                                         continue;
                                     }
 
-                                    if (gridview.Data[p].Data.GetLength(1) <= g)
+                                    if (gridview.Data[linkPage].Data.GetLength(1) <= linkRow)
                                     {
                                         gridview.GridView[i, j].Value = "Error!";
                                         continue;
                                     }
 
-                                    if (g < 0)
+                                    if (linkRow < 0)
                                     {
                                         gridview.GridView[i, j].Value = "無効値";
                                         continue;
                                     }
 
-                                    if (gridview.Data[p].Data[q, g] == "")
+                                    if (gridview.Data[linkPage].Data[linkColumn, linkRow] == "")
                                     {
                                         gridview.GridView[i, j].Value = "数値なし";
                                         continue;
                                     }
 
 
-                                    gridview.GridView[i, j].Value = gridview.Data[p].Data[q, g];
+                                    gridview.GridView[i, j].Value = gridview.Data[linkPage].Data[linkColumn, linkRow];
                                     
 
                                     continue;
@@ -713,12 +713,12 @@ namespace CEdit
             {
                 for (int i = 0; i < Data[pagenum].Data.GetLength(0); ++i)
                 {
-                    string aa = Data[pagenum].Data[i, j];
+                    string cell = Data[pagenum].Data[i, j];
 
-                    if (aa != null)
+                    if (cell != null)
                     {
                         //改行文字の置き換え
-                        char[] charArray = aa.ToCharArray();
+                        char[] charArray = cell.ToCharArray();
 
                         for (int k = 0; k < charArray.Length; k++)
                         {

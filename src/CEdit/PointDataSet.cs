@@ -148,18 +148,18 @@ namespace CEdit
                 dx = (-hosei_x) + int.Parse(this.BaseData.Main_Data2[this.E_MD_Num].OpList[0].DataSet[s].Data[this.E_DS_X]);
                 dy = (-hosei_y) + int.Parse(this.BaseData.Main_Data2[this.E_MD_Num].OpList[0].DataSet[s].Data[this.E_DS_Y]);
 
-                string ss = s.ToString();
+                string text = s.ToString();
 
                 if((dx < m_po.X) && (m_po.X < (dx + 32)) && (dy < m_po.Y) && (m_po.Y < (dy + 32)))
                 {
                     color = 1;
                 }
 
-                this.InfoText[color].SetMessage(ss, false);
+                this.InfoText[color].SetMessage(text, false);
                 if (CEditGLOBAL.EditPD_IsMojiSotowaku)
                 {
-                    this.InfoText[0].SetMessage(ss, false);
-                    this.InfoText[3].SetMessage(ss, false);
+                    this.InfoText[0].SetMessage(text, false);
+                    this.InfoText[3].SetMessage(text, false);
 
 
                     for (int x = -1; x < 2; ++x)
@@ -213,7 +213,7 @@ namespace CEdit
                 dx = (-hosei_x) + int.Parse(this.BaseData.Main_Data2[this.E_MD_Num].OpList[0].DataSet[s].Data[this.E_DS_X]);
                 dy = (-hosei_y) + int.Parse(this.BaseData.Main_Data2[this.E_MD_Num].OpList[0].DataSet[s].Data[this.E_DS_Y]);
 
-                string ss = cur_main_data2.OpList[cur_main_data2.CurOpNum].DataSet[s].Data[this.CurTextBox];
+                string text = cur_main_data2.OpList[cur_main_data2.CurOpNum].DataSet[s].Data[this.CurTextBox];
 
                 if ((dx < 0) || (1024 < dx) || (dy < 0) || (768 < dy))
                 {
@@ -235,12 +235,12 @@ namespace CEdit
                     GV.P_Input.ResetKeyboardString();
                 }
 
-                this.InfoText[color].SetMessage(ss, false);
+                this.InfoText[color].SetMessage(text, false);
 
                 if (CEditGLOBAL.EditPD_IsMojiSotowaku)
                 {
-                    this.InfoText[0].SetMessage(ss, false);
-                    this.InfoText[3].SetMessage(ss, false);
+                    this.InfoText[0].SetMessage(text, false);
+                    this.InfoText[3].SetMessage(text, false);
 
 
                     for (int x = -1; x < 2; ++x)
@@ -282,8 +282,8 @@ namespace CEdit
             bool m_drag_mv = false;
 
 
-            CD3Data.MainData2.OptionSet o;
-            o = this.BaseData.Main_Data2[CEditGLOBAL.MainDataIndex].OpList[this.BaseData.Main_Data2[CEditGLOBAL.MainDataIndex].CurOpNum];
+            CD3Data.MainData2.OptionSet option;
+            option = this.BaseData.Main_Data2[CEditGLOBAL.MainDataIndex].OpList[this.BaseData.Main_Data2[CEditGLOBAL.MainDataIndex].CurOpNum];
 
             this.MessageText.SetMessage("★★★ポイントデータ編集中★★★　　右ドラッグ：座標セット、Z:隣接エリアのセット、X:カーソルエリアの選択　", false);
             this.MessageText.Draw();
@@ -355,26 +355,26 @@ namespace CEdit
                         int [] values = new int[this.E_DS_NumLinkData];
                         for(int i = 0; i < this.E_DS_NumLinkData; ++i)
                         {
-                            values[i] = int.Parse(o.DataSet[m_sele].Data[this.E_DS_LinkStart + i]);
+                            values[i] = int.Parse(option.DataSet[m_sele].Data[this.E_DS_LinkStart + i]);
                         }
 
-                        bool bb = true;
+                        bool isNewLink = true;
 
                         for(int i = 0; i < values.Length; ++i)
                         {
                             if(values[i] == num)
                             {
-                                bb = false;
+                                isNewLink = false;
                                 this.BaseData.New_SetDataFromGameWindow(this.E_MD_Num, m_sele, this.E_DS_LinkStart + i, "-1");
                             }
                         }
 
-                        if (bb)
+                        if (isNewLink)
                         {
                             for(int i = this.E_DS_LinkStart; i <(this.E_DS_LinkStart + this.E_DS_NumLinkData); ++i)
                             {
-                                int ii = int.Parse(o.DataSet[m_sele].Data[i]);
-                                if((ii == -1) || (i == ((this.E_DS_LinkStart + this.E_DS_NumLinkData)  -1)))
+                                int link = int.Parse(option.DataSet[m_sele].Data[i]);
+                                if((link == -1) || (i == ((this.E_DS_LinkStart + this.E_DS_NumLinkData)  -1)))
                                 {
                                     this.BaseData.New_SetDataFromGameWindow(this.E_MD_Num, m_sele, i, m_cur_exam.ToString());
                                     break;
@@ -385,7 +385,7 @@ namespace CEdit
                         //ここからソーティング。
                         for (int i = 0; i < this.E_DS_NumLinkData; ++i)
                         {
-                            values[i] = int.Parse(o.DataSet[m_sele].Data[this.E_DS_LinkStart + i]);
+                            values[i] = int.Parse(option.DataSet[m_sele].Data[this.E_DS_LinkStart + i]);
                         }
 
                         for(int sa = 0; sa < values.Length; ++sa)
@@ -436,7 +436,7 @@ namespace CEdit
                     //ここで、m_sele との隣接リンク関係にたってるかどうか。
                     for (int sa = this.E_DS_LinkStart; sa < (this.E_DS_LinkStart + this.E_DS_NumLinkData); ++sa)
                     {
-                        if (o.DataSet[m_sele].Data[sa] == num.ToString())
+                        if (option.DataSet[m_sele].Data[sa] == num.ToString())
                         {
                             this.InfoTex.ChangeUseVertexNum(1);
                             draw = true;
