@@ -79,8 +79,8 @@ namespace CEdit
 
         public void AddTextBoxToDataGridView(ref DataGridView grid, string headertext)
         {
-            DataGridViewTextBoxColumn columnCombo = new DataGridViewTextBoxColumn();
-            grid.Columns.Add(columnCombo);
+            DataGridViewTextBoxColumn columnText = new DataGridViewTextBoxColumn();
+            grid.Columns.Add(columnText);
 
             grid.Columns[grid.ColumnCount - 1].HeaderText = headertext;
         }
