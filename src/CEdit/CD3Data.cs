@@ -1324,7 +1324,7 @@ namespace CEdit
 
                             if (sr.ReadData.EndsWith("@k"))
                             {
-                                text = text += sr.ReadData.Substring(0, sr.ReadData.Length - 2);
+                                text += sr.ReadData.Substring(0, sr.ReadData.Length - 2);
                                 
                                 Data.Add(text);
                                 break;

@@ -73,7 +73,7 @@ namespace CEdit
         public EventController(CD3Data basedata)
         {
             EventPath = new string[RendaVia.ConstParam.EVENT_TEXNUM];
-            EventTex_XPosi = new int[2]; EventTex_YPosi = new int[2];
+            EventTex_XPosi = new int[RendaVia.ConstParam.EVENT_TEXNUM]; EventTex_YPosi = new int[RendaVia.ConstParam.EVENT_TEXNUM];
             for (int i = 0; i < RendaVia.ConstParam.EVENT_TEXNUM; ++i)
             {
                 EventPath[i] = "";

@@ -61,7 +61,7 @@ namespace CEdit
                     }
                     else
                     {
-                        edit.Data[i, j] = (object)str;
+                        edit.Data[i, j] = str;
                         edit.DataType[i, j] = 0;
                     }
                 }
