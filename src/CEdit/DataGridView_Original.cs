@@ -285,7 +285,7 @@ namespace CEdit
             return this.Data[pagenum].DataListName;
         }
 
-        public void InsertEmptyColumn()
+        public void InsertEmptyRow()
         {
             //挿入する行
             int rownum = this.GridView.CurrentCell.RowIndex;
@@ -328,7 +328,7 @@ namespace CEdit
             //初期化等の都合上再度チェックをかける
             this.F_GridView_CellValidated(null, null);
 
-            RepairInsertColumnLink(this.CurrentPageNum, rownum);
+            RepairInsertRowLink(this.CurrentPageNum, rownum);
         }
 
 
@@ -337,7 +337,7 @@ namespace CEdit
         /// </summary>
         /// <param name="pagenum"></param>
         /// <param name="gyounum"></param>
-        public void RepairInsertColumnLink(int pagenum, int gyounum)
+        public void RepairInsertRowLink(int pagenum, int gyounum)
         {
             //修正用
             int pagecount = this.Data.Count;
@@ -372,7 +372,7 @@ namespace CEdit
         }
 
 
-        public void InsertEmptyRow()
+        public void InsertEmptyColumn()
         {
             //挿入する列
             int colnum = this.GridView.CurrentCell.ColumnIndex;
@@ -412,7 +412,7 @@ namespace CEdit
             //初期化等の都合上再度チェックをかける
             this.F_GridView_CellValidated(null, null);
 
-            RepairInsertRowLink(this.CurrentPageNum, colnum);
+            RepairInsertColumnLink(this.CurrentPageNum, colnum);
         }
 
         /// <summary>
@@ -420,7 +420,7 @@ namespace CEdit
         /// </summary>
         /// <param name="pagenum"></param>
         /// <param name="retunum"></param>
-        public void RepairInsertRowLink(int pagenum, int retunum)
+        public void RepairInsertColumnLink(int pagenum, int retunum)
         {
             for (int k = 0; k < this.Data.Count; k++)
             {
@@ -441,7 +441,7 @@ namespace CEdit
         /// <summary>
         /// UpOrDown
         /// </summary>
-        public void ColumnMove(bool isup)
+        public void RowMove(bool isup)
         {
             UpdateData(true);
 
@@ -487,7 +487,7 @@ namespace CEdit
 
             this.GridView[yokonum, tatenum].Selected = false;
             tatenum = tate2;
-            RepairColumnMoveLink(pagenum, yokonum, tate1, tate2);
+            RepairRowMoveLink(pagenum, yokonum, tate1, tate2);
             UpdateData(false);
 
             //再描画
@@ -500,7 +500,7 @@ namespace CEdit
         /// <summary>
         /// RightOrLeft
         /// </summary>
-        public void RowMove(bool isright)
+        public void ColumnMove(bool isright)
         {
             UpdateData(true);
 
@@ -544,7 +544,7 @@ namespace CEdit
             
             this.GridView[yokonum, tatenum].Selected = false;
             yokonum = yoko2;
-            RepairRowMoveLink(pagenum, yokonum, yoko1, yoko2);
+            RepairColumnMoveLink(pagenum, yokonum, yoko1, yoko2);
             UpdateData(false);
 
             //再描画
@@ -556,7 +556,7 @@ namespace CEdit
         /// </summary>
         /// <param name="pagenum"></param>
         /// <param name="yokonum"></param>
-        public void RepairColumnMoveLink(int pagenum, int yokonum,int tate1, int tate2)
+        public void RepairRowMoveLink(int pagenum, int yokonum,int tate1, int tate2)
         {
             for (int i = 0; i < this.Data.Count; i++)
             {
@@ -587,7 +587,7 @@ namespace CEdit
             }
         }
 
-        public void RepairRowMoveLink(int pagenum, int yokonum, int yoko1, int yoko2)
+        public void RepairColumnMoveLink(int pagenum, int yokonum, int yoko1, int yoko2)
         {
             for (int i = 0; i < Data.Count; i++)
             {

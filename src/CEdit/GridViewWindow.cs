@@ -71,22 +71,22 @@ namespace CEdit{
 			GridData.AddColumn();
 		}
 		public void F_InsertRowButton(object obj,EventArgs e){
-			GridData.InsertEmptyColumn();
-		}
-		public void F_InsertColumnButton(object obj,EventArgs e){
 			GridData.InsertEmptyRow();
 		}
+		public void F_InsertColumnButton(object obj,EventArgs e){
+			GridData.InsertEmptyColumn();
+		}
 		public void F_UpButton(object obj,EventArgs e){
-			GridData.ColumnMove(true);
+			GridData.RowMove(true);
 		}
 		public void F_DownButton(object obj,EventArgs e){
-			GridData.ColumnMove(false);
-		}
-		public void F_LeftButton(object obj,EventArgs e){
 			GridData.RowMove(false);
 		}
+		public void F_LeftButton(object obj,EventArgs e){
+			GridData.ColumnMove(false);
+		}
 		public void F_RightButton(object obj,EventArgs e){
-			GridData.RowMove(true);
+			GridData.ColumnMove(true);
 		}
 		public void F_ModeButton(object obj,EventArgs e){
 			GridData.UpdateData(true);
