@@ -54,13 +54,13 @@ namespace CEdit
 
 			MenuItem F_FileMenuItem = MMenu.MenuItems.Add("ファイル(&F)");
 
-			MenuItem F_FileOpenMenuItem = new MenuItem("新規(&N)");
+			MenuItem F_FileNewMenuItem = new MenuItem("新規(&N)");
+			F_FileNewMenuItem.Click += new EventHandler(F_FileOpenClick);
+			F_FileMenuItem.MenuItems.Add(F_FileNewMenuItem);
+
+			MenuItem F_FileOpenMenuItem = new MenuItem("開く(&O)");
 			F_FileOpenMenuItem.Click += new EventHandler(F_FileOpenClick);
 			F_FileMenuItem.MenuItems.Add(F_FileOpenMenuItem);
-
-			MenuItem F_FileOpenMenuItem2 = new MenuItem("開く(&O)");
-			F_FileOpenMenuItem2.Click += new EventHandler(F_FileOpenClick);
-			F_FileMenuItem.MenuItems.Add(F_FileOpenMenuItem2);
 
 			MenuItem F_FileSaveMenuItem = new MenuItem("上書き保存(&S)");
 			F_FileSaveMenuItem.Click += new EventHandler(F_FileSaveClick);
@@ -89,25 +89,25 @@ namespace CEdit
 			F_EditCopyOption.Click += new EventHandler(MF_CopyOption);
 			F_EditMenuItem.MenuItems.Add(F_EditCopyOption);
 
-			MenuItem F_Edit_EditLink = new MenuItem("Edit文字の設定");
-			F_Edit_EditLink.Click += new EventHandler(MF_EditTextDialogStart);
-			F_EditMenuItem.MenuItems.Add(F_Edit_EditLink);
+			MenuItem F_Edit_EditText = new MenuItem("Edit文字の設定");
+			F_Edit_EditText.Click += new EventHandler(MF_EditTextDialogStart);
+			F_EditMenuItem.MenuItems.Add(F_Edit_EditText);
 
 			MenuItem F_Edit_GridView = new MenuItem("表データ(cdd)の編集");
 			F_Edit_GridView.Click += new EventHandler(MF_GridViewWindowStart);
 			F_EditMenuItem.MenuItems.Add(F_Edit_GridView);
 
-			MenuItem F_CheckBoxEdit;
+			MenuItem F_WindowModeEdit;
 			if (!System.IO.File.Exists("debuglog.txt"))
 			{
-				F_CheckBoxEdit = new MenuItem("Windowのデバッグモード化");
+				F_WindowModeEdit = new MenuItem("Windowのデバッグモード化");
 			}
 			else
 			{
-				F_CheckBoxEdit = new MenuItem("Windowの通常モード化");
+				F_WindowModeEdit = new MenuItem("Windowの通常モード化");
 			}
-			F_CheckBoxEdit.Click += new EventHandler(MF_ChangeWindowToDebugSize);
-			F_EditMenuItem.MenuItems.Add(F_CheckBoxEdit);
+			F_WindowModeEdit.Click += new EventHandler(MF_ChangeWindowToDebugSize);
+			F_EditMenuItem.MenuItems.Add(F_WindowModeEdit);
 
 
 			MenuItem F_CapEdit = new MenuItem("画面のキャプチャ保存");
