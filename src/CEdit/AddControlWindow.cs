@@ -108,12 +108,12 @@ namespace CEdit{
 		}
 		public void F_AddButton(object obj,EventArgs e){
 			if(!CautionIfNotData()) return;
-			CD3Data.MainData2.MainData2_Format tmp=new CD3Data.MainData2.MainData2_Format(CaptionTextBox.Text);
-			tmp.Format=(CD3Data.DATAFORMAT)SelectTypeListBox.SelectedIndex;
-			tmp.LinkNum=LinkComboBox.SelectedIndex;
-			tmp.InitData=InitParamTextBox.Text;
-			CEditGLOBAL.MData.Format.Add(tmp);
-			ControlListBox.Items.Add(ControlListBox.Items.Count.ToString()+" "+tmp.Name);
+			CD3Data.MainData2.MainData2_Format format=new CD3Data.MainData2.MainData2_Format(CaptionTextBox.Text);
+			format.Format=(CD3Data.DATAFORMAT)SelectTypeListBox.SelectedIndex;
+			format.LinkNum=LinkComboBox.SelectedIndex;
+			format.InitData=InitParamTextBox.Text;
+			CEditGLOBAL.MData.Format.Add(format);
+			ControlListBox.Items.Add(ControlListBox.Items.Count.ToString()+" "+format.Name);
 			ControlListBox.SelectedIndex=ControlListBox.Items.Count-1;//最終項目を選択状態にする
 			EditData.SubDataSizeUp(CEditGLOBAL.MainDataIndex);
 			UpdateButton.Enabled=true;

@@ -891,10 +891,10 @@ namespace CEdit
 					#region NUMBERSETTEXTBOX
 					case CD3Data.DATAFORMAT.NUMBERSETTEXTBOX:
 						{
-							string temp = formats[i].Name;
+							string name = formats[i].Name;
 							bool islongname = false;
 
-							if (temp.Length < 10)
+							if (name.Length < 10)
 							{
 								if (addx_num != 0)
 								{
@@ -910,11 +910,11 @@ namespace CEdit
 							Label newlabel = null;
 							if (!islongname)
 							{
-								AddLabel(out newlabel, 253 + addx_num * 103, addy + 2, 100, 13, temp);
+								AddLabel(out newlabel, 253 + addx_num * 103, addy + 2, 100, 13, name);
 							}
 							else
 							{
-								AddLabel(out newlabel, 253 + addx_num * 103, addy + 2, 435, 13, temp);
+								AddLabel(out newlabel, 253 + addx_num * 103, addy + 2, 435, 13, name);
 							}
 							LabelData.Add(newlabel);
 
@@ -925,7 +925,7 @@ namespace CEdit
 
 							DataForm_TextBox.Add(ntBox);
 							addy += 40;
-							if (temp.Length < 10)
+							if (name.Length < 10)
 							{
 								addx_num++;
 							}
@@ -941,10 +941,10 @@ namespace CEdit
 					case CD3Data.DATAFORMAT.DATALINKTEXTBOX_OUT:
 
 						{
-							string temp = formats[i].Name;
+							string name = formats[i].Name;
 							bool islongname = false;
 
-							if (temp.Length < 10)
+							if (name.Length < 10)
 							{
 								if (addx_num != 0)
 								{
@@ -960,11 +960,11 @@ namespace CEdit
 							Label newlabel = null;
 							if (!islongname)
 							{
-								AddLabel(out newlabel, 253 + addx_num * 103, addy + 2, 100, 13, temp);
+								AddLabel(out newlabel, 253 + addx_num * 103, addy + 2, 100, 13, name);
 							}
 							else
 							{
-								AddLabel(out newlabel, 253 + addx_num * 103, addy + 2, 435, 13, temp);
+								AddLabel(out newlabel, 253 + addx_num * 103, addy + 2, 435, 13, name);
 							}
 
 							LabelData.Add(newlabel);
@@ -979,7 +979,7 @@ namespace CEdit
 
 							addy += 40;
 
-							if (temp.Length < 10)
+							if (name.Length < 10)
 							{
 								addx_num++;
 							}
@@ -997,10 +997,10 @@ namespace CEdit
 					case CD3Data.DATAFORMAT.DATALINKTEXTBOX_IN:
 
 						{
-							string temp = formats[i].Name;
+							string name = formats[i].Name;
 							bool islongname = false;
 
-							if (temp.Length < 10)
+							if (name.Length < 10)
 							{
 								if (addx_num != 0)
 								{
@@ -1016,11 +1016,11 @@ namespace CEdit
 							Label newlabel = null;
 							if (!islongname)
 							{
-								AddLabel(out newlabel, 253 + addx_num * 103, addy + 2, 100, 13, temp);
+								AddLabel(out newlabel, 253 + addx_num * 103, addy + 2, 100, 13, name);
 							}
 							else
 							{
-								AddLabel(out newlabel, 253 + addx_num * 103, addy + 2, 435, 13, temp);
+								AddLabel(out newlabel, 253 + addx_num * 103, addy + 2, 435, 13, name);
 							}
 
 							LabelData.Add(newlabel);
@@ -1034,7 +1034,7 @@ namespace CEdit
 							addy += 40;
 
 
-							if (temp.Length < 10)
+							if (name.Length < 10)
 							{
 								addx_num++;
 							}
@@ -1253,17 +1253,17 @@ namespace CEdit
 
 			if (check_num != 0)
 			{
-				string tempstr = "問題箇所\n";
+				string message = "問題箇所\n";
 
 				for (int i = 0; i < check_num && i < strs.Length; i++)
 				{
-					tempstr += strs[i]+"\n";
+					message += strs[i]+"\n";
 				}
 
-				tempstr += "総数：" + check_num.ToString();
+				message += "総数：" + check_num.ToString();
 					
 
-				 MessageBox.Show(tempstr);
+				 MessageBox.Show(message);
 
 			}
 			else
