@@ -174,7 +174,7 @@ namespace Jalvirix
 
 
 
-            bool TRUE = false;//Mesh分はデータをちょん切ります
+            bool IsAfterFirstMesh = false;//Mesh分はデータをちょん切ります
             int i;
             
 
@@ -190,7 +190,7 @@ namespace Jalvirix
                 {
                     if (CG.numMesh != 0)
                     {
-                        TRUE = true;
+                        IsAfterFirstMesh = true;
                         mframe = lastframe;
                     }
 
@@ -239,7 +239,7 @@ namespace Jalvirix
 
 
 
-                if (CG.CharSet[0] == "SkinWeights" && (TRUE == false))
+                if (CG.CharSet[0] == "SkinWeights" && (IsAfterFirstMesh == false))
                 {
 
                     //ネーム をとる
@@ -398,11 +398,11 @@ namespace Jalvirix
 
             CG.FrameType = new List<string>();
 
-            bool huru = true;
+            bool isuntyped = true;
 
             for (int i1 = 0; i1 < CG.FrameName.Count; i1++)
             {
-                huru = true;
+                isuntyped = true;
 
 
                 if (CG.MeshFrameName == CG.FrameName[i1])
@@ -431,17 +431,17 @@ namespace Jalvirix
                                 if (CG.FrameName[i1] == CG.SkinWeightsName[i3])
                                 {
                                     CG.FrameType.Add("BONE");
-                                    huru = false;
+                                    isuntyped = false;
                                 }
                             }
-                            if (huru == true)
+                            if (isuntyped == true)
                             {
                                 CG.FrameType.Add("ANIMATION");
-                                huru = false;
+                                isuntyped = false;
                             }
                         }
                     }
-                    if (huru == true)
+                    if (isuntyped == true)
                     {
                         CG.FrameType.Add("NOUSE");
                     }
@@ -524,40 +524,40 @@ namespace Jalvirix
                             MessageBox.Show("無効なSkinWeightsの位置に問題があります。コードの修正を行ってください");
                         }
                     }
-                    for (int hu = 0; hu < CG.SWeightsBefore[ii].Vert.Length; hu++)
+                    for (int weightnum = 0; weightnum < CG.SWeightsBefore[ii].Vert.Length; weightnum++)
                     {
-                        int huhu = CG.SWeightsBefore[ii].Vert[hu];
+                        int vertnum = CG.SWeightsBefore[ii].Vert[weightnum];
 
 
 
-                        switch (CG.SW.Count[huhu])
+                        switch (CG.SW.Count[vertnum])
                         {
                             case 0:
                                 {
-                                    CG.SW.Index[huhu] = CG.SW.Index[huhu] | ii;
+                                    CG.SW.Index[vertnum] = CG.SW.Index[vertnum] | ii;
 
-                                    CG.SW.Blend[huhu, 0] = CG.SWeightsBefore[ii].Weights[hu];
+                                    CG.SW.Blend[vertnum, 0] = CG.SWeightsBefore[ii].Weights[weightnum];
                                     break;
                                 }
                             case 1:
                                 {
-                                    CG.SW.Index[huhu] = CG.SW.Index[huhu] | (ii * 256);
+                                    CG.SW.Index[vertnum] = CG.SW.Index[vertnum] | (ii * 256);
 
-                                    CG.SW.Blend[huhu, 1] = CG.SWeightsBefore[ii].Weights[hu];
+                                    CG.SW.Blend[vertnum, 1] = CG.SWeightsBefore[ii].Weights[weightnum];
                                     break;
                                 }
                             case 2:
                                 {
-                                    CG.SW.Index[huhu] = CG.SW.Index[huhu] | (ii * 256 * 256);
+                                    CG.SW.Index[vertnum] = CG.SW.Index[vertnum] | (ii * 256 * 256);
 
-                                    CG.SW.Blend[huhu, 2] = CG.SWeightsBefore[ii].Weights[hu];
+                                    CG.SW.Blend[vertnum, 2] = CG.SWeightsBefore[ii].Weights[weightnum];
                                     break;
                                 }
                             case 3:
                                 {
-                                    CG.SW.Index[huhu] = CG.SW.Index[huhu] | ((long)ii * 256 * 256 * 256);
+                                    CG.SW.Index[vertnum] = CG.SW.Index[vertnum] | ((long)ii * 256 * 256 * 256);
 
-                                    CG.SW.Blend[huhu, 3] = CG.SWeightsBefore[ii].Weights[hu];
+                                    CG.SW.Blend[vertnum, 3] = CG.SWeightsBefore[ii].Weights[weightnum];
                                     break;
                                 }
                             default:
@@ -569,7 +569,7 @@ namespace Jalvirix
 
 
 
-                        CG.SW.Count[huhu]++;
+                        CG.SW.Count[vertnum]++;
 
                     }
                 }
@@ -639,9 +639,9 @@ namespace Jalvirix
             CG.Writer.WriteLine("AnimationSet");
             CG.Writer.WriteLine(animlen.ToString());
 
-            for (int hoge = 0; hoge < animlen; hoge++)
+            for (int keynum = 0; keynum < animlen; keynum++)
             {
-                CG.CalcAndWriteAnimData(hoge);
+                CG.CalcAndWriteAnimData(keynum);
             }
             //============アニメーションデータ作成ここまで
 
