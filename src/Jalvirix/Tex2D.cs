@@ -397,7 +397,7 @@ namespace Jalvirix
             TexColor = Color.FromArgb(red, green, blue);
             IsChangeStatus = true;
         }
-        public void TexTexColor(Color color)
+        public void SetTexColor(Color color)
         {
             TexColor = color;
             IsChangeStatus = true;
@@ -509,14 +509,14 @@ namespace Jalvirix
             }
             else if (AnimTimeSpan != 0 && IsAlphaAnim == true)
             {
-                float webomi = (float)GV.P_System.GetAllTime() % (AnimTimeSpan * 2.0f);
-                if (webomi < AnimTimeSpan)
+                float cycletime = (float)GV.P_System.GetAllTime() % (AnimTimeSpan * 2.0f);
+                if (cycletime < AnimTimeSpan)
                 {
-                    CurrentAnimTime = webomi;
+                    CurrentAnimTime = cycletime;
                 }
                 else
                 {
-                    CurrentAnimTime = AnimTimeSpan * 2.0f - webomi;
+                    CurrentAnimTime = AnimTimeSpan * 2.0f - cycletime;
                 }
                 alpha_worker = (int)(CurrentAnimTime / AnimTimeSpan * 255.0f);
             }
