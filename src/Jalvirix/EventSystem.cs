@@ -391,7 +391,7 @@ namespace Jalvirix
 			string[] divstr = null;
 			string[] divstr2 = null;
 
-			bool tempbool = true;
+			bool isheader = true;
 
 			Script_V.Tex.Clear();
 			Script_V.Tex = new List<TexData>();
@@ -399,7 +399,7 @@ namespace Jalvirix
 
 			while (tempstring != null)
 			{
-				if (tempbool)
+				if (isheader)
 				{
 					divstr = tempstring.Split(' ');
 					if (divstr[0] == "TexPath")
@@ -426,7 +426,7 @@ namespace Jalvirix
 					}
 					else
 					{
-						tempbool = false;
+						isheader = false;
 					}
 				}
 

@@ -15,7 +15,7 @@ namespace Jalvirix
 		private string DebugMessage = "";
 		private string TempMessage = "";
 		private bool IsCompleteMessageBoxMessage;
-		private int Yellow;
+		private int ColorIndex;
 		private bool IsYajirushi;
 		private bool IsEventMojiFadeOut = true;
 		private string TempEventMoji = "";
@@ -38,11 +38,11 @@ namespace Jalvirix
 		{
 			if (isyellow)
 			{
-				Yellow = 2;
+				ColorIndex = 2;
 			}
 			else
 			{
-				Yellow = 0;
+				ColorIndex = 0;
 			}
 		}
 
@@ -83,8 +83,8 @@ namespace Jalvirix
 			{
 				IsYajirushi = true;
 			}
-			GV.VARIABLE.MainText[Yellow].SetMessage(message, true);
-			GV.VARIABLE.MainText[Yellow + 1].SetMessage(message, true);
+			GV.VARIABLE.MainText[ColorIndex].SetMessage(message, true);
+			GV.VARIABLE.MainText[ColorIndex + 1].SetMessage(message, true);
 		}
 
 		/// <summary>
@@ -93,12 +93,12 @@ namespace Jalvirix
 		/// <returns>メッセージ</returns>
 		public string GetMainMessage()
 		{
-			return GV.VARIABLE.MainText[Yellow].GetMessage();
+			return GV.VARIABLE.MainText[ColorIndex].GetMessage();
 		}
 
 		public int GetColor()
 		{
-			return Yellow;
+			return ColorIndex;
 		}
 
 		/// <summary>
@@ -107,8 +107,8 @@ namespace Jalvirix
 		/// <param name="message">メッセージ</param>
 		public void SetMainMessageNoTimer(string message)
 		{
-			GV.VARIABLE.MainText[Yellow].SetMessage(message, false);
-			GV.VARIABLE.MainText[Yellow + 1].SetMessage(message, false);
+			GV.VARIABLE.MainText[ColorIndex].SetMessage(message, false);
+			GV.VARIABLE.MainText[ColorIndex + 1].SetMessage(message, false);
 		}
 
 		/// <summary>
@@ -117,8 +117,8 @@ namespace Jalvirix
 		/// <param name="isevent">イベントが進行している</param>
 		public void DrawMainMessage(bool isevent)
 		{
-			GV.VARIABLE.MainText[Yellow + 1].Draw();
-			GV.VARIABLE.MainText[Yellow].Draw();
+			GV.VARIABLE.MainText[ColorIndex + 1].Draw();
+			GV.VARIABLE.MainText[ColorIndex].Draw();
 		}
 
 		/// <summary>
@@ -160,9 +160,9 @@ namespace Jalvirix
 		public bool IsMojiDrawFinished()
 		{
 			bool ret = true;
-			if (GV.VARIABLE.MainText[Yellow].IsMojiDrawEnd(true) == false)
+			if (GV.VARIABLE.MainText[ColorIndex].IsMojiDrawEnd(true) == false)
 			{
-				GV.VARIABLE.MainText[Yellow + 1].IsMojiDrawEnd(true);
+				GV.VARIABLE.MainText[ColorIndex + 1].IsMojiDrawEnd(true);
 				ret = false;
 			}
 			return ret;
@@ -171,7 +171,7 @@ namespace Jalvirix
 
 		public bool IsYajirushiDrawOK()
 		{
-			if (GV.VARIABLE.MainText[Yellow].IsMojiDrawEnd(false) && IsYajirushi)
+			if (GV.VARIABLE.MainText[ColorIndex].IsMojiDrawEnd(false) && IsYajirushi)
 				return true;
 			return false;
 		}

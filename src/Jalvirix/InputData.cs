@@ -98,18 +98,18 @@ namespace Jalvirix
                 return;
             }
 
-            Point sentData = new Point();
+            Point cursorPoint = new Point();
 
 
             if (GV.P_Input.GetIsCursolMove())
             {
                 Point p = new Point();
-                Point g = new Point();
+                Point nextcur = new Point();
 
-                sentData = GV.VARIABLE.Window.PointToClient(Cursor.Position);
-                g = GV.P_Input.GetNextCurPosition();
-                int x = g.X - sentData.X;
-                int y = GV.P_Input.GetNextCurPosition().Y - sentData.Y;
+                cursorPoint = GV.VARIABLE.Window.PointToClient(Cursor.Position);
+                nextcur = GV.P_Input.GetNextCurPosition();
+                int x = nextcur.X - cursorPoint.X;
+                int y = GV.P_Input.GetNextCurPosition().Y - cursorPoint.Y;
 
                 double len = Math.Sqrt(x * x + y * y);
 
@@ -123,8 +123,8 @@ namespace Jalvirix
                 }
                 else {
                     len = 50.0 / len;
-                    p.X = (int)(sentData.X + x * len);
-                    p.Y = (int)(sentData.Y + y * len);
+                    p.X = (int)(cursorPoint.X + x * len);
+                    p.Y = (int)(cursorPoint.Y + y * len);
                 }
 
                 GV.P_Input.SetCurPosition(p, false);
@@ -135,7 +135,7 @@ namespace Jalvirix
             {
                 this.MouseStateData = GV.VARIABLE.MouseDevice.CurrentMouseState;
 
-                byte[] bval1 = this.MouseStateData.GetMouseButtons();
+                byte[] buttons = this.MouseStateData.GetMouseButtons();
 
                 GV.P_Input.SetIsMouseButtonCricked(false);
 
@@ -150,12 +150,12 @@ namespace Jalvirix
                     GV.P_Input.SetButtonData(BUTTONDATA.MOUSERIGHT, BUTTONSTATUS.OFF);
                 }
 
-                if (bval1[0] == 0 && GV.P_Input.GetButtonData(BUTTONDATA.MOUSELEFT) == BUTTONSTATUS.OFF)
+                if (buttons[0] == 0 && GV.P_Input.GetButtonData(BUTTONDATA.MOUSELEFT) == BUTTONSTATUS.OFF)
                 {
                     GV.P_Input.SetButtonData(BUTTONDATA.MOUSELEFT, BUTTONSTATUS.OFF);
                 }
 
-                else if(bval1[0] != 0)
+                else if(buttons[0] != 0)
                 {
                     GV.P_Input.SetButtonData(BUTTONDATA.MOUSELEFT, BUTTONSTATUS.ON);
                 }
@@ -166,12 +166,12 @@ namespace Jalvirix
                 }
 
 
-                if (bval1[1] == 0 && GV.P_Input.GetButtonData(BUTTONDATA.MOUSERIGHT) == BUTTONSTATUS.OFF)
+                if (buttons[1] == 0 && GV.P_Input.GetButtonData(BUTTONDATA.MOUSERIGHT) == BUTTONSTATUS.OFF)
                 {
                     GV.P_Input.SetButtonData(BUTTONDATA.MOUSERIGHT, BUTTONSTATUS.OFF);
                 }
 
-                else if (bval1[1] != 0)
+                else if (buttons[1] != 0)
                 {
                     GV.P_Input.SetButtonData(BUTTONDATA.MOUSERIGHT, BUTTONSTATUS.ON);
                 }
@@ -181,8 +181,8 @@ namespace Jalvirix
                     GV.P_Input.SetButtonData(BUTTONDATA.MOUSERIGHT, BUTTONSTATUS.LEFT);
                 }
 
-                sentData = GV.VARIABLE.Window.PointToClient(Cursor.Position);
-                GV.P_Input.SetCurPosition(sentData, false);
+                cursorPoint = GV.VARIABLE.Window.PointToClient(Cursor.Position);
+                GV.P_Input.SetCurPosition(cursorPoint, false);
             }
 
            

@@ -51,13 +51,13 @@ namespace Jalvirix
         /// <param name="height">縦幅</param>
         public void AddLabel(string text, int left, int top, int width, int height)
         {
-            Label textbox = new Label();
-            textbox.Text = text;
-            textbox.Left = left;
-            textbox.Top = top;
-            textbox.Width = width;
-            textbox.Height = height;;
-            this.Controls.Add(textbox);
+            Label label = new Label();
+            label.Text = text;
+            label.Left = left;
+            label.Top = top;
+            label.Width = width;
+            label.Height = height;;
+            this.Controls.Add(label);
         }
         public void AddLabel(Label label, int left, int top, int width, int height)
         {
