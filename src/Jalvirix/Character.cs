@@ -241,7 +241,7 @@ namespace Jalvirix
 				}
 				if(AnimState!=0)
 				{
-					CurrentFrameTime+=(float)GV.P_System.GetDeltaTime(true);
+					CurrentFrameTime+=GV.P_System.GetDeltaTime(true);
 				}
 				if(ParentData.AnimData[CurrentAnimNum].AnimSpeed<=CurrentFrameTime)
 				{

@@ -381,7 +381,7 @@ namespace Jalvirix
                 return -1;
             }
             //タイマ加算
-            CurrentEffectTime += (float)GV.P_System.GetDeltaTime(true);
+            CurrentEffectTime += GV.P_System.GetDeltaTime(true);
             //タイマーマックス値なら変更
             if (EffectData[CurrentEffectNum].UseFrameTime[CurrentEffectFrameNum] <= CurrentEffectTime)
             {

@@ -231,7 +231,7 @@ namespace Jalvirix
 			{
 				if (!IsEventMojiFadeOut)
 				{
-					EventMojiAlpha += ((float)P_System.GetDeltaTime(false) * 400.0f);
+					EventMojiAlpha += (P_System.GetDeltaTime(false) * 400.0f);
 					if (EventMojiAlpha >= 255f)
 					{
 						EventMojiAlpha = 255f;
@@ -241,7 +241,7 @@ namespace Jalvirix
 				}
 				else
 				{
-					EventMojiAlpha -= ((float)P_System.GetDeltaTime(false) * 400.0f);
+					EventMojiAlpha -= (P_System.GetDeltaTime(false) * 400.0f);
 					if (EventMojiAlpha <= 0f)
 					{
 						EventMojiAlpha = 0f;

@@ -64,7 +64,7 @@ namespace Jalvirix
         /// </summary>
         public void Calc()
         {
-            if( this.IsStop == false)  this.CurrentTime += (float)GV.P_System.GetDeltaTime(true);
+            if( this.IsStop == false)  this.CurrentTime += GV.P_System.GetDeltaTime(true);
 
             if( this.CurrentTime >= this.FrameTime[ this.CurrentFrameNum ] ) 
             {

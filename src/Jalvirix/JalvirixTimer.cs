@@ -26,7 +26,7 @@ namespace Jalvirix
         {
             if (this.Flag == true)
             {
-                this.Data += (float)GV.P_System.GetDeltaTime(true) * this.Speed;
+                this.Data += GV.P_System.GetDeltaTime(true) * this.Speed;
 
                 if (this.Data >= this.MaxNum)
                 {
@@ -36,7 +36,7 @@ namespace Jalvirix
             }
             else
             {
-                this.Data -= (float)GV.P_System.GetDeltaTime(true) * this.Speed;
+                this.Data -= GV.P_System.GetDeltaTime(true) * this.Speed;
 
                 if (this.Data <= this.MinNum)
                 {

@@ -102,7 +102,7 @@ namespace Jalvirix
 			this.TexColor = color;
 		}
 		public bool SetAlpahToZero(){
-			this.TexAlpha -= (float)GV.P_System.GetDeltaTime(true)*(float)500;
+			this.TexAlpha -= GV.P_System.GetDeltaTime(true)*500;
 			if( this.TexAlpha < 0 ){
 				this.TexAlpha = 0;
 				return true;
@@ -149,7 +149,7 @@ namespace Jalvirix
 			if( IsEffect == 0 )
 				return resultMat;
 			if( ModelData.AnimSet != null ){
-				EffectAnimTime += ModelData.AnimSet[CurrentUseAnimNum].AnimSpeed * (float)GV.P_System.GetDeltaTime(true)*60;
+				EffectAnimTime += ModelData.AnimSet[CurrentUseAnimNum].AnimSpeed * GV.P_System.GetDeltaTime(true)*60;
 			}else{
 				EffectAnimTime += ModelData.EffectData[CurrentMotionSystemNumber].EffectSpeed;
 			}
@@ -348,7 +348,7 @@ namespace Jalvirix
 			GV.VARIABLE.GraphicDevice.RenderState.CullMode = Cull.None;
 			Matrix matEfc = Matrix.Identity;
 			if( this.MController != null ){
-				MController_FrameTime += (float)GV.P_System.GetDeltaTime(true)*10;
+				MController_FrameTime += GV.P_System.GetDeltaTime(true)*10;
 				bool loop = true;
 				while( loop ){
 					if( MController_FrameTime >= 1){
@@ -510,7 +510,7 @@ namespace Jalvirix
 				baseMat = Matrix.Multiply( effectMatrix, baseMat );
 			}
 			if(LastUseAnimNum != -1 && MaxChangeTime != 0){
-				CurrentChangeTime += (float)GV.P_System.GetDeltaTime(true) / MaxChangeTime;
+				CurrentChangeTime += GV.P_System.GetDeltaTime(true) / MaxChangeTime;
 			}
 			if(LastUseAnimNum != -1 && CurrentChangeTime >= 1){
 				ResetChangeAnimParam();
@@ -540,7 +540,7 @@ namespace Jalvirix
 					return;
 				}
 			}
-			float plusTime = 60 * (float)GV.P_System.GetDeltaTime(true) * model.AnimSet[CurrentUseAnimNum].AnimSpeed;
+			float plusTime = 60 * GV.P_System.GetDeltaTime(true) * model.AnimSet[CurrentUseAnimNum].AnimSpeed;
 			//鍵の番号と時間の計算。基本的に+して時間１超えるごとにキーを－１、キーナンバーを＋１している
 			if( this.LastUseAnimNum == -1 ){
 				this.PlusTime(model.FirstAnimFrame, model , plusTime, ref this.Mat);

@@ -380,7 +380,7 @@ namespace Jalvirix
         /// </summary>
         private void SetWaterUV()
         {
-            WaterAnimTime += (float)GV.P_System.GetDeltaTime(true) * 0.02f;
+            WaterAnimTime += GV.P_System.GetDeltaTime(true) * 0.02f;
 
             if (WaterAnimTime < 1)
             {

@@ -406,15 +406,15 @@ namespace Jalvirix
         /// <summary>位置の変更</summary>
         public void ChangePosition(float x, float y)
         {
-            Posi_X = (float)x;
-            Posi_Y = (float)y;
+            Posi_X = x;
+            Posi_Y = y;
             IsChangeStatus = true;
         }
         /// <summary>位置の変更（複数回呼んだら複数回動く）</summary>
         public void ChangePositionPlus(float dx, float dy)
         {
-            Posi_X += (float)dx;
-            Posi_Y += (float)dy;
+            Posi_X += dx;
+            Posi_Y += dy;
             IsChangeStatus = true;
         }
 
@@ -492,7 +492,7 @@ namespace Jalvirix
             int alpha_worker = 0;
             if (AnimTimeSpan != 0 && IsAlphaAnim == false)
             {
-                CurrentAnimTime += (float)GV.P_System.GetDeltaTime(true);
+                CurrentAnimTime += GV.P_System.GetDeltaTime(true);
                 if (CurrentAnimTime >= AnimTimeSpan)
                 {
                     CurrentAnimTime -= AnimTimeSpan;

@@ -184,7 +184,7 @@ public	class TextDraw : System.IDisposable
 		
 		if (BunkatuMoji != null)
 		{
-			MojiDrawTime += (float)GV.P_System.GetDeltaTime(false);
+			MojiDrawTime += GV.P_System.GetDeltaTime(false);
 			if (MojiDrawTime >= 0.02f || CurrentMojiNum == -1)
 			{
 				CurrentMojiNum++;
@@ -203,7 +203,7 @@ public	class TextDraw : System.IDisposable
 		}
 		else
 		{
-			LastTimer += (float)(GV.P_System.GetDeltaTime(false));
+			LastTimer += GV.P_System.GetDeltaTime(false);
 		}
 
 		string OutMess = SetKaigyou(CurrentSetMessage);

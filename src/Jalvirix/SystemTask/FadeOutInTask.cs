@@ -11,7 +11,7 @@ namespace Jalvirix
         public FadeOutInTask()
         {
             MainFunc = new taskMainFunc[1];
-            MainFunc[(int)0] = new taskMainFunc(Normal_0);
+            MainFunc[0] = new taskMainFunc(Normal_0);
 
             WhiteTex = new Tex2D(0,1,0,0,1024,1024);
             WhiteTex.SetTexUV(0, 1023, 0, 1, 1);
@@ -26,13 +26,13 @@ namespace Jalvirix
             //再設定があった場合反映
             if (GV.VARIABLE.FadeInOutAlpha != -1)
             {
-                CurrentAlpha = (float)GV.VARIABLE.FadeInOutAlpha;
-                BaseAlpha = (float)GV.VARIABLE.FadeInOutAlpha;
+                CurrentAlpha = GV.VARIABLE.FadeInOutAlpha;
+                BaseAlpha = GV.VARIABLE.FadeInOutAlpha;
                 GV.VARIABLE.FadeInOutAlpha = -1;
             }
             if (GV.VARIABLE.FadeInOutStatus == 1)
             {
-                CurrentAlpha -= (float)GV.P_System.GetDeltaTime(false) * (float)500;
+                CurrentAlpha -= GV.P_System.GetDeltaTime(false) * 500;
                 if (CurrentAlpha < 0)
                 {
                     CurrentAlpha = 0;
@@ -41,7 +41,7 @@ namespace Jalvirix
             }
             else if(GV.VARIABLE.FadeInOutStatus == 0)
             {
-                CurrentAlpha += (float)GV.P_System.GetDeltaTime(false) * (float)500;
+                CurrentAlpha += GV.P_System.GetDeltaTime(false) * 500;
                 if (CurrentAlpha > 255)
                 {
                     CurrentAlpha = 255;

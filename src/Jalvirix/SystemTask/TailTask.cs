@@ -12,7 +12,7 @@ namespace Jalvirix
         public TailTask()
         {
             MainFunc = new taskMainFunc[1];
-            MainFunc[(int)0] = new taskMainFunc(Proc_0);
+            MainFunc[0] = new taskMainFunc(Proc_0);
             Message = new TextDraw(false, 12, Color.Red, 0, 0, 150, false);
         }
 

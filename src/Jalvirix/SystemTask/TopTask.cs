@@ -9,7 +9,7 @@ namespace Jalvirix
         public TopTask()
         {
             MainFunc = new taskMainFunc[1];
-            MainFunc[(int)0] = new taskMainFunc(Proc_0);
+            MainFunc[0] = new taskMainFunc(Proc_0);
         }
         public void Proc_0()
         {
