@@ -217,8 +217,7 @@ public class C_object : System.IDisposable
 		EG.GetNextLineCharSet(" ");
 
 		int numframe = int.Parse(EG.CharSet[0]);
-		AnimationSet animset = new AnimationSet();
-		AnimSet.Add(animset);
+		AnimSet.Add(new AnimationSet());
 		int endnum = AnimSet.Count - 1;
 		AnimSet[endnum].AnimData = new Animation[numframe];
 

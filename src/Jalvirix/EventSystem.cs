@@ -405,8 +405,7 @@ namespace Jalvirix
 					if (divstr[0] == "TexPath")
 					{
 						//イベント中に表示される背景Texを登録する
-						TexData tempdata = new TexData(divstr[1],512,512);
-						Script_V.Tex.Add(tempdata);
+						Script_V.Tex.Add(new TexData(divstr[1],512,512));
 						tempstring = SR.ReadLine();
 					}
 					else if (divstr[0] == "Graph")

@@ -81,17 +81,13 @@ namespace Jalvirix
             TopTask.NextTask = TailTask;
             numTask++;
 
-            Render2DTask R2D_Task = new Render2DTask();
-            Add(R2D_Task, TaskType.SYSTEM, SYSTEM_RENDER2D);
+            Add(new Render2DTask(), TaskType.SYSTEM, SYSTEM_RENDER2D);
 
-            MusicTask M_Task = new MusicTask();
-            Add(M_Task, TaskType.SYSTEM, SYSTEM_MUSIC);
+            Add(new MusicTask(), TaskType.SYSTEM, SYSTEM_MUSIC);
 
-            FadeOutInTask FOI_Task = new FadeOutInTask();
-            Add(FOI_Task, TaskType.SYSTEM, SYSTEM_FADEOUTIN);
+            Add(new FadeOutInTask(), TaskType.SYSTEM, SYSTEM_FADEOUTIN);
 
-            EditModeTask EM_Task = new EditModeTask();
-            Add(EM_Task, TaskType.SYSTEM, SYSTEM_EDITMODE);
+            Add(new EditModeTask(), TaskType.SYSTEM, SYSTEM_EDITMODE);
 
             return true;
         }
