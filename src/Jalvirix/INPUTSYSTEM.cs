@@ -802,8 +802,7 @@ namespace Jalvirix
 
 		private Vector3 Convert(Vector4 a)
 		{
-			Vector3 temp = new Vector3(a.X, a.Y, a.Z);
-			return temp;
+			return new Vector3(a.X, a.Y, a.Z);
 		}
 
 
@@ -859,8 +858,7 @@ namespace Jalvirix
 		public Vector2 GetScreenPosiFromWorldPosi(Vector3 worldposi)
 		{
             worldposi.Project(GV.P_Graphic.GetViewPort(), GV.P_Graphic.GetProjMatrix(), GV.P_Graphic.GetViewMatrix(), Matrix.Identity);
-			Vector2 v = new Vector2(worldposi.X, worldposi.Y);
-			return v;
+			return new Vector2(worldposi.X, worldposi.Y);
 		}
 	}
 }

@@ -163,8 +163,7 @@ namespace Jalvirix
         //ボタンの中心位置を返す
         public Point GetCenterPoint()
         {
-            Point point = new Point(Posi_X + Button_Width / 2, Posi_Y + Button_Height / 2);
-            return point;
+            return new Point(Posi_X + Button_Width / 2, Posi_Y + Button_Height / 2);
         }
 
         //表示
