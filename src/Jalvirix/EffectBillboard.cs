@@ -149,16 +149,16 @@ namespace Jalvirix
                      * またこの変化量を一フレームが持つ時間で割り現在のタイマーの値をかけることによって接続が滑らかになる(戒め・あんまりいじらないで)
                      */
                     int a1 = EffectData[effectnum].UseAlpha[0] - EffectData[effectnum].UseAlpha[framenum];
-                    float time2 = EffectData[effectnum].UseFrameTime[framenum];
-                    float d = time / time2;
+                    float frametime = EffectData[effectnum].UseFrameTime[framenum];
+                    float d = time / frametime;
                     current_a = (int)(EffectData[effectnum].UseAlpha[framenum] + a1 * d);
                 }
             }
             else
             {
                 int a1 = EffectData[effectnum].UseAlpha[framenum + 1] - EffectData[effectnum].UseAlpha[framenum];
-                float time2 = EffectData[effectnum].UseFrameTime[framenum];
-                float d = time / time2;
+                float frametime = EffectData[effectnum].UseFrameTime[framenum];
+                float d = time / frametime;
                 current_a = (int)(EffectData[effectnum].UseAlpha[framenum] + a1 * d);
             }
             return current_a;
@@ -188,16 +188,16 @@ namespace Jalvirix
                      * またこの変化量を一フレームが持つ時間で割り現在のタイマーの値をかけることによって接続が滑らかになる(戒め・あんまりいじらないで)
                      */
                     float a1 = EffectData[effectnum].UseScale[0] - EffectData[effectnum].UseScale[framenum];
-                    float time2 = EffectData[effectnum].UseFrameTime[framenum];
-                    float d = time / time2;
+                    float frametime = EffectData[effectnum].UseFrameTime[framenum];
+                    float d = time / frametime;
                     current = EffectData[effectnum].UseScale[framenum] + a1 * d; ;
                 }
             }
             else
             {
                 float a1 = EffectData[effectnum].UseScale[framenum + 1] - EffectData[effectnum].UseScale[framenum];
-                float time2 = EffectData[effectnum].UseFrameTime[framenum];
-                float d = time / time2;
+                float frametime = EffectData[effectnum].UseFrameTime[framenum];
+                float d = time / frametime;
                 current = EffectData[effectnum].UseScale[framenum] + a1 * d; ;
             }
             return current;
@@ -227,20 +227,20 @@ namespace Jalvirix
                      * またこの変化量を一フレームが持つ時間で割り現在のタイマーの値をかけることによって接続が滑らかになる(戒め・あんまりいじらないで)
                      */
                     Vector3 p1 = EffectData[effectnum].UsePosition[0] - EffectData[effectnum].UsePosition[framenum];
-                    float inv_time = EffectData[effectnum].UseFrameTime[framenum];
-                    p1.X = p1.X * (time / inv_time);
-                    p1.Y = p1.Y * (time / inv_time);
-                    p1.Z = p1.Z * (time / inv_time);
+                    float frametime = EffectData[effectnum].UseFrameTime[framenum];
+                    p1.X = p1.X * (time / frametime);
+                    p1.Y = p1.Y * (time / frametime);
+                    p1.Z = p1.Z * (time / frametime);
                     current = EffectData[effectnum].UsePosition[framenum] + p1;
                 }
             }
             else
             {
                 Vector3 p1 = EffectData[effectnum].UsePosition[framenum + 1] - EffectData[effectnum].UsePosition[framenum];
-                float inv_time = EffectData[effectnum].UseFrameTime[framenum];
-                p1.X = p1.X * (time / inv_time);
-                p1.Y = p1.Y * (time / inv_time);
-                p1.Z = p1.Z * (time / inv_time);
+                float frametime = EffectData[effectnum].UseFrameTime[framenum];
+                p1.X = p1.X * (time / frametime);
+                p1.Y = p1.Y * (time / frametime);
+                p1.Z = p1.Z * (time / frametime);
                 current = EffectData[effectnum].UsePosition[framenum] + p1;
             }
             return current;
