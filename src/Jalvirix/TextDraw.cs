@@ -215,18 +215,18 @@ public	class TextDraw : System.IDisposable
 
 		if (IsRightPoint == true)
 		{
-			int kalight;
+			int mojiwidth;
 			switch (Size)
 			{
 				case 13:
-					kalight = 8;
+					mojiwidth = 8;
 					break;
 				default:
-					kalight = 0;
+					mojiwidth = 0;
 					System.Windows.Forms.MessageBox.Show("セットされていない文字幅です：" + Size);
 					break;
 			}
-			DrawPosi_X = Posi_X - OutMess.Length * kalight;
+			DrawPosi_X = Posi_X - OutMess.Length * mojiwidth;
 		}
 
 		if (OrigFont != null)
