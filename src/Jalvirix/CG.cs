@@ -84,8 +84,7 @@ namespace Jalvirix
                     NextCharSet = null; return;
                 }
             }
-            string temp = nextTempString.Replace(bunkatumoji, "@");
-            NextCharSet = temp.Split('@');
+            NextCharSet = nextTempString.Replace(bunkatumoji, "@").Split('@');
 
             while (NextCharSet[0] == "@" || NextCharSet[0] == "" || NextCharSet[0] == " ")
             {

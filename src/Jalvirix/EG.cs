@@ -252,8 +252,7 @@ namespace Jalvirix
                 }
             }
 
-            string StrTemp = EG.nextTempString.Replace(bunkatumoji, "@");
-            EG.NextCharSet = StrTemp.Split('@');
+            EG.NextCharSet = EG.nextTempString.Replace(bunkatumoji, "@").Split('@');
 
             //最初の文字が“@”だったり、" "だったりしたら とばす
             while (EG.NextCharSet[0] == "@" || EG.NextCharSet[0] == "" || EG.NextCharSet[0] == " ")

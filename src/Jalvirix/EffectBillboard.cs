@@ -84,8 +84,7 @@ namespace Jalvirix
             EffectData = new List<EffectFrame>();
             for (int i = 0; i < numeffect; i++)
             {
-                EffectFrame data = new EffectFrame();
-                EffectData.Add(data);
+                EffectData.Add(new EffectFrame());
                 SetEffectData(i);
             }
             SR.Close();

@@ -307,8 +307,7 @@ namespace Jalvirix
                 }
                 else
                 {
-                    int tempnum = EveNum[curpage + 1];
-                    if (tempnum != maxevent)
+                    if (EveNum[curpage + 1] != maxevent)
                     {
                         return true;
                     }

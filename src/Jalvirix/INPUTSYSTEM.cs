@@ -637,9 +637,7 @@ namespace Jalvirix
 
 			//カーソルの位置をとる
 			Plane plane = CalcPlane(v1, v2, v3);
-			Vector3 Vt = Plane.IntersectLine(plane, ZempoCameraPosi, ZempoCameraAt);
-
-			return Vt;
+			return Plane.IntersectLine(plane, ZempoCameraPosi, ZempoCameraAt);
 		}
 
 
@@ -734,8 +732,7 @@ namespace Jalvirix
 			Vector3 nrt3 = new Vector3(right, bottom, 1);
 
 
-			Matrix VP = viewmatrix * projmatrix;
-			Matrix invmatrix = VP;
+			Matrix invmatrix = viewmatrix * projmatrix;
 
 			invmatrix.Invert();
 

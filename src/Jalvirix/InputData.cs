@@ -128,8 +128,7 @@ namespace Jalvirix
                 }
 
                 GV.P_Input.SetCurPosition(p, false);
-                Point q = GV.VARIABLE.Window.PointToScreen(p);
-                Cursor.Position = q;
+                Cursor.Position = GV.VARIABLE.Window.PointToScreen(p);
             }
             else
             {

@@ -170,8 +170,7 @@ namespace Jalvirix
 
         public void AddTextBoxToDataGridView(ref DataGridView grid,  string headertext)
         {
-            DataGridViewTextBoxColumn textbox = new DataGridViewTextBoxColumn();
-            grid.Columns.Add(textbox);
+            grid.Columns.Add(new DataGridViewTextBoxColumn());
             grid.Columns[grid.ColumnCount - 1].HeaderText = headertext;
         }
 

@@ -79,8 +79,7 @@ namespace Jalvirix
         {
             UseGraphNum = new List<int>();
             Sequence = new List<IntarfaceSequence>();
-            IntarfaceController icon = new IntarfaceController();
-            TaskManager.Add(icon,TaskType.SYSTEM, intarface_taskprio);
+            TaskManager.Add(new IntarfaceController(),TaskType.SYSTEM, intarface_taskprio);
         }
         
         public void Dispose()

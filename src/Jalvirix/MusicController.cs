@@ -73,8 +73,7 @@ namespace Jalvirix
         {
             if (IsFadeOut)
             {
-                int vol = Volume - 2;
-                SetVolume(vol);
+                SetVolume(Volume - 2);
                 if (Volume <= 0)
                 {
                     Player.Ctlcontrols.stop();
