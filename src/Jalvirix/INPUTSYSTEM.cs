@@ -684,7 +684,7 @@ namespace Jalvirix
 		/// <param name="range">球状の円柱の大きさ</param>
 		/// <param name="point">交差した地点</param>
 		/// <returns>カーソルが交差したか</returns>
-		public bool IsCursolOnCursol(Vector3 target, float range, ref Vector3 point)
+		public bool IsCursolOnSphere(Vector3 target, float range, ref Vector3 point)
 		{
 			Vector3 origin;
 			origin = GetCursolVector3D();

@@ -310,10 +310,10 @@ namespace RendaVia.Tests
                 Near(0f, point.X); Near(1f, point.Z);
                 Vector3[] aside = { new Vector3(2, 1, 0), new Vector3(4, 1, 0), new Vector3(2, -1, 0), new Vector3(4, -1, 0) };
                 Assert.False(GV.P_Input.IsCursolOnSquare(aside, ref point));
-                Assert.True(GV.P_Input.IsCursolOnCursol(new Vector3(0, 0, 5), 0.5f, ref point));
-                Assert.False(GV.P_Input.IsCursolOnCursol(new Vector3(3, 0, 5), 0.5f, ref point));
+                Assert.True(GV.P_Input.IsCursolOnSphere(new Vector3(0, 0, 5), 0.5f, ref point));
+                Assert.False(GV.P_Input.IsCursolOnSphere(new Vector3(3, 0, 5), 0.5f, ref point));
                 GV.P_Graphic.SetCameraParam(CAMERADATA.POSITION, 500, 0, -10);   // 軸から離れても、レイはカメラから前へ
-                Assert.True(GV.P_Input.IsCursolOnCursol(new Vector3(500, 0, 5), 0.5f, ref point));
+                Assert.True(GV.P_Input.IsCursolOnSphere(new Vector3(500, 0, 5), 0.5f, ref point));
                 GV.P_Graphic.SetCameraParam(CAMERADATA.POSITION, 0, 0, -10);
 
                 GV.P_Input.CalcViewVolume();
