@@ -359,7 +359,7 @@ namespace RendaVia
 						for( int i = 0; i < 2; i ++ ) {
 							for( int j = 0; j < 12; j ++ ) {
 								if( GAMEDATA.S_Data[ CL8G.PlayerSyozoku ].C_Data[ 12 * i + j ].Type != ConstParam.UNIT_NO ) {
-									UnitMarkTex.ChangeUseVertexNum( (int)GAMEDATA.S_Data[ CL8G.PlayerSyozoku ].C_Data[ 12 * i + j ].Type );
+									UnitMarkTex.ChangeUseVertexNum( GAMEDATA.S_Data[ CL8G.PlayerSyozoku ].C_Data[ 12 * i + j ].Type );
 									UnitMarkTex.ChangePosition( 28 + 30 * j, 223 + 39 * i );
 									UnitMarkTex.Draw();
 									UnitMarkWakuTex.ChangePosition( 28 + 30 * j, 223 + 39 * i );

@@ -85,7 +85,7 @@ namespace RendaVia {
 			if(TitleTimer == -1) {
 				TitleTimer = 0;
 			}else {
-				TitleTimer += (float)Jalvirix.GV.P_System.GetDeltaTime(true);
+				TitleTimer += Jalvirix.GV.P_System.GetDeltaTime(true);
 				if(TitleTimer >= 2.8f) {
 					//ロゴ終着時モード変換
 					CL8MC.SetNextMode(MAINMODE.SELECT, 2);

@@ -1718,7 +1718,7 @@ namespace RendaVia
                     bool ok=true;
                     if (CL8G.E_Data.WaitTimer != 0f)
                     {
-                        CL8G.E_Data.WaitTimer -= (float)GV.P_System.GetDeltaTime(true);
+                        CL8G.E_Data.WaitTimer -= GV.P_System.GetDeltaTime(true);
                         if (CL8G.E_Data.WaitTimer <= 0f)
                         {
                             CL8G.E_Data.WaitTimer = 0f;

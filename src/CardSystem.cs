@@ -100,14 +100,14 @@ namespace RendaVia
         /// </summary>
         public CardSystem()
         {
-            TexForNuritubusi = new Jalvirix.Tex2D(2, 1, (float)0, (float)0, (short)32, (short)32);
+            TexForNuritubusi = new Jalvirix.Tex2D(2, 1, 0, 0, 32, 32);
             TexForNuritubusi.SetTexUV(0, (short)(320 + 96), (short)0, (short)32, (short)32);
 
             CardBackTex_Base = new Jalvirix.Tex2D(0, 2, 0, 0, 128, 32);
             CardBackTex_Base.SetTexUV(0, 0, 654, 128, 32);
             CardBackTex_Base.SetTexUV(1, 0, 690, 128, 32);
 
-            TimeGage = new Jalvirix.Tex2D(2, 6, (float)0, (float)0, (short)64, (short)64);
+            TimeGage = new Jalvirix.Tex2D(2, 6, 0, 0, 64, 64);
             for (int i = 0; i < (2); ++i)
             {
                 TimeGage.SetTexUV(i, (short)(860 + 64 * i), (short)(0), (short)64, (short)64);
@@ -123,11 +123,11 @@ namespace RendaVia
 
 
 
-            UnitKyoukaTex = new Jalvirix.Tex2D(2, 2, (float)0, (float)0, (short)16, (short)16);
+            UnitKyoukaTex = new Jalvirix.Tex2D(2, 2, 0, 0, 16, 16);
             UnitKyoukaTex.SetTexUV(0, (short)208, (short)32, (short)16, (short)16);
             UnitKyoukaTex.SetTexUV(1, (short)224, (short)32, (short)16, (short)16);
 
-            CardMarkWakuTex = new Jalvirix.Tex2D(2, 8, (float)0, (float)0, (short)32, (short)32);
+            CardMarkWakuTex = new Jalvirix.Tex2D(2, 8, 0, 0, 32, 32);
             CardMarkWakuTex.SetTexUV(0, (short)0, (short)(0), (short)32, (short)32);
             CardMarkWakuTex.SetTexUV(1, (short)32, (short)(0), (short)32, (short)32);
             CardMarkWakuTex.SetTexUV(2, (short)(32 * 3), (short)0, (short)32, (short)32);
@@ -464,7 +464,7 @@ namespace RendaVia
                     TimeGage.Draw();
 
 
-                    TimeGageBar.SetMaxValue((float)100);
+                    TimeGageBar.SetMaxValue(100);
                     TimeGageBar.SetValue((float)GAMEDATA.S_Data[c_num].C_Data[i].Time);
                     if (GAMEDATA.S_Data[c_num].C_Data[i].Time != 100)
                         TimeGageBar.ChangeUseVertexNum(0);

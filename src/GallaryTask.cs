@@ -208,7 +208,7 @@ namespace RendaVia
         private void DrawListBack(int mode)
         {
             //移動量を増加
-            EventBackTex_Move += (float)GV.P_System.GetDeltaTime(true) * 10;
+            EventBackTex_Move += GV.P_System.GetDeltaTime(true) * 10;
             for (int i = 0; i < 17; i++)
             {
                 for (int j = 0; j < 12; j++)
@@ -227,7 +227,7 @@ namespace RendaVia
         private void DrawEventBack(int mode)//イベント画面用の背景ループを行う。
         {
             //移動量を増加
-            EventBackTex_Move += (float)GV.P_System.GetDeltaTime(true) * 10;
+            EventBackTex_Move += GV.P_System.GetDeltaTime(true) * 10;
             for (int i = 0; i < 17; i++)
             {
                 for (int j = 0; j < 12; j++)

@@ -96,7 +96,7 @@ namespace RendaVia
 
             if (this.AttackTimer != -1)
             {
-                this.AttackTimer += (float)GV.P_System.GetDeltaTime(true);
+                this.AttackTimer += GV.P_System.GetDeltaTime(true);
 
                 if (this.AttackFlag == true)
                 {
@@ -122,7 +122,7 @@ namespace RendaVia
 
             if (this.Timer == -1) return;
 
-            this.Timer += (float)GV.P_System.GetDeltaTime(true);
+            this.Timer += GV.P_System.GetDeltaTime(true);
 
             if (this.Timer < 0.5f)
             {

@@ -85,7 +85,7 @@ namespace RendaVia
         /// <returns>小数データ</returns>
         public static float GetFloat(DDT type, int datanum, int element)
         {
-            return (float)AllData.GetFloatData((int)type, datanum, element);
+            return AllData.GetFloatData((int)type, datanum, element);
         }
 
         /// <summary>

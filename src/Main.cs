@@ -1204,7 +1204,7 @@ namespace RendaVia
                 TextBoxText2.ChangePosition(795, 22);
                 float Num = (GAMEDATA.S_Data[CL8G.PlayerSyozoku].Gijyutu * 10);
                 Num = (float)Math.Floor(Num);
-                float Num2 = (float)Num / 10f;
+                float Num2 = Num / 10f;
 
                 TextBoxText2.SetMessage("技術:" + Num2.ToString(), false);
                 TextBoxText2.Draw();

@@ -244,7 +244,7 @@ namespace RendaVia
             {
                 WakuMax = 0.15f;
             }
-            WakuTimer += (float)Jalvirix.GV.P_System.GetDeltaTime(true);
+            WakuTimer += Jalvirix.GV.P_System.GetDeltaTime(true);
             if (WakuTimer >= WakuMax)
             {
                 if (WakuTimer_Flag == false)
@@ -481,7 +481,7 @@ namespace RendaVia
                         if (GAMEDATA.P_Data[i].IsAttackArea == true
                             && GAMEDATA.P_Data[i].Syozoku != CL8G.PlayerSyozoku)
                         {
-                            GAMEDATA.P_Data[i].WaitTimer_ForAttackWaku -= (float)Jalvirix.GV.P_System.GetDeltaTime(true);
+                            GAMEDATA.P_Data[i].WaitTimer_ForAttackWaku -= Jalvirix.GV.P_System.GetDeltaTime(true);
                             if (WakuTimer_Flag == true)
                             {
                                 curPointMode = 2;
@@ -643,7 +643,7 @@ namespace RendaVia
                         GAMETEXData.UnitMarkTex.Draw();
 
                         //時間経過==============
-                        GAMEDATA.P_Data[i].WaitTimer[j] -= (float)Jalvirix.GV.P_System.GetDeltaTime(true);
+                        GAMEDATA.P_Data[i].WaitTimer[j] -= Jalvirix.GV.P_System.GetDeltaTime(true);
                         if (GAMEDATA.P_Data[i].WaitTimer[j] <= 0)
                         {
                             if (GAMEDATA.P_Data[i].IsNeedAreaClearSound == true)
@@ -930,7 +930,7 @@ namespace RendaVia
 
             if (CurBattleTimer2 < 8)
             {
-                this.CurBattleTimer += (float)Jalvirix.GV.P_System.GetDeltaTime(true);
+                this.CurBattleTimer += Jalvirix.GV.P_System.GetDeltaTime(true);
                 if (this.CurBattleTimer >= 0.04f)
                 {
                     this.CurBattleTimer = 0;
@@ -949,7 +949,7 @@ namespace RendaVia
             }
             else if (CurBattleTimer2 == 8)
             {
-                this.CurBattleTimer += (float)Jalvirix.GV.P_System.GetDeltaTime(true);
+                this.CurBattleTimer += Jalvirix.GV.P_System.GetDeltaTime(true);
                 if (this.CurBattleTimer >= 0.3f)
                 {
                     this.CurBattleTimer = 0;
@@ -958,7 +958,7 @@ namespace RendaVia
             }
             else if (TimerForBonusAttack != -1)
             {
-                this.TimerForBonusAttack += (float)Jalvirix.GV.P_System.GetDeltaTime(false);
+                this.TimerForBonusAttack += Jalvirix.GV.P_System.GetDeltaTime(false);
                 if (TimerForBonusAttack > 3.5f)
                 {
                     CL8MC.SetNextMode(MAINMODE.MAIN_MY, (int)DMAIN_MY.PLAYER_ATTACK);

@@ -145,7 +145,7 @@ namespace RendaVia
 				if(CL8MC.GetCurMMode()!=MAINMODE.MAIN_MY || CL8MC.GetCurSMode()!=10)
 					return;
 
-				CurBattleTimer+=(float)Jalvirix.GV.P_System.GetDeltaTime(true);
+				CurBattleTimer+=Jalvirix.GV.P_System.GetDeltaTime(true);
 
 				if(CurBattleTimer>=0.04f)
 				{
@@ -162,7 +162,7 @@ namespace RendaVia
 			}
 			else if(attack_num!=-1 && attack_num==p_num)
 			{
-				CurBattleTimer+=(float)Jalvirix.GV.P_System.GetDeltaTime(true);
+				CurBattleTimer+=Jalvirix.GV.P_System.GetDeltaTime(true);
 
 				if(CurBattleTimer>=0.04f)
 				{

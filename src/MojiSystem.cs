@@ -88,7 +88,7 @@ namespace RendaVia
       {
         if (((Moji)this.MojiList[i]).Timer != 0)
         {
-          ((Moji)this.MojiList[i]).Timer -= (float)Jalvirix.GV.P_System.GetDeltaTime(true);
+          ((Moji)this.MojiList[i]).Timer -= Jalvirix.GV.P_System.GetDeltaTime(true);
 
           if (((Moji)this.MojiList[i]).Timer <= 0)
           {

@@ -28,7 +28,7 @@ namespace RendaVia
             MAINMODE ma_mode = CL8MC.GetCurMMode();
             MAINMODE ma_mode_next = CL8MC.GetNextMMode();
             int s_mode = CL8MC.GetCurSMode();
-            GAMEDATA.CurEventTime += (float)GV.P_System.GetDeltaTime(true);
+            GAMEDATA.CurEventTime += GV.P_System.GetDeltaTime(true);
             if (GAMEDATA.CurEventTime > 120)
             {
                 GAMEDATA.CurEventTime = 120;
@@ -125,7 +125,7 @@ namespace RendaVia
         {
             if (this.ChangePageTimer < 0)
             {
-                this.ChangePageTimer -= (float)GV.P_System.GetDeltaTime(false);
+                this.ChangePageTimer -= GV.P_System.GetDeltaTime(false);
                 if (this.ChangePageTimer <= -1.5f)
                 {
                     this.ChangePageTimer = 0;
@@ -133,7 +133,7 @@ namespace RendaVia
             }
             else
             {
-                this.FadeOutAlpha += (float)GV.P_System.GetDeltaTime(false) * 300;
+                this.FadeOutAlpha += GV.P_System.GetDeltaTime(false) * 300;
                 if (this.FadeOutAlpha > 255)
                 {
                     this.FadeOutAlpha = 255;
@@ -191,7 +191,7 @@ namespace RendaVia
         }
         public void Opening_FadeOut_3()
         {
-            this.FadeOutAlpha -= (float)GV.P_System.GetDeltaTime(false) * 300;
+            this.FadeOutAlpha -= GV.P_System.GetDeltaTime(false) * 300;
             if (this.FadeOutAlpha <= 0)
             {
                 CL8MC.SetNextMode(MAINMODE.GAMESTART, 0);
@@ -220,7 +220,7 @@ namespace RendaVia
                 }
             }
 
-            this.ChangePageTimer += (float)GV.P_System.GetDeltaTime(true);
+            this.ChangePageTimer += GV.P_System.GetDeltaTime(true);
             if (this.ChangePageTimer > 1.5f)
             {
                 this.ChangePageTimer = 1.5f;

@@ -54,7 +54,7 @@ namespace RendaVia
             {
                 return;
             }
-            this.Timer += (float)GV.P_System.GetDeltaTime(false);
+            this.Timer += GV.P_System.GetDeltaTime(false);
             if (Timer < 1)
             {
                 this.Y_Posi = -32 + (int)(32.0f * (Timer) / 1.0f);
