@@ -38,9 +38,9 @@ namespace RendaVia
             }
 
             InitTaskParam initTaskParam = new InitTaskParam(
-                0, 5, 6, 8, 13,
-                20, 21, 25, 26, 27,
-                30, 31);
+                (int)TaskPrio.SYSTEM_TOP, (int)TaskPrio.SYSTEM_MUSIC, (int)TaskPrio.SYSTEM_RENDER3D, (int)TaskPrio.SYSTEM_SCRIPT3D, (int)TaskPrio.SYSTEM_RENDER2D,
+                (int)TaskPrio.SYSTEM_SCRIPTINTERFACE, (int)TaskPrio.SYSTEM_LOGO, (int)TaskPrio.SYSTEM_MESSAGEBOX, (int)TaskPrio.SYSTEM_FADEOUTIN, (int)TaskPrio.SYSTEM_CURSOLDRAW,
+                (int)TaskPrio.SYSTEM_EDIT, (int)TaskPrio.SYSTEM_TAIL);
 
             string[] initPreLoadPicList = {
                 "cr0.png",
@@ -54,7 +54,7 @@ namespace RendaVia
             };//起動時読み込み
 
             InitTaskSetTask taskSet = new InitTaskSetTask();
-            Jalvirix.GV.GameStart(WIDTH, HEIGHT, true, initTaskParam, initPreLoadPicList, taskSet, 1, null, debugMode, "ほしぞらのマホウ");
+            Jalvirix.GV.GameStart(WIDTH, HEIGHT, true, initTaskParam, initPreLoadPicList, taskSet, (int)TaskPrio.SYSTEM_INITTASK, null, debugMode, "ほしぞらのマホウ");
         }
     }
 

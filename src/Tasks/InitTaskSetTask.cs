@@ -15,22 +15,22 @@ namespace RendaVia
             MD.Load_cd3("data/obj/Param.cd3");
 
             TaskFirst firstTask = new TaskFirst();
-            TaskManager.Add(firstTask, TaskType.SYSTEM, 1);
+            TaskManager.Add(firstTask, TaskType.SYSTEM, (int)TaskPrio.SYSTEM_INITTASK);
 
             //ここに初期タスクを登録
             Jalvirix.DEBUG.DebugTask debugTask = new Jalvirix.DEBUG.DebugTask();
-            Jalvirix.TaskManager.Add(debugTask, TaskType.SYSTEM, 2);
+            Jalvirix.TaskManager.Add(debugTask, TaskType.SYSTEM, (int)TaskPrio.SYSTEM_DEBUG);
 
             CL7SaveAndLoad saveAndLoad = new CL7SaveAndLoad();
-            TaskManager.Add(saveAndLoad, TaskType.GAMEPARTS, 17);
+            TaskManager.Add(saveAndLoad, TaskType.GAMEPARTS, (int)TaskPrio.PRIO_SAVEANDLOAD);
 
             Main mainTask = new Main();
-            TaskManager.Add(mainTask, TaskType.GAMEPARTS, 15);
+            TaskManager.Add(mainTask, TaskType.GAMEPARTS, (int)TaskPrio.PRIO_MAIN);
 
             OpeningEndingController openingEndingMain = new OpeningEndingController();
-            TaskManager.Add(openingEndingMain, TaskType.GAMEPARTS, 16);
+            TaskManager.Add(openingEndingMain, TaskType.GAMEPARTS, (int)TaskPrio.PRIO_CONTROLLER_OPENING);
 
-            TaskManager.Add(new GallaryTask(), TaskType.GAMEPARTS, 18);//PRIO_EVENT_GALLARY
+            TaskManager.Add(new GallaryTask(), TaskType.GAMEPARTS, (int)TaskPrio.PRIO_EVENT_GALLARY);
 
             GV.P_Graphic.LoadInterfaceFile("obj/Interface.txt");
 
