@@ -776,16 +776,16 @@ namespace RendaVia
             {
                 if (calc_card[i].UnitLevel_CardList != 0)
                 {
-                    int setter = MD.GetInt(DDT.UNIT, calc_card[i].Type, 19);
+                    int naisei_type = MD.GetInt(DDT.UNIT, calc_card[i].Type, 19);
                     if (MD.GetInt(DDT.UNIT, calc_card[i].Type, 15) == 4)
                     {//外交ユニット
                         calc_card[i].Time += (int)(4 * rate);
                     }
-                    else if (setter == 1)
+                    else if (naisei_type == 1)
                     {
                         calc_card[i].Time += (int)(30 * rate);
                     }
-                    else if (setter == 2 || setter == 3)
+                    else if (naisei_type == 2 || naisei_type == 3)
                     {
                         calc_card[i].Time += (int)(20 * rate);
                     }
@@ -834,8 +834,8 @@ namespace RendaVia
                 {
                     for (int j = 0; j < ConstParam.POINT_PONUM; j++)
                     {
-                        int setter = MD.GetInt(DDT.UNIT, GAMEDATA.P_Data[i].Card[j].Type, 19);
-                        if (setter == 1 || setter == 3)
+                        int naisei_type = MD.GetInt(DDT.UNIT, GAMEDATA.P_Data[i].Card[j].Type, 19);
+                        if (naisei_type == 1 || naisei_type == 3)
                         {
                             int base_sub_num = 0;
                             if (j == 0)
@@ -844,7 +844,7 @@ namespace RendaVia
                             }
                             if (GAMEDATA.P_Data[i].Card[base_sub_num].Type != ConstParam.UNIT_NO)
                             {
-                                switch (setter)
+                                switch (naisei_type)
                                 {
                                     case 1:
                                         GAMEDATA.P_Data[i].Card[base_sub_num].Seni += 2;
@@ -882,7 +882,7 @@ namespace RendaVia
                                         break;
 
                                     default:
-                                        MessageBox.Show("判定エラーです:SetUnitSeniAtTurnEnd():" + setter);
+                                        MessageBox.Show("判定エラーです:SetUnitSeniAtTurnEnd():" + naisei_type);
                                         break;
                                 }
                             }
@@ -1471,12 +1471,12 @@ namespace RendaVia
             public bool BattleCalc_CalcSupPointUnitBattle(int tar_sub_po, CL8G.EnemyTurn.Order order, int s_num, float bonus_damage_rate)
             {
                 bool against_air = false;
-                bool otokku = false;
+                bool is_base_evasion_target = false;
                 for (int i = 0; i < ConstParam.POINT_PONUM; i++)
                 {
                     if (MD.GetInt(DDT.UNIT, Base_Po.Card[i].Type, 11) == 4) //回避能力対象のユニットが攻撃する側にいる
                     {
-                        otokku = true;
+                        is_base_evasion_target = true;
                     }
                     if (MD.GetInt(DDT.UNIT, Tar_Card[i].Type, 11) == 4) //回避能力対象のユニットが防御する側にいる
                     {
@@ -1519,7 +1519,7 @@ namespace RendaVia
                 {   //一閃状態で空中ユニットでない場合
                     Tar_Damage[tar_sub_po] = (int)((Base_Card.Attack + Base_Card.AddAttack(true)) * bonus_damage_rate); //防御対象ユニットへのダメージ
                 }
-                else if (Tar_Card[tar_sub_po].Status == CardInfo.UnitStatus.TEPPEKI && !otokku) //防御時にダメージがない
+                else if (Tar_Card[tar_sub_po].Status == CardInfo.UnitStatus.TEPPEKI && !is_base_evasion_target) //防御時にダメージがない
                 {
                     Tar_Damage[tar_sub_po] = 0; //防御対象ユニットへのダメージ
                 }

@@ -807,27 +807,27 @@ namespace RendaVia
                     {
                         ri = 1;
                     }
-                    int temahayo = 0;
+                    int naisei_type = 0;
                     if (MD.GetInt(DDT.UNIT, unit1, 15) == ConstParam.HOHEI ||
                         MD.GetInt(DDT.UNIT, unit2, 15) == ConstParam.HOHEI)
                     {
                         //simousabu
-                        temahayo = 1;
+                        naisei_type = 1;
                     }
                     else if (unit1 == ConstParam.UNIT_NO && unit2 == ConstParam.UNIT_NO && calcpoint1[z].DiffenceTarget_Rate >= 1f)
                     {
                         //genzaikoukun
-                        temahayo = 2;
+                        naisei_type = 2;
                     }
                     else if (MD.GetInt(DDT.UNIT, unit1, 15) == ConstParam.KIHEI ||
                             MD.GetInt(DDT.UNIT, unit1, 15) == ConstParam.KISYA)
                     {
-                        temahayo = 3;
+                        naisei_type = 3;
                     }
 
                     for (int u = 0; u < cardlist.Count; u++)
                     {
-                        if (MD.GetInt(DDT.UNIT, cardlist[u].Type, 19) == temahayo && !is_setted[u])
+                        if (MD.GetInt(DDT.UNIT, cardlist[u].Type, 19) == naisei_type && !is_setted[u])
                         {
                             is_calced_pointupnum[z] = true;
                             is_setted[u] = true;
@@ -1006,20 +1006,20 @@ namespace RendaVia
             {
                 for (int z = 0; z < PoList.Count; z++)
                 {
-                    bool nandemonashi1 = true;
+                    bool is_no_unit = true;
                     for (int u = 0; u < ConstParam.POINT_PONUM; u++)
                     {
                         if (GAMEDATA.P_Data[PoList[z].PointNum].Card[u].Type != ConstParam.UNIT_NO)
                         {
-                            nandemonashi1 = false;
+                            is_no_unit = false;
                         }
                     }
-                    bool zunda2 = false;
+                    bool is_unit_not_turnend = false;
                     for (int u = 0; u < ConstParam.POINT_PONUM; u++)
                     {
                         if (!GAMEDATA.P_Data[PoList[z].PointNum].Card[u].IsTurnEnd)
                         {
-                            zunda2 = true;
+                            is_unit_not_turnend = true;
                         }
                     }
 
@@ -1080,7 +1080,7 @@ namespace RendaVia
 
                     bool attackkakutei = false;
                     bool deffencekakutei = false;
-                    if (!nandemonashi1 && zunda2 != false && PoList[z].AttackTarget != ConstParam.NONE)
+                    if (!is_no_unit && is_unit_not_turnend != false && PoList[z].AttackTarget != ConstParam.NONE)
                     {//だれかいるならと攻撃が可能めんならば
                         if (PoList[z].DiffenceTarget == ConstParam.NONE)
                         {//すきめんニコウゲキ
@@ -1096,9 +1096,9 @@ namespace RendaVia
                             attackkakutei = true;
                         }
                     }
-                    else if (!nandemonashi1)
+                    else if (!is_no_unit)
                     {
-                        if (zunda2 && PoList[z].DiffenceTarget != ConstParam.NONE)
+                        if (is_unit_not_turnend && PoList[z].DiffenceTarget != ConstParam.NONE)
                         {
                             if (have_shoyomaru || have_riboruversunitei || maxtime >= 80 || mentai >= 60 || maxtime == 100)
                             {
