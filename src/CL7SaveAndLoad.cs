@@ -88,7 +88,7 @@ namespace RendaVia {
 				TitleTimer += Jalvirix.GV.P_System.GetDeltaTime(true);
 				if(TitleTimer >= 2.8f) {
 					//ロゴ終着時モード変換
-					CL8MC.SetNextMode(MAINMODE.SELECT, 2);
+					CL8MC.SetNextMode(MAINMODE.SELECT, (int)DSELECT.INIT);
 					FuncNumber = 1;
 				}
 			}
@@ -133,17 +133,17 @@ namespace RendaVia {
 				IsInit = true;
 			}
 			//OP→タイトル表示時
-			else if(CL8MC.GetCurMMode()==MAINMODE.SELECT && CL8MC.GetCurSMode()==1) {
+			else if(CL8MC.GetCurMMode()==MAINMODE.SELECT && CL8MC.GetCurSMode()==(int)DSELECT.OPENING) {
 				IsInit = true;
 				IsInit_beforeturn = true;
-				CL8MC.SetNextMode(MAINMODE.SELECT, 0);
+				CL8MC.SetNextMode(MAINMODE.SELECT, (int)DSELECT.TITLELOGO);
 				FuncNumber = 0;
 				Title_0();
 				return;
 			}
 			//関係ないモードなら戻る
 			if(CL8MC.GetCurMMode() != MAINMODE.SELECT) {
-				if(CL8MC.GetNextMMode()==MAINMODE.SELECT && CL8MC.GetNextSMode()==0) {
+				if(CL8MC.GetNextMMode()==MAINMODE.SELECT && CL8MC.GetNextSMode()==(int)DSELECT.TITLELOGO) {
 					FuncNumber = 0;
 					Title_0();
 				}
@@ -245,9 +245,9 @@ namespace RendaVia {
 			if(Jalvirix.GV.P_Input.GetButtonData(Jalvirix.BUTTONDATA.MOUSERIGHT)==Jalvirix.BUTTONSTATUS.LEFT) {
 				
 				if(CL8MC.GetCurSMode()==(int)DSELECT.NANIDO) {
-					CL8MC.SetNextMode(MAINMODE.SELECT, 3);
+					CL8MC.SetNextMode(MAINMODE.SELECT, (int)DSELECT.LOAD);
 				}else {
-					CL8MC.SetNextMode(MAINMODE.SELECT, 2);
+					CL8MC.SetNextMode(MAINMODE.SELECT, (int)DSELECT.INIT);
 				}
 				int BtnNum = 0;
 				switch (CL8MC.GetCurSMode()) {
@@ -284,7 +284,7 @@ namespace RendaVia {
 							case (int)DSELECT.SAVE:
 								SaveLoad.SaveData(i);
 								CL7GG.SelectMainIF.Button[1].SetButtonStatus(Jalvirix.JalvirixButton.ButtonStatus.NORMAL);
-								CL8MC.SetNextMode(MAINMODE.SELECT, 2);
+								CL8MC.SetNextMode(MAINMODE.SELECT, (int)DSELECT.INIT);
 								SaveDataList = SaveLoad.GetSaveDataList();
 								SaveLoad.GetIsHardModeOK();
 								SaveLoad.GetScenarioOK();
@@ -292,7 +292,7 @@ namespace RendaVia {
 							case (int)DSELECT.DELETE:
 								SaveLoad.SaveInitData(i, false);
 								CL7GG.SelectMainIF.Button[2].SetButtonStatus(Jalvirix.JalvirixButton.ButtonStatus.NORMAL);
-								CL8MC.SetNextMode(MAINMODE.SELECT, 2);
+								CL8MC.SetNextMode(MAINMODE.SELECT, (int)DSELECT.INIT);
 								SaveDataList = SaveLoad.GetSaveDataList();
 								SaveLoad.GetIsHardModeOK();
 								SaveLoad.GetScenarioOK();
@@ -309,7 +309,7 @@ namespace RendaVia {
 		public void Func_NANDO_MAIN() {
 			ThirdTex.Draw();
 			if(Jalvirix.GV.P_Input.GetButtonData(Jalvirix.BUTTONDATA.MOUSERIGHT)==Jalvirix.BUTTONSTATUS.LEFT) {
-				CL8MC.SetNextMode(MAINMODE.SELECT, 3);
+				CL8MC.SetNextMode(MAINMODE.SELECT, (int)DSELECT.LOAD);
 				InitLoadDataNum = -1;
 			}
 		}
@@ -393,11 +393,11 @@ namespace RendaVia {
 						}else if(s_mode==DSELECT.SAVE) {
 							SaveLoad.SaveData(i);
 							CL7GG.SelectMainIF.Button[1].SetButtonStatus(Jalvirix.JalvirixButton.ButtonStatus.NORMAL);
-							CL8MC.SetNextMode(MAINMODE.SELECT, 2);
+							CL8MC.SetNextMode(MAINMODE.SELECT, (int)DSELECT.INIT);
 						}else if(s_mode==DSELECT.DELETE) {
 							SaveLoad.SaveInitData(i, false);
 							CL7GG.SelectMainIF.Button[2].SetButtonStatus(Jalvirix.JalvirixButton.ButtonStatus.NORMAL);
-							CL8MC.SetNextMode(MAINMODE.SELECT, 2);
+							CL8MC.SetNextMode(MAINMODE.SELECT, (int)DSELECT.INIT);
 						}else if(s_mode==DSELECT.NANIDO) {
 							//ここで難易度セレクト
 							int SaveGameLevel = SaveLoad.IsHardModeOK[SaveLoad.CurSelectedDataNum];

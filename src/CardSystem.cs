@@ -389,7 +389,7 @@ namespace RendaVia
                 // オプションボタン
                 if (OptionButton.GetButtonStatusAndDraw() == Jalvirix.JalvirixButton.ButtonStatus.CLICK && s == 0 && m_mode == MAINMODE.MAIN_MY)
                 {
-                    CL8MC.SetNextMode(MAINMODE.SELECT, 2); // ボタンクリック
+                    CL8MC.SetNextMode(MAINMODE.SELECT, (int)DSELECT.INIT); // ボタンクリック
                 }
                 // カスタムボタン
                 if (CustomButton.GetButtonStatusAndDraw() == Jalvirix.JalvirixButton.ButtonStatus.CLICK && s == 0 && m_mode == MAINMODE.MAIN_MY)

@@ -244,7 +244,7 @@ namespace RendaVia
         {
             if (GV.P_Input.GetButtonData(BUTTONDATA.MOUSERIGHT) == BUTTONSTATUS.LEFT)
             {
-                CL8MC.SetNextMode(MAINMODE.SELECT, 2);
+                CL8MC.SetNextMode(MAINMODE.SELECT, (int)DSELECT.INIT);
             }
             for (int i = 0; i < GallaryButton.Length; i++)//﻿JalvirixButtonの描画
             {
@@ -377,7 +377,7 @@ namespace RendaVia
         {
             if (GV.P_Input.GetButtonData(BUTTONDATA.MOUSERIGHT) == BUTTONSTATUS.LEFT)
             {
-                CL8MC.SetNextMode(MAINMODE.SELECT, 2);//テクスチャの破棄は遷移する時に行われている
+                CL8MC.SetNextMode(MAINMODE.SELECT, (int)DSELECT.INIT);//テクスチャの破棄は遷移する時に行われている
                 FuncNumber = 0;
             }
             else if (GV.P_Input.GetButtonData(BUTTONDATA.MOUSELEFT) == BUTTONSTATUS.LEFT)
@@ -387,7 +387,7 @@ namespace RendaVia
                 if (AtogakiMessage.Length == CurAtogaki)
                 {
                     CurAtogaki--;
-                    CL8MC.SetNextMode(MAINMODE.SELECT, 2);
+                    CL8MC.SetNextMode(MAINMODE.SELECT, (int)DSELECT.INIT);
                     FuncNumber = 0;
                 }
             }

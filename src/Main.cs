@@ -759,7 +759,7 @@ namespace RendaVia
             CL8G.E_Data.Timer += GV.P_System.GetDeltaTime();
             if (CL8G.E_Data.Timer > 3)
             {
-                CL8MC.SetNextMode(MAINMODE.SELECT, 1);
+                CL8MC.SetNextMode(MAINMODE.SELECT, (int)DSELECT.OPENING);
                 FuncNumber = 0;
                 CL8G.IsEnding = 2;
                 CL8G.E_Data.Timer = -1;

@@ -71,7 +71,7 @@ namespace RendaVia
             {
                 this.FadeOutAlpha = 255;
                 this.CurOpeningBackTexNum = -1;
-                CL8MC.SetNextMode(MAINMODE.SELECT, 0);
+                CL8MC.SetNextMode(MAINMODE.SELECT, (int)DSELECT.TITLELOGO);
                 this.FuncNumber = 0;
                 this.ChangePageTimer = 0;
             }
@@ -267,7 +267,7 @@ namespace RendaVia
             {
                 this.FadeOutAlpha = 255;
                 this.CurOpeningBackTexNum = -1;
-                CL8MC.SetNextMode(MAINMODE.SELECT, 0);
+                CL8MC.SetNextMode(MAINMODE.SELECT, (int)DSELECT.TITLELOGO);
                 this.FuncNumber = 0;
                 this.ChangePageTimer = 0;
                 return;

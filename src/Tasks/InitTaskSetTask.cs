@@ -37,7 +37,7 @@ namespace RendaVia
             //////ゲームの初期化//////
             CL7GG.Init();
             CL8GG.Init();
-            CL8MC.SetNextMode(MAINMODE.SELECT, 2);
+            CL8MC.SetNextMode(MAINMODE.SELECT, (int)DSELECT.INIT);
             GAMEDATA.Init();
             CL8G.ResetForDataLoad();
 
