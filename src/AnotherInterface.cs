@@ -501,7 +501,7 @@ namespace RendaVia
 			}
 			
 			if( CL7G.MapController.TimerForDataLoad != -1f ) {
-				CL7G.MapController.TimerForDataLoad += ( float )GV.P_System.GetDeltaTime( false );
+				CL7G.MapController.TimerForDataLoad += GV.P_System.GetDeltaTime( false );
 				if( CL7G.MapController.TimerForDataLoad >= 3.5f ) {
 					CL7G.MapController.TimerForDataLoad = -1f;
 					CL8G.ScenarioNum = CL8G.NumScenario_Next;

@@ -92,7 +92,7 @@ namespace RendaVia
 					break;
 				
 				case 0:
-					Alpha += ( float )Jalvirix.GV.P_System.GetDeltaTime( true ) * 800;
+					Alpha += Jalvirix.GV.P_System.GetDeltaTime( true ) * 800;
 					if( Alpha >= 0xff ) {
 						Alpha = 0xff;
 						IsCurEvent = 1;
@@ -106,7 +106,7 @@ namespace RendaVia
 					break;
 				
 				case 2:
-					Alpha -= ( float )Jalvirix.GV.P_System.GetDeltaTime( true ) * 800;
+					Alpha -= Jalvirix.GV.P_System.GetDeltaTime( true ) * 800;
 					if( Alpha <= 0 ) {
 						Alpha = 0;
 						CurGraphNum ++;
@@ -139,7 +139,7 @@ namespace RendaVia
 					break;
 				
 				case 3:
-					WaitTimer += ( float )Jalvirix.GV.P_System.GetDeltaTime( true );
+					WaitTimer += Jalvirix.GV.P_System.GetDeltaTime( true );
 					if( WaitTimer >= 0.3f ) {
 						WaitTimer = 0;
 						IsCurEvent = 0;
@@ -147,7 +147,7 @@ namespace RendaVia
 					break;
 				
 				case 4:
-					WaitTimer += ( float )Jalvirix.GV.P_System.GetDeltaTime( true );
+					WaitTimer += Jalvirix.GV.P_System.GetDeltaTime( true );
 					if( WaitTimer >= 1.5f ) {
 						if( CL8G.ScenarioNum != 4 ) {
 							Jalvirix.GV.VARIABLE.MControl.SetDataAndPlay( "data/sound/ashitaetudukusora.mp3", true );
