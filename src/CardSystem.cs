@@ -101,7 +101,7 @@ namespace RendaVia
         public CardSystem()
         {
             TexForNuritubusi = new Jalvirix.Tex2D(2, 1, 0, 0, 32, 32);
-            TexForNuritubusi.SetTexUV(0, (short)(320 + 96), (short)0, (short)32, (short)32);
+            TexForNuritubusi.SetTexUV(0, 320 + 96, 0, 32, 32);
 
             CardBackTex_Base = new Jalvirix.Tex2D(0, 2, 0, 0, 128, 32);
             CardBackTex_Base.SetTexUV(0, 0, 654, 128, 32);
@@ -110,39 +110,39 @@ namespace RendaVia
             TimeGage = new Jalvirix.Tex2D(2, 6, 0, 0, 64, 64);
             for (int i = 0; i < (2); ++i)
             {
-                TimeGage.SetTexUV(i, (short)(860 + 64 * i), (short)(0), (short)64, (short)64);
+                TimeGage.SetTexUV(i, 860 + 64 * i, 0, 64, 64);
             }
             for (int i = 0; i < (2); ++i)
             {
-                TimeGage.SetTexUV(i + 2, (short)(860 + 64 * i), (short)(48), (short)64, (short)64);
+                TimeGage.SetTexUV(i + 2, 860 + 64 * i, 48, 64, 64);
             }
-            TimeGage.SetTexUV(4, (short)860, (short)(96), (short)64, (short)64);
-            TimeGage.SetTexUV(5, (short)924, (short)(96), (short)64, (short)64);
+            TimeGage.SetTexUV(4, 860, 96, 64, 64);
+            TimeGage.SetTexUV(5, 924, 96, 64, 64);
 
 
 
 
 
             UnitKyoukaTex = new Jalvirix.Tex2D(2, 2, 0, 0, 16, 16);
-            UnitKyoukaTex.SetTexUV(0, (short)208, (short)32, (short)16, (short)16);
-            UnitKyoukaTex.SetTexUV(1, (short)224, (short)32, (short)16, (short)16);
+            UnitKyoukaTex.SetTexUV(0, 208, 32, 16, 16);
+            UnitKyoukaTex.SetTexUV(1, 224, 32, 16, 16);
 
             CardMarkWakuTex = new Jalvirix.Tex2D(2, 8, 0, 0, 32, 32);
-            CardMarkWakuTex.SetTexUV(0, (short)0, (short)(0), (short)32, (short)32);
-            CardMarkWakuTex.SetTexUV(1, (short)32, (short)(0), (short)32, (short)32);
-            CardMarkWakuTex.SetTexUV(2, (short)(32 * 3), (short)0, (short)32, (short)32);
-            CardMarkWakuTex.SetTexUV(3, (short)(32 * 6), (short)0, (short)32, (short)32);
-            CardMarkWakuTex.SetTexUV(4, (short)(32 * 7), (short)0, (short)32, (short)32);
-            CardMarkWakuTex.SetTexUV(5, (short)32, (short)0, (short)32, (short)32);
-            CardMarkWakuTex.SetTexUV(6, (short)(32 * 13), (short)0, (short)32, (short)32);
-            CardMarkWakuTex.SetTexUV(7, (short)(32 * 12), (short)0, (short)32, (short)32);
+            CardMarkWakuTex.SetTexUV(0, 0, 0, 32, 32);
+            CardMarkWakuTex.SetTexUV(1, 32, 0, 32, 32);
+            CardMarkWakuTex.SetTexUV(2, 32 * 3, 0, 32, 32);
+            CardMarkWakuTex.SetTexUV(3, 32 * 6, 0, 32, 32);
+            CardMarkWakuTex.SetTexUV(4, 32 * 7, 0, 32, 32);
+            CardMarkWakuTex.SetTexUV(5, 32, 0, 32, 32);
+            CardMarkWakuTex.SetTexUV(6, 32 * 13, 0, 32, 32);
+            CardMarkWakuTex.SetTexUV(7, 32 * 12, 0, 32, 32);
 
 
             //　ここからCardSystemのボタン定義
 
             OptionButton = new Jalvirix.JalvirixButton(0, 915, 596, 128, 32, 74, 21, CL7M.ButtonClickSound);
             OptionButton.SetTexUV(Jalvirix.JalvirixButton.ButtonStatus.NORMAL, 930, 329);
-            OptionButton.SetTexUV(Jalvirix.JalvirixButton.ButtonStatus.NORMAL2, 119, (short)(782));
+            OptionButton.SetTexUV(Jalvirix.JalvirixButton.ButtonStatus.NORMAL2, 119, 782);
             OptionButton.SetTexUV(Jalvirix.JalvirixButton.ButtonStatus.ON, 930, 361);
             OptionButton.SetTexUV(Jalvirix.JalvirixButton.ButtonStatus.DOWN, 930, 361);
             OptionButton.SetTexUV(Jalvirix.JalvirixButton.ButtonStatus.CLICK, 930, 361);
@@ -155,7 +155,7 @@ namespace RendaVia
 
             CustomButton = new Jalvirix.JalvirixButton(0, 888, 564, 128, 32, 95, 20, CL7M.ButtonClickSound);
             CustomButton.SetTexUV(Jalvirix.JalvirixButton.ButtonStatus.NORMAL, 914, 265);
-            CustomButton.SetTexUV(Jalvirix.JalvirixButton.ButtonStatus.NORMAL2, 0, (short)(782));
+            CustomButton.SetTexUV(Jalvirix.JalvirixButton.ButtonStatus.NORMAL2, 0, 782);
             CustomButton.SetTexUV(Jalvirix.JalvirixButton.ButtonStatus.ON, 914, 297);
             CustomButton.SetTexUV(Jalvirix.JalvirixButton.ButtonStatus.DOWN, 914, 297);
             CustomButton.SetTexUV(Jalvirix.JalvirixButton.ButtonStatus.CLICK, 914, 297);
@@ -168,14 +168,14 @@ namespace RendaVia
 
             TurnEndButton = new Jalvirix.JalvirixButton(0, 881, 620, 128, 64, 109, 42, CL7M.ButtonClickSound);
             TurnEndButton.SetTexUV(Jalvirix.JalvirixButton.ButtonStatus.NORMAL, 910, 118);
-            TurnEndButton.SetTexUV(Jalvirix.JalvirixButton.ButtonStatus.NORMAL2, 119, (short)(814));
+            TurnEndButton.SetTexUV(Jalvirix.JalvirixButton.ButtonStatus.NORMAL2, 119, 814);
             TurnEndButton.SetTexUV(Jalvirix.JalvirixButton.ButtonStatus.ON, 910, 193);
             TurnEndButton.SetTexUV(Jalvirix.JalvirixButton.ButtonStatus.DOWN, 910, 193);
             TurnEndButton.SetTexUV(Jalvirix.JalvirixButton.ButtonStatus.CLICK, 910, 193);
             TurnEndButton.ChangeAlpha(200);
             {//ターンエンドボタンのテキスト<インターフェース>
                 Jalvirix.Tex2D wi = new Jalvirix.Tex2D(0, 1, 889, 631, 128, 64);
-                wi.SetTexUV(0, 0, (short)(472), 128, 64);
+                wi.SetTexUV(0, 0, 472, 128, 64);
                 TurnEndButton.SetInterfaceTex(wi);
             }
             //　ここまでCardSystemのボタン定義
@@ -200,7 +200,7 @@ namespace RendaVia
                 c_wi[tate] = new Jalvirix.Tex2D(2, 10, 0, 0, 8, 8);
                 for (int yoko = 0; yoko < 10; ++yoko)
                 {
-                    c_wi[tate].SetTexUV(yoko, (short)(577 + 8 * yoko), (short)(8 * tate), (short)(8), (short)(8));
+                    c_wi[tate].SetTexUV(yoko, 577 + 8 * yoko, 8 * tate, 8, 8);
                 }
                 SuujiSystem[tate] = new Jalvirix.JalvirixSuuji(c_wi[tate], 8, 8, 6);
             }
@@ -215,7 +215,7 @@ namespace RendaVia
             UnitSetSuuji = new Jalvirix.Tex2D(2, 10, 0, 0, 8, 16);
             for (int yoko = 0; yoko < 10; ++yoko)
             {
-                UnitSetSuuji.SetTexUV(yoko, (short)(450 + 8 * yoko), (short)(66), (short)(8), (short)(16));
+                UnitSetSuuji.SetTexUV(yoko, 450 + 8 * yoko, 66, 8, 16);
             }
 
             TimerForWakuColorAnim1 = 0f;
@@ -227,7 +227,7 @@ namespace RendaVia
             SkillMarkTex = new Jalvirix.Tex2D(0, 2, 0f, 0f, 16, 8);
             for (int i = 0; i < (2); ++i)
             {
-                SkillMarkTex.SetTexUV(i, 256, (short)(832 + i * 8), (short)16, (short)8);
+                SkillMarkTex.SetTexUV(i, 256, 832 + i * 8, 16, 8);
             }
         }
         /// <summary>
