@@ -338,10 +338,10 @@ namespace RendaVia
 
             // どの所属をドロー(敵か味方)
             int c_num = CL8G.PlayerSyozoku;
-            CardInfo[] c_money = GAMEDATA.S_Data[CL8G.PlayerSyozoku].C_Data;
+            CardInfo[] c_data = GAMEDATA.S_Data[CL8G.PlayerSyozoku].C_Data;
             if (CL8G.EnemyCardDraw != -1)
             {
-                c_money = GAMEDATA.S_Data[CL8G.EnemyCardDraw].C_Data;
+                c_data = GAMEDATA.S_Data[CL8G.EnemyCardDraw].C_Data;
                 c_num = CL8G.EnemyCardDraw;
             }
 
@@ -430,7 +430,7 @@ namespace RendaVia
 
             for (int i = 0; i < 24; ++i)
             {// カードの表示
-                if (c_money[i].Type != ConstParam.UNIT_NO)
+                if (c_data[i].Type != ConstParam.UNIT_NO)
                 {
                     int c_m = 0;
                     int c_m2 = 0;
@@ -496,20 +496,20 @@ namespace RendaVia
                     GAMETEXData.UnitMarkTex.ChangeUseVertexNum(GAMEDATA.S_Data[c_num].C_Data[i].Type);
                     GAMETEXData.UnitMarkTex.ChangePosition(2 + c_m + 890, i * 47 + c_m2 + 5);
                     GAMETEXData.UnitMarkTex.Draw();
-                    if (GAMEDATA.Skill_UnitInitKoyou[c_money[i].Type] == true)
+                    if (GAMEDATA.Skill_UnitInitKoyou[c_data[i].Type] == true)
                     {
                         //スキルマーク
                         SkillMarkTex.ChangeUseVertexNum(0);
                         SkillMarkTex.ChangePosition(3 + c_m + 890 + 32, i * 47 + c_m2 + 5 + 8);
                         SkillMarkTex.Draw();
                     }
-                    if (GAMEDATA.Skill_UnitLvUp[c_money[i].Type] != -1)
+                    if (GAMEDATA.Skill_UnitLvUp[c_data[i].Type] != -1)
                     {//スキルマーク
                         SkillMarkTex.ChangeUseVertexNum(1);
                         SkillMarkTex.ChangePosition(3 + c_m + 890 + 32, i * 47 + c_m2 + 5 + 3);
                         SkillMarkTex.Draw();
                     }
-                    else if (GAMEDATA.Skill_HojyoSkill[c_money[i].Type] != -1)
+                    else if (GAMEDATA.Skill_HojyoSkill[c_data[i].Type] != -1)
                     {
                         SkillMarkTex.ChangeUseVertexNum(1);
                         SkillMarkTex.ChangePosition(3 + c_m + 890 + 32, i * 47 + c_m2 + 5 + 3);
@@ -599,7 +599,7 @@ namespace RendaVia
                         CardMarkWakuTex.Draw();
                         CardMarkWakuTex.ChangeUseVertexNum(0);
                     }
-                    else if (c_money[i].IsTurnEnd == true && c_money[i].Type != ConstParam.UNIT_NO)
+                    else if (c_data[i].IsTurnEnd == true && c_data[i].Type != ConstParam.UNIT_NO)
                     {
                         CardMarkWakuTex.ChangeUseVertexNum(7);
                         CardMarkWakuTex.ChangeAlpha(255);
