@@ -690,7 +690,7 @@ namespace RendaVia {
 					Data_Seiryoku[i] = "     -";
 				}else {
 					Data_PlayNum_ForData++;
-					string TestString = MD.GetString(DDT.SEIRYOKU,DataInt,19);
+					string TestString = MD.GetString(DDT.SEIRYOKU,DataInt,(int)DSEIRYOKU.SYOURYAKU_NAME);
 					switch (TestString.Length) {
 						case 2:
 							TestString = "    "+TestString;

@@ -1170,7 +1170,7 @@ namespace RendaVia
 
                 SeiryokuSetumeiText.ChangePosition(12, 48);
                 SeiryokuSetumeiText.SetMessage
-                    (MD.GetString(DDT.SEIRYOKU, CL8G.PlayerSyozoku, 18)
+                    (MD.GetString(DDT.SEIRYOKU, CL8G.PlayerSyozoku, (int)DSEIRYOKU.TEXT)
                     + "\n技術値(初期)：" + GAMEDATA.DATA[(int)GAMESEIRYOKUDATA.GIJYUTU][CL8G.PlayerSyozoku, CL8G.ScenarioNum],
                     false);
 

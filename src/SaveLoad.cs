@@ -57,7 +57,7 @@ namespace RendaVia
                 IsRestart[i] = (head[0] != PLAYING);
                 if (head[0] == NODATA) list[i] = "Dt" + (i + 1) + ": No Data";
                 else if (head[0] == CLEAR) list[i] = "Dt" + (i + 1) + ": Clear Data";
-                else list[i] = "Dt" + (i + 1) + ": " + MD.GetString(DDT.SEIRYOKU, head[5], 19) + " " + (head[4] + 1) + "ターン";
+                else list[i] = "Dt" + (i + 1) + ": " + MD.GetString(DDT.SEIRYOKU, head[5], (int)DSEIRYOKU.SYOURYAKU_NAME) + " " + (head[4] + 1) + "ターン";
             }
             return list;
         }
