@@ -375,12 +375,12 @@ namespace RendaVia {
 						}
 						//データ選択画面での画面遷移、ここから
 						if(s_mode==DSELECT.LOAD) {
-							string TestStr;
+							string NoDataStr;
 							string ClearStr;
-							TestStr = "Dt"+(i+1)+": No Data";
+							NoDataStr = "Dt"+(i+1)+": No Data";
 							ClearStr = "Dt"+(i+1)+": Clear Data";
 							//データがない、またはクリア済みの場合は難易度選択へ
-							if(SaveDataList[i]==TestStr || SaveDataList[i]==ClearStr) {
+							if(SaveDataList[i]==NoDataStr || SaveDataList[i]==ClearStr) {
 								InitLoadDataNum = i;
 								SaveLoad.CurSelectedDataNum = i;
 								CL8MC.SetNextMode(MAINMODE.SELECT, (int)DSELECT.NANIDO);
@@ -690,19 +690,19 @@ namespace RendaVia {
 					Data_Seiryoku[i] = "     -";
 				}else {
 					Data_PlayNum_ForData++;
-					string TestString = MD.GetString(DDT.SEIRYOKU,DataInt,(int)DSEIRYOKU.SYOURYAKU_NAME);
-					switch (TestString.Length) {
+					string SeiryokuName = MD.GetString(DDT.SEIRYOKU,DataInt,(int)DSEIRYOKU.SYOURYAKU_NAME);
+					switch (SeiryokuName.Length) {
 						case 2:
-							TestString = "    "+TestString;
+							SeiryokuName = "    "+SeiryokuName;
 							break;
 						case 3:
-							TestString = "   "+TestString;
+							SeiryokuName = "   "+SeiryokuName;
 							break;
 						case 4:
-							TestString = "  "+TestString;
+							SeiryokuName = "  "+SeiryokuName;
 							break;
 						case 5:
-							TestString = " "+TestString;
+							SeiryokuName = " "+SeiryokuName;
 							break;
 						case 6:
 							break;
@@ -710,7 +710,7 @@ namespace RendaVia {
 							System.Windows.Forms.MessageBox.Show("文字数が未実装です");
 							break;
 					}
-					Data_Seiryoku[i] = TestString;
+					Data_Seiryoku[i] = SeiryokuName;
 				}
 			}
 			//---------------------------
