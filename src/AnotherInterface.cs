@@ -524,8 +524,7 @@ namespace RendaVia
 				}
 			}
 			
-			JalvirixButton.ButtonStatus Result = ScenarioChoiseButton[ button_num ].GetButtonStatusAndDraw();
-			switch( Result ) {
+			switch( ScenarioChoiseButton[ button_num ].GetButtonStatusAndDraw() ) {
 				case JalvirixButton.ButtonStatus.ON:
 					CurCursoledSenarioNum = button_num;
 					break;

@@ -362,14 +362,12 @@ namespace RendaVia
             // ボタンの描画(敵のカードを見ていないときのみ)
             DMAIN_MY s = (DMAIN_MY)CL8MC.GetCurSMode();
 
-            int t = CL8MC.GetCurSMode();
-            if (CL8G.EnemyCardDraw == -1 && t == 0 && m_mode == MAINMODE.MAIN_MY)
+            if (CL8G.EnemyCardDraw == -1 && CL8MC.GetCurSMode() == 0 && m_mode == MAINMODE.MAIN_MY)
             {
                 // ターンエンドボタン
                 if (TurnEndButton.GetButtonStatusAndDraw() == Jalvirix.JalvirixButton.ButtonStatus.CLICK && s == 0)
                 {
-                    MAINMODE t_main = CL8MC.GetBeforeMMode();
-                    if (t_main != MAINMODE.MAIN_ENEMY)
+                    if (CL8MC.GetBeforeMMode() != MAINMODE.MAIN_ENEMY)
                     {
                         GAMEDATA.CalcBeforeFrameData();
                         List<int> g_num = GAMEDATA.S_Data[CL8G.PlayerSyozoku].PointNum;

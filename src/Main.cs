@@ -1163,8 +1163,7 @@ namespace RendaVia
                 {
                     MainMessegeText.ChangePosition(9, 19);
                 }
-                string str = "★★ " + MD.GetName(DDT.SEIRYOKU, CL8G.PlayerSyozoku).ToString() + " ★★";
-                MainMessegeText.SetMessage(str, false);
+                MainMessegeText.SetMessage("★★ " + MD.GetName(DDT.SEIRYOKU, CL8G.PlayerSyozoku).ToString() + " ★★", false);
  
                 MainMessegeText.Draw();
 

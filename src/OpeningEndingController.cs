@@ -313,7 +313,7 @@ namespace RendaVia
         public void Select_5()
         {
             MAINMODE ma_mode = CL8MC.GetCurMMode();
-            if ((int)ma_mode == 0)
+            if (ma_mode == MAINMODE.SELECT)
             {
                 this.EventTex_Back.Draw();
                 if (this.EventTex != null)
