@@ -384,7 +384,7 @@ namespace RendaVia
 								if( GAMEDATA.S_Data[ CL8G.PlayerSyozoku ].C_Data[ i ].UnitLevel_CardList == 0 ) {
 									if( GAMEDATA.Skill_UnitInitKoyou[ GAMEDATA.S_Data[ CL8G.PlayerSyozoku ].C_Data[ i ].Type ] ) {
 										GAMEDATA.S_Data[ CL8G.PlayerSyozoku ].C_Data[ i ].LevelSet( 1, true, true, true );
-										GAMEDATA.S_Data[ CL8G.PlayerSyozoku ].C_Data[ i ].Time = 100;
+										GAMEDATA.S_Data[ CL8G.PlayerSyozoku ].C_Data[ i ].Time = ConstParam.CARDTIME_MAX;
 									}
 								}
 							}

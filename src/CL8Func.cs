@@ -813,9 +813,9 @@ namespace RendaVia
                             calc_card[i].Time += (int)(7.5f * GAMEDATA.Skill_Jyunbi_Up_Bonus[1]);
                         }
                     }
-                    if (calc_card[i].Time > 100)
+                    if (calc_card[i].Time > ConstParam.CARDTIME_MAX)
                     {
-                        calc_card[i].Time = 100;
+                        calc_card[i].Time = ConstParam.CARDTIME_MAX;
                     }
                 }
             }
@@ -875,9 +875,9 @@ namespace RendaVia
                                     case 3:
                                         int card_num = GAMEDATA.P_Data[i].Card[base_sub_num].BaseCardListNum;
                                         GAMEDATA.S_Data[s_num].C_Data[card_num].Time += 10;
-                                        if (GAMEDATA.S_Data[s_num].C_Data[card_num].Time > 100)
+                                        if (GAMEDATA.S_Data[s_num].C_Data[card_num].Time > ConstParam.CARDTIME_MAX)
                                         {
-                                            GAMEDATA.S_Data[s_num].C_Data[card_num].Time = 100;
+                                            GAMEDATA.S_Data[s_num].C_Data[card_num].Time = ConstParam.CARDTIME_MAX;
                                         }
                                         break;
 
@@ -962,9 +962,9 @@ namespace RendaVia
                             {
                                 CardInfo change_card = GAMEDATA.S_Data[s_num].C_Data[GAMEDATA.P_Data[po_num].Card[base_sub_num].BaseCardListNum];
                                 change_card.Time += get_hosei;
-                                if (change_card.Time > 100)
+                                if (change_card.Time > ConstParam.CARDTIME_MAX)
                                 {
-                                    change_card.Time = 100;
+                                    change_card.Time = ConstParam.CARDTIME_MAX;
                                 }
                                 if (s_num == CL8G.PlayerSyozoku)
                                 {
@@ -984,9 +984,9 @@ namespace RendaVia
                             {
                                 CardInfo change_card = GAMEDATA.S_Data[s_num].C_Data[GAMEDATA.P_Data[po_num].Card[base_sub_num].BaseCardListNum];
                                 change_card.Time += get_hosei2;
-                                if (change_card.Time > 100)
+                                if (change_card.Time > ConstParam.CARDTIME_MAX)
                                 {
-                                    change_card.Time = 100;
+                                    change_card.Time = ConstParam.CARDTIME_MAX;
                                 }
                                 if (s_num == CL8G.PlayerSyozoku)
                                 {

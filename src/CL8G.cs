@@ -881,7 +881,7 @@ namespace RendaVia
                         continue;
                     if (c_data[S_Data.C_Data[z].CardNum].CurNumUnitSetted >= 1)//ユニットをセットしていたら
                         continue;
-                    if (c_data[S_Data.C_Data[z].CardNum].Time != 100)
+                    if (c_data[S_Data.C_Data[z].CardNum].Time != ConstParam.CARDTIME_MAX)
                         continue;//時間がマックスでなければ
                     cardlist.Add(S_Data.C_Data[z].CardNum);
                     break;
@@ -1091,7 +1091,7 @@ namespace RendaVia
                             attackkakutei = true;
                         }
 
-                        if (have_shoyomaru || have_riboruversunitei || maxtime >= 75 || mentai >= 55 || maxtime == 100)
+                        if (have_shoyomaru || have_riboruversunitei || maxtime >= 75 || mentai >= 55 || maxtime == ConstParam.CARDTIME_MAX)
                         {//あやしげばある場合は攻撃
                             attackkakutei = true;
                         }
@@ -1100,7 +1100,7 @@ namespace RendaVia
                     {
                         if (is_unit_not_turnend && PoList[z].DiffenceTarget != ConstParam.NONE)
                         {
-                            if (have_shoyomaru || have_riboruversunitei || maxtime >= 80 || mentai >= 60 || maxtime == 100)
+                            if (have_shoyomaru || have_riboruversunitei || maxtime >= 80 || mentai >= 60 || maxtime == ConstParam.CARDTIME_MAX)
                             {
                                 deffencekakutei = true;
                             }
@@ -1523,7 +1523,7 @@ namespace RendaVia
                         (GAMEDATA.S_Data[seiryoku].C_Data[gijyutukakuninn].UnitLevel_CardList + 1), true,true, CL8Func.IsPlayer(seiryoku));
                 }
 
-                GAMEDATA.S_Data[seiryoku].C_Data[gijyutukakuninn].Time = 100;
+                GAMEDATA.S_Data[seiryoku].C_Data[gijyutukakuninn].Time = ConstParam.CARDTIME_MAX;
                 GAMEDATA.S_Data[seiryoku].Gijyutu -= GAMEDATA.S_Data[seiryoku].C_Data[gijyutukakuninn].Gijyutu;
                 float uptimer = 1f + GAMEDATA.S_Data[seiryoku].C_Data[gijyutukakuninn].UnitLevel_CardList * 0.5f;
                 GAMEDATA.S_Data[seiryoku].C_Data[gijyutukakuninn].Gijyutu =

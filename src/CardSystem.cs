@@ -449,7 +449,7 @@ namespace RendaVia
                         // 獲得していないユニット
                         TimeGage.ChangeUseVertexNum(3);
                     }
-                    else if (GAMEDATA.S_Data[c_num].C_Data[i].CurNumUnitSetted == 0 && GAMEDATA.S_Data[c_num].C_Data[i].Time == 100)
+                    else if (GAMEDATA.S_Data[c_num].C_Data[i].CurNumUnitSetted == 0 && GAMEDATA.S_Data[c_num].C_Data[i].Time == ConstParam.CARDTIME_MAX)
                     {
                         // ユニット配置可能
                         TimeGage.ChangeUseVertexNum(2);
@@ -462,9 +462,9 @@ namespace RendaVia
                     TimeGage.Draw();
 
 
-                    TimeGageBar.SetMaxValue(100);
+                    TimeGageBar.SetMaxValue(ConstParam.CARDTIME_MAX);
                     TimeGageBar.SetValue((float)GAMEDATA.S_Data[c_num].C_Data[i].Time);
-                    if (GAMEDATA.S_Data[c_num].C_Data[i].Time != 100)
+                    if (GAMEDATA.S_Data[c_num].C_Data[i].Time != ConstParam.CARDTIME_MAX)
                         TimeGageBar.ChangeUseVertexNum(0);
                     else
                         TimeGageBar.ChangeUseVertexNum(1);
@@ -522,7 +522,7 @@ namespace RendaVia
                     {
                         TexForNuritubusi.Draw();
                     }
-                    else if (GAMEDATA.S_Data[c_num].C_Data[i].Time != 100)
+                    else if (GAMEDATA.S_Data[c_num].C_Data[i].Time != ConstParam.CARDTIME_MAX)
                     {
                         TexForNuritubusi.ChangeAlpha(150);
                         TexForNuritubusi.Draw();
@@ -590,7 +590,7 @@ namespace RendaVia
                         CardMarkWakuTex.Draw();
                         CardMarkWakuTex.ChangeUseVertexNum(0);
                     }
-                    else if (GAMEDATA.S_Data[c_num].C_Data[i].CurNumUnitSetted == 0 && GAMEDATA.S_Data[c_num].C_Data[i].Time == 100)
+                    else if (GAMEDATA.S_Data[c_num].C_Data[i].CurNumUnitSetted == 0 && GAMEDATA.S_Data[c_num].C_Data[i].Time == ConstParam.CARDTIME_MAX)
                     {// 配置可能
                         CardMarkWakuTex.ChangeUseVertexNum(3);
                         CardMarkWakuTex.ChangePosition(2 + c_m + 890, i * 47 + c_m2 + 5);

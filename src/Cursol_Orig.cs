@@ -138,7 +138,7 @@ namespace RendaVia
                             }
                             if (CL8G.CurSelectResult.CursoledCard == i &&
                                 GAMEDATA.S_Data[CL8G.PlayerSyozoku].C_Data[i].CurNumUnitSetted == 0 &&
-                                GAMEDATA.S_Data[CL8G.PlayerSyozoku].C_Data[i].Time == 100)
+                                GAMEDATA.S_Data[CL8G.PlayerSyozoku].C_Data[i].Time == ConstParam.CARDTIME_MAX)
                             {
                                 //UNIT_KyB[w|Cĝݎgp\B
                                 if ((GAMEDATA.S_Data[CL8G.PlayerSyozoku].C_Data[i].UnitLevel_CardList != 0) ||

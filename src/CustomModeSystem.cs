@@ -247,7 +247,7 @@ namespace RendaVia
       GAMEDATA.S_Data[CL8G.PlayerSyozoku].Gijyutu -= GAMEDATA.S_Data[CL8G.PlayerSyozoku].C_Data[card_num].Gijyutu;
       GAMEDATA.S_Data[CL8G.PlayerSyozoku].C_Data[card_num].Gijyutu = (int)((MD.GetInt(DDT.UNIT, GAMEDATA.S_Data[CL8G.PlayerSyozoku].C_Data[card_num].Type, 2)) * up);
 
-      GAMEDATA.S_Data[CL8G.PlayerSyozoku].C_Data[card_num].Time = 100;
+      GAMEDATA.S_Data[CL8G.PlayerSyozoku].C_Data[card_num].Time = ConstParam.CARDTIME_MAX;
     }
 
     public void End()

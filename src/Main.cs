@@ -1209,12 +1209,12 @@ namespace RendaVia
                 TextBoxText2.Draw();
 
                 int NameShikiHanteiNum = 0;
-                if (30 - GAMEDATA.Turn < 5)
+                if (ConstParam.TURN_RIMIT - GAMEDATA.Turn < 5)
                 {
                     NameShikiHanteiNum = 1;
                 }
                 TextBoxText3[NameShikiHanteiNum].ChangePosition(567, 2);
-                TextBoxText3[NameShikiHanteiNum].SetMessage(("残り:" + (30 - GAMEDATA.Turn) + "ターン"), false);
+                TextBoxText3[NameShikiHanteiNum].SetMessage(("残り:" + (ConstParam.TURN_RIMIT - GAMEDATA.Turn) + "ターン"), false);
                 TextBoxText3[NameShikiHanteiNum].Draw();
 
                 int DefNum = 25-GAMEDATA.S_Data[CL8G.PlayerSyozoku].PointNum.Count;
