@@ -1525,9 +1525,9 @@ namespace RendaVia
 
                 GAMEDATA.S_Data[seiryoku].C_Data[gijyutukakuninn].Time = ConstParam.CARDTIME_MAX;
                 GAMEDATA.S_Data[seiryoku].Gijyutu -= GAMEDATA.S_Data[seiryoku].C_Data[gijyutukakuninn].Gijyutu;
-                float uptimer = 1f + GAMEDATA.S_Data[seiryoku].C_Data[gijyutukakuninn].UnitLevel_CardList * 0.5f;
+                float up_rate = 1f + GAMEDATA.S_Data[seiryoku].C_Data[gijyutukakuninn].UnitLevel_CardList * 0.5f;
                 GAMEDATA.S_Data[seiryoku].C_Data[gijyutukakuninn].Gijyutu =
-                    (int)(MD.GetInt(DDT.UNIT, GAMEDATA.S_Data[seiryoku].C_Data[gijyutukakuninn].Type, 2) * uptimer);
+                    (int)(MD.GetInt(DDT.UNIT, GAMEDATA.S_Data[seiryoku].C_Data[gijyutukakuninn].Type, 2) * up_rate);
 
                 return false;
             }
