@@ -140,7 +140,7 @@ namespace RendaVia
             LevelSet(level_setted, false, false, CL8Func.IsPlayer(seiryoku));
             LevelSet(level_list, true, false, CL8Func.IsPlayer(seiryoku));
             this.Kyouka = kyouka_hosei;
-            Gijyutu = (int)(MD.GetInt(DDT.UNIT, Type, 2) * (1.0f + (float)UnitLevel_CardList * 0.5f));//技術力
+            Gijyutu = (int)(MD.GetInt(DDT.UNIT, Type, 2) * (1.0f + UnitLevel_CardList * 0.5f));//技術力
         }
 
         /// <summary>
