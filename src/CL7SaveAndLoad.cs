@@ -652,8 +652,8 @@ namespace RendaVia {
 			}
 			//スキル名
 			for(int i=0; i<Data_SkillName.Count; i++) {
-				int MToR = ((int)(i%3));
-				int HToL = ((int)(i/3));
+				int MToR = i%3;
+				int HToL = i/3;
 				int ThisMessageX = x+MToR*189+28;
 				int ThisMessageY = y+HToL*20+229;
 				int CurColorType = 0;
