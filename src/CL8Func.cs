@@ -242,9 +242,9 @@ namespace RendaVia
             {
                 return false;
             }
-            for (int i = 0; i < 4; i++)
+            for (int i = 0; i < ConstParam.LINSETUPOINT_MAX; i++)
             {
-                if (MD.GetInt(DDT.POINT, base_po, 2 + i) == tar_po)
+                if (MD.GetInt(DDT.POINT, base_po, (int)FLC_POINT.LINSETUPOINT_A_2 + i) == tar_po)
                 {
                     return true;
                 }
@@ -449,9 +449,9 @@ namespace RendaVia
                 }
             }
 
-            for (int a = 0; a < 4; a++)
+            for (int a = 0; a < ConstParam.LINSETUPOINT_MAX; a++)
             {
-                int num = MD.GetInt(DDT.POINT, base_po, 2 + a);
+                int num = MD.GetInt(DDT.POINT, base_po, (int)FLC_POINT.LINSETUPOINT_A_2 + a);
                 if (num != -1)
                 {
                     for (int i = 0; i < ConstParam.POINT_PONUM; i++)
@@ -515,9 +515,9 @@ namespace RendaVia
                 }
                 if (IsOnDiplomat)
                 {
-                    for (int b = 0; b < 4; b++)
+                    for (int b = 0; b < ConstParam.LINSETUPOINT_MAX; b++)
                     {
-                        int num = MD.GetInt(DDT.POINT, po_num, 2 + b);
+                        int num = MD.GetInt(DDT.POINT, po_num, (int)FLC_POINT.LINSETUPOINT_A_2 + b);
                         if (num != -1)
                         {//隣接する敵対勢力である
                             if (GAMEDATA.P_Data[num].Syozoku != CL8G.PlayerSyozoku && GAMEDATA.P_Data[num].Syozoku != ConstParam.DOKURITU_SEIRYOKU)
@@ -539,9 +539,9 @@ namespace RendaVia
                         }
                     }
                 }
-                for (int b = 0; b < 4; b++)
+                for (int b = 0; b < ConstParam.LINSETUPOINT_MAX; b++)
                 {   //外交ユニット所属で隣接する勢力のチェック
-                    int num = MD.GetInt(DDT.POINT, po_num, 2 + b);
+                    int num = MD.GetInt(DDT.POINT, po_num, (int)FLC_POINT.LINSETUPOINT_A_2 + b);
                     if (num != -1)
                     {
                         bool IsAdd = true;

@@ -490,9 +490,9 @@ namespace RendaVia
 
                                 if (MD.GetInt(DDT.UNIT, GAMEDATA.P_Data[orderList[i].ToPoint1].Card[orderList[i].ToPoint2].Type, (int)UNIT_DATA.SYUBETSU) == 4)
                                 {
-                                    for (int j = 0; j < 4; j++)
+                                    for (int j = 0; j < ConstParam.LINSETUPOINT_MAX; j++)
                                     {
-                                        int PO = MD.GetInt(DDT.POINT, orderList[i].ToPoint1, 2 + j);
+                                        int PO = MD.GetInt(DDT.POINT, orderList[i].ToPoint1, (int)FLC_POINT.LINSETUPOINT_A_2 + j);
                                         if (PO != -1)
                                         {
                                             if (GAMEDATA.P_Data[PO].Syozoku != s_num && GAMEDATA.P_Data[PO].Syozoku != ConstParam.DOKURITU_SEIRYOKU)

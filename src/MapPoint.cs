@@ -53,8 +53,8 @@ namespace RendaVia
             {
                 MapStatusTex.SetTexUV(i, 32 * (i + 7), 64, 32, 32);
             }
-            P_Rinsetu = new int[4];
-            for (int i = 0; i < 4; i++)
+            P_Rinsetu = new int[ConstParam.LINSETUPOINT_MAX];
+            for (int i = 0; i < ConstParam.LINSETUPOINT_MAX; i++)
             {
                 P_Rinsetu[i] = -1;
             }
@@ -207,13 +207,13 @@ namespace RendaVia
                 CL8Func.CalcDoumeiForPlayer();
             }
 
-            for (int k = 0; k < 4; k++)
+            for (int k = 0; k < ConstParam.LINSETUPOINT_MAX; k++)
             {
                 P_Rinsetu[k] = -1;
             }
             if (CL8G.CurSelectPoint1 != -1 && m_mode == MAINMODE.MAIN_MY)
             {
-                for (int j = 0; j < 4; j++)
+                for (int j = 0; j < ConstParam.LINSETUPOINT_MAX; j++)
                 {
                     if (GAMEDATA.P_Data[CL8G.CurSelectPoint1].Syozoku != CL8G.PlayerSyozoku)
                     {
@@ -223,7 +223,7 @@ namespace RendaVia
                     {
                         break;
                     }
-                    int rinpo = MD.GetInt(DDT.POINT, CL8G.CurSelectPoint1, 2 + j);
+                    int rinpo = MD.GetInt(DDT.POINT, CL8G.CurSelectPoint1, (int)FLC_POINT.LINSETUPOINT_A_2 + j);
                     if (rinpo != -1)
                     {
                         if (GAMEDATA.P_Data[rinpo].Syozoku != CL8G.PlayerSyozoku)
@@ -370,7 +370,7 @@ namespace RendaVia
                     }
                     else
                     {
-                        for (int k = 0; k < 4; k++)
+                        for (int k = 0; k < ConstParam.LINSETUPOINT_MAX; k++)
                         {
                             if (P_Rinsetu[k] == i)
                             {
