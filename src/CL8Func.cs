@@ -432,7 +432,7 @@ namespace RendaVia
             bool slip_check = false;
             if (m_mode != MAINMODE.GAMESTART)
             {//ゲーム開始前はチェックしない
-                slip_check = MD.GetInt(DDT.UNIT, GAMEDATA.P_Data[base_po].Card[base_subpo].Type, 15) == 3;  //空中ユニットのタイプかどうか
+                slip_check = MD.GetInt(DDT.UNIT, GAMEDATA.P_Data[base_po].Card[base_subpo].Type, (int)UNIT_DATA.SYUBETSU) == 3;  //空中ユニットのタイプかどうか
                 if (GAMEDATA.P_Data[base_po].Card[base_subpo].IsAbleAttack(CL8G.PlayerSyozoku))
                 {  //攻撃が可能の場合、スリップ判定をしない
                     slip_check = false;
@@ -508,7 +508,7 @@ namespace RendaVia
                 bool IsOnDiplomat = false;
                 for (int b = 0; b < ConstParam.POINT_PONUM; b++)
                 {
-                    if (MD.GetInt(DDT.UNIT, GAMEDATA.P_Data[po_num].Card[b].Type, 15) == 4)
+                    if (MD.GetInt(DDT.UNIT, GAMEDATA.P_Data[po_num].Card[b].Type, (int)UNIT_DATA.SYUBETSU) == 4)
                     {   //外交担当ユニット
                         IsOnDiplomat = true;
                     }
@@ -550,7 +550,7 @@ namespace RendaVia
                             IsOnDiplomat = false;
                             for (int i = 0; i < ConstParam.POINT_PONUM; i++)
                             {
-                                if (MD.GetInt(DDT.UNIT, GAMEDATA.P_Data[num].Card[i].Type, 15) == 4)
+                                if (MD.GetInt(DDT.UNIT, GAMEDATA.P_Data[num].Card[i].Type, (int)UNIT_DATA.SYUBETSU) == 4)
                                 {
                                     IsOnDiplomat = true;
                                 }
@@ -777,7 +777,7 @@ namespace RendaVia
                 if (calc_card[i].UnitLevel_CardList != 0)
                 {
                     int naisei_type = MD.GetInt(DDT.UNIT, calc_card[i].Type, 19);
-                    if (MD.GetInt(DDT.UNIT, calc_card[i].Type, 15) == 4)
+                    if (MD.GetInt(DDT.UNIT, calc_card[i].Type, (int)UNIT_DATA.SYUBETSU) == 4)
                     {//外交ユニット
                         calc_card[i].Time += (int)(4 * rate);
                     }
@@ -789,7 +789,7 @@ namespace RendaVia
                     {
                         calc_card[i].Time += (int)(20 * rate);
                     }
-                    else if (MD.GetInt(DDT.UNIT, calc_card[i].Type, 15) == 0)
+                    else if (MD.GetInt(DDT.UNIT, calc_card[i].Type, (int)UNIT_DATA.SYUBETSU) == 0)
                     {//陸
                         calc_card[i].Time += (int)((15 + calc_card[i].Hosei) * rate);
                         if (s_num == CL8G.PlayerSyozoku && GAMEDATA.Skill_Jyunbi_Up_Bonus[0] != 0)
@@ -918,9 +918,9 @@ namespace RendaVia
                             gijyutu_up = 1;
                         }
                         GAMEDATA.P_Data[po_num].Gijyutu_ForCalc = gijyutu_up;
-                        if (MD.GetInt(DDT.UNIT, GAMEDATA.P_Data[po_num].Card[base_sub_num].Type, 15) == 0
-                            || MD.GetInt(DDT.UNIT, GAMEDATA.P_Data[po_num].Card[base_sub_num].Type, 15) == 1
-                            || MD.GetInt(DDT.UNIT, GAMEDATA.P_Data[po_num].Card[base_sub_num].Type, 15) == 2)
+                        if (MD.GetInt(DDT.UNIT, GAMEDATA.P_Data[po_num].Card[base_sub_num].Type, (int)UNIT_DATA.SYUBETSU) == 0
+                            || MD.GetInt(DDT.UNIT, GAMEDATA.P_Data[po_num].Card[base_sub_num].Type, (int)UNIT_DATA.SYUBETSU) == 1
+                            || MD.GetInt(DDT.UNIT, GAMEDATA.P_Data[po_num].Card[base_sub_num].Type, (int)UNIT_DATA.SYUBETSU) == 2)
                         {//陸・水・空属性だったら戦意変更
                             GAMEDATA.P_Data[po_num].Card[base_sub_num].Seni += 2;
                             if (GAMEDATA.P_Data[po_num].Card[base_sub_num].Seni > GAMEDATA.P_Data[po_num].Card[base_sub_num].Seni_Max)
@@ -936,9 +936,9 @@ namespace RendaVia
                         break;
                     case 5: //開拓者
                         GAMEDATA.P_Data[po_num].Hatten_ForExpCalc += (int)(8 * rate);
-                        if (MD.GetInt(DDT.UNIT, GAMEDATA.P_Data[po_num].Card[base_sub_num].Type, 15) == 0
-                            || MD.GetInt(DDT.UNIT, GAMEDATA.P_Data[po_num].Card[base_sub_num].Type, 15) == 1
-                            || MD.GetInt(DDT.UNIT, GAMEDATA.P_Data[po_num].Card[base_sub_num].Type, 15) == 2)
+                        if (MD.GetInt(DDT.UNIT, GAMEDATA.P_Data[po_num].Card[base_sub_num].Type, (int)UNIT_DATA.SYUBETSU) == 0
+                            || MD.GetInt(DDT.UNIT, GAMEDATA.P_Data[po_num].Card[base_sub_num].Type, (int)UNIT_DATA.SYUBETSU) == 1
+                            || MD.GetInt(DDT.UNIT, GAMEDATA.P_Data[po_num].Card[base_sub_num].Type, (int)UNIT_DATA.SYUBETSU) == 2)
                         {//陸・水・空属性だったら戦意変更
                             GAMEDATA.P_Data[po_num].Card[base_sub_num].Seni += 1;
                             if (GAMEDATA.P_Data[po_num].Card[base_sub_num].Seni > GAMEDATA.P_Data[po_num].Card[base_sub_num].Seni_Max)
@@ -954,9 +954,9 @@ namespace RendaVia
                         break;
                     case 3:
                         int get_hosei = 16;
-                        if (MD.GetInt(DDT.UNIT, GAMEDATA.P_Data[po_num].Card[base_sub_num].Type, 15) == 0
-                            || MD.GetInt(DDT.UNIT, GAMEDATA.P_Data[po_num].Card[base_sub_num].Type, 15) == 1
-                            || MD.GetInt(DDT.UNIT, GAMEDATA.P_Data[po_num].Card[base_sub_num].Type, 15) == 2)
+                        if (MD.GetInt(DDT.UNIT, GAMEDATA.P_Data[po_num].Card[base_sub_num].Type, (int)UNIT_DATA.SYUBETSU) == 0
+                            || MD.GetInt(DDT.UNIT, GAMEDATA.P_Data[po_num].Card[base_sub_num].Type, (int)UNIT_DATA.SYUBETSU) == 1
+                            || MD.GetInt(DDT.UNIT, GAMEDATA.P_Data[po_num].Card[base_sub_num].Type, (int)UNIT_DATA.SYUBETSU) == 2)
                         {//陸・水・空属性だったら時間変更
                             if (GAMEDATA.P_Data[po_num].Card[base_sub_num].BaseCardListNum >= 0)
                             {
@@ -976,9 +976,9 @@ namespace RendaVia
                         break;
                     case 4:
                         int get_hosei2 = 6;
-                        if (MD.GetInt(DDT.UNIT, GAMEDATA.P_Data[po_num].Card[base_sub_num].Type, 15) == 0
-                            || MD.GetInt(DDT.UNIT, GAMEDATA.P_Data[po_num].Card[base_sub_num].Type, 15) == 1
-                            || MD.GetInt(DDT.UNIT, GAMEDATA.P_Data[po_num].Card[base_sub_num].Type, 15) == 2)
+                        if (MD.GetInt(DDT.UNIT, GAMEDATA.P_Data[po_num].Card[base_sub_num].Type, (int)UNIT_DATA.SYUBETSU) == 0
+                            || MD.GetInt(DDT.UNIT, GAMEDATA.P_Data[po_num].Card[base_sub_num].Type, (int)UNIT_DATA.SYUBETSU) == 1
+                            || MD.GetInt(DDT.UNIT, GAMEDATA.P_Data[po_num].Card[base_sub_num].Type, (int)UNIT_DATA.SYUBETSU) == 2)
                         {//陸・水・空属性だったら時間変更
                             if (GAMEDATA.P_Data[po_num].Card[base_sub_num].BaseCardListNum >= 0)
                             {

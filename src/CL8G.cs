@@ -370,9 +370,9 @@ namespace RendaVia
                 for (int z = 0; z < S_Data.C_Data.Count; z++)
                 {
                     int type = S_Data.C_Data[z].CardType;
-                    if (MD.GetInt(DDT.UNIT, type, 15) == ConstParam.SENSYA)//センシャは後で
+                    if (MD.GetInt(DDT.UNIT, type, (int)UNIT_DATA.SYUBETSU) == ConstParam.SENSYA)//センシャは後で
                         continue;
-                    if (MD.GetInt(DDT.UNIT, type, 15) == 3)//ブヒンも後で
+                    if (MD.GetInt(DDT.UNIT, type, (int)UNIT_DATA.SYUBETSU) == 3)//ブヒンも後で
                         continue;
                     if (cardlist.Count == 0)
                     {
@@ -660,7 +660,7 @@ namespace RendaVia
                 {
                     int level = MD.GetInt(DDT.UNIT, i, 1);
                     int gettype = MD.GetInt(DDT.UNIT, i, 19);
-                    int type = MD.GetInt(DDT.UNIT, i, 15);
+                    int type = MD.GetInt(DDT.UNIT, i, (int)UNIT_DATA.SYUBETSU);
                     if (type == ConstParam.SENSYA) continue;//センシャは先に上で除外
                     if (type == ConstParam.BUHIN) continue;//ブヒンも先に除外
                     if (gettype != 0) continue;//討伐だけ
@@ -717,7 +717,7 @@ namespace RendaVia
                 List<bool> is_calced_pointupnum = new List<bool>();
                 for (int z = 0; z < S_Data.C_Data.Count; z++)
                 {
-                    if (MD.GetInt(DDT.UNIT, S_Data.C_Data[z].CardType, 15) == ConstParam.BUHIN)
+                    if (MD.GetInt(DDT.UNIT, S_Data.C_Data[z].CardType, (int)UNIT_DATA.SYUBETSU) == ConstParam.BUHIN)
                     {
                         cardlist.Add(c_data[S_Data.C_Data[z].CardNum]);
                         is_setted.Add(false);
@@ -808,8 +808,8 @@ namespace RendaVia
                         ri = 1;
                     }
                     int naisei_type = 0;
-                    if (MD.GetInt(DDT.UNIT, unit1, 15) == ConstParam.HOHEI ||
-                        MD.GetInt(DDT.UNIT, unit2, 15) == ConstParam.HOHEI)
+                    if (MD.GetInt(DDT.UNIT, unit1, (int)UNIT_DATA.SYUBETSU) == ConstParam.HOHEI ||
+                        MD.GetInt(DDT.UNIT, unit2, (int)UNIT_DATA.SYUBETSU) == ConstParam.HOHEI)
                     {
                         //simousabu
                         naisei_type = 1;
@@ -819,8 +819,8 @@ namespace RendaVia
                         //genzaikoukun
                         naisei_type = 2;
                     }
-                    else if (MD.GetInt(DDT.UNIT, unit1, 15) == ConstParam.KIHEI ||
-                            MD.GetInt(DDT.UNIT, unit1, 15) == ConstParam.KISYA)
+                    else if (MD.GetInt(DDT.UNIT, unit1, (int)UNIT_DATA.SYUBETSU) == ConstParam.KIHEI ||
+                            MD.GetInt(DDT.UNIT, unit1, (int)UNIT_DATA.SYUBETSU) == ConstParam.KISYA)
                     {
                         naisei_type = 3;
                     }
@@ -868,7 +868,7 @@ namespace RendaVia
                 for (int i = 0; i < ConstParam.CARD_MAX; i++)
                 {
                     CardInfo unit = GAMEDATA.S_Data[seiryoku].C_Data[i];
-                    int type = MD.GetInt(DDT.UNIT, unit.Type, 15);
+                    int type = MD.GetInt(DDT.UNIT, unit.Type, (int)UNIT_DATA.SYUBETSU);
                     if (type == ConstParam.SENSYA && unit.CurNumUnitSetted >= 1)
                     {//設置済みならやめる
                         return;
@@ -877,7 +877,7 @@ namespace RendaVia
 
                 for (int z = 0; z < S_Data.C_Data.Count; z++)
                 {
-                    if (MD.GetInt(DDT.UNIT, S_Data.C_Data[z].CardType, 15) != ConstParam.SENSYA)
+                    if (MD.GetInt(DDT.UNIT, S_Data.C_Data[z].CardType, (int)UNIT_DATA.SYUBETSU) != ConstParam.SENSYA)
                         continue;
                     if (c_data[S_Data.C_Data[z].CardNum].CurNumUnitSetted >= 1)//ユニットをセットしていたら
                         continue;
@@ -1054,7 +1054,7 @@ namespace RendaVia
 
                         if (c_data.IsTurnEnd) continue;
 
-                        int type = MD.GetInt(DDT.UNIT, c_data.Type, 15);
+                        int type = MD.GetInt(DDT.UNIT, c_data.Type, (int)UNIT_DATA.SYUBETSU);
                         if (type == ConstParam.HOHEI || type == ConstParam.KIHEI || type == ConstParam.KISYA)
                         {//ヘイシだった場合
                             if (maxtime < c_data.Time)
@@ -1122,7 +1122,7 @@ namespace RendaVia
                             bool buhinonlyok = true;
                             for (int u = 0; u < ConstParam.POINT_PONUM; u++)
                             {
-                                if (MD.GetInt(DDT.UNIT, PoList[z].UnitType[u], 15) != ConstParam.BUHIN)
+                                if (MD.GetInt(DDT.UNIT, PoList[z].UnitType[u], (int)UNIT_DATA.SYUBETSU) != ConstParam.BUHIN)
                                 {
                                     if (PoList[z].UnitType[u] != ConstParam.UNIT_NO)
                                     {
@@ -1136,7 +1136,7 @@ namespace RendaVia
                                 {
                                     if (PoList[z].UnitType[u] != ConstParam.UNIT_NO && !GAMEDATA.P_Data[PoList[z].PointNum].Card[u].IsTurnEnd)
                                     {
-                                        if (MD.GetInt(DDT.UNIT, PoList[z].UnitType[u], 15) != ConstParam.BUHIN)
+                                        if (MD.GetInt(DDT.UNIT, PoList[z].UnitType[u], (int)UNIT_DATA.SYUBETSU) != ConstParam.BUHIN)
                                         {
                                             int attacksubnum = 0;
                                             int unit1 = GAMEDATA.P_Data[PoList[z].AttackTarget].Card[0].Type;
@@ -1188,7 +1188,7 @@ namespace RendaVia
                             bool buhinonlyok = true;
                             for (int u = 0; u < ConstParam.POINT_PONUM; u++)
                             {
-                                if (MD.GetInt(DDT.UNIT, PoList[z].UnitType[u], 15) != ConstParam.BUHIN)
+                                if (MD.GetInt(DDT.UNIT, PoList[z].UnitType[u], (int)UNIT_DATA.SYUBETSU) != ConstParam.BUHIN)
                                 {
                                     if (PoList[z].UnitType[u] != ConstParam.UNIT_NO)
                                     {
@@ -1224,7 +1224,7 @@ namespace RendaVia
                                 {
                                     if (PoList[z].UnitType[u] != ConstParam.UNIT_NO && !GAMEDATA.P_Data[PoList[z].PointNum].Card[u].IsTurnEnd)
                                     {
-                                        if (MD.GetInt(DDT.UNIT, PoList[z].UnitType[u], 15) != ConstParam.BUHIN)
+                                        if (MD.GetInt(DDT.UNIT, PoList[z].UnitType[u], (int)UNIT_DATA.SYUBETSU) != ConstParam.BUHIN)
                                         {
 
                                             int attacksubnum = 0;
@@ -1309,7 +1309,7 @@ namespace RendaVia
                 {
                     for (int u = 0; u < ConstParam.POINT_PONUM; u++)
                     {
-                        int type = MD.GetInt(DDT.UNIT, PoList[z].UnitType[u], 15);
+                        int type = MD.GetInt(DDT.UNIT, PoList[z].UnitType[u], (int)UNIT_DATA.SYUBETSU);
                         if (type == ConstParam.SENSYA || type == ConstParam.NONE) continue;
                         if (GAMEDATA.P_Data[PoList[z].PointNum].Card[u].IsTurnEnd) continue;
                         if (PoList[z].IsNextEnemyArea() != -1) continue;//あしもとヤグラの場合はのむ
@@ -1390,7 +1390,7 @@ namespace RendaVia
                     bool isfound = false;
                     for (int u = 0; u < ConstParam.POINT_PONUM; u++)
                     {
-                        if (MD.GetInt(DDT.UNIT,GAMEDATA.P_Data[PoList[i].PointNum].Card[u].Type,15)== ConstParam.SENSYA)
+                        if (MD.GetInt(DDT.UNIT,GAMEDATA.P_Data[PoList[i].PointNum].Card[u].Type,(int)UNIT_DATA.SYUBETSU)== ConstParam.SENSYA)
                         {//トウバツがあるなら
                             isfound = true;
                         }
@@ -1427,7 +1427,7 @@ namespace RendaVia
                         isfound = false;
                         for (int u = 0; u < ConstParam.POINT_PONUM; u++)
                         {
-                            if (MD.GetInt(DDT.UNIT, GAMEDATA.P_Data[total_po].Card[u].Type, 15) == ConstParam.SENSYA)
+                            if (MD.GetInt(DDT.UNIT, GAMEDATA.P_Data[total_po].Card[u].Type, (int)UNIT_DATA.SYUBETSU) == ConstParam.SENSYA)
                             {//トウバツがあるなら
                                 isfound = true;
                             }
@@ -1469,7 +1469,7 @@ namespace RendaVia
                 List<int> buhin_gijyutuzumi_list = new List<int>();
                 for (int i = 0; i < c_data.Length; i++)
                 {
-                    int type = MD.GetInt(DDT.UNIT, c_data[i].Type, 15);
+                    int type = MD.GetInt(DDT.UNIT, c_data[i].Type, (int)UNIT_DATA.SYUBETSU);
                     if (c_data[i].Type != ConstParam.UNIT_NO &&
                         type != ConstParam.SENSYA &&
                         c_data[i].UnitLevel_CardList == 0 && 
@@ -1489,14 +1489,14 @@ namespace RendaVia
                     for (int i = 0; i < c_data.Length; i++)
                     {
                         if (c_data[i].Type != ConstParam.UNIT_NO && 
-                            MD.GetInt(DDT.UNIT, c_data[i].Type, 15) != ConstParam.SENSYA &&
-                            MD.GetInt(DDT.UNIT, c_data[i].Type, 15) != ConstParam.BUHIN &&
+                            MD.GetInt(DDT.UNIT, c_data[i].Type, (int)UNIT_DATA.SYUBETSU) != ConstParam.SENSYA &&
+                            MD.GetInt(DDT.UNIT, c_data[i].Type, (int)UNIT_DATA.SYUBETSU) != ConstParam.BUHIN &&
                             c_data[i].UnitLevel_CardList !=50 && 
                             c_data[i].Gijyutu <= GAMEDATA.S_Data[seiryoku].Gijyutu &&
                             c_data[i].CurNumUnitSetted ==0)
                         {
                             if (c_data[i].UnitLevel_CardList < ((int)ConstParam.CARDPOWER.KENKYUU) || 
-                                MD.GetInt(DDT.UNIT,c_data[i].Type, 15) != ConstParam.BUHIN)
+                                MD.GetInt(DDT.UNIT,c_data[i].Type, (int)UNIT_DATA.SYUBETSU) != ConstParam.BUHIN)
                             {//ケンキュウ枠なレベルになっていないし、ブヒンでもないならば
                                 gijyutuzumi_list.Add(i);
                             }

@@ -365,7 +365,7 @@ namespace RendaVia
         /// <returns></returns>
         public bool IsAbleAttack(int seiryoku)
         {
-            int skill_type = MD.GetInt(DDT.UNIT, Type, 15);
+            int skill_type = MD.GetInt(DDT.UNIT, Type, (int)UNIT_DATA.SYUBETSU);
             if (skill_type == 0 || skill_type == (0 | (0 << 1)) || skill_type == ((0 << 1) | 1) || skill_type == (0 | 1) || skill_type == (0 | (1 << 1)) || skill_type == ((1 << 1) | 0))
             {
                 return true;
@@ -393,7 +393,7 @@ namespace RendaVia
             {
                 return;
             }
-            int skill_type = MD.GetInt(DDT.UNIT, Type, 15);
+            int skill_type = MD.GetInt(DDT.UNIT, Type, (int)UNIT_DATA.SYUBETSU);
         }
 
         public int AddAttack(bool isattack)//this.atttackかthis.deffのどちらを返すか。
@@ -602,7 +602,7 @@ namespace RendaVia
                     break;
             }
 
-            if (MD.GetInt(DDT.UNIT, Type, 15) == 4)//1ターン経過する毎に（経時減少）
+            if (MD.GetInt(DDT.UNIT, Type, (int)UNIT_DATA.SYUBETSU) == 4)//1ターン経過する毎に（経時減少）
             {
                 HP -= 1;
                 if (HP <= 0)

@@ -146,13 +146,13 @@ namespace RendaVia
         this.ItemButton[contents_num].SetButtonStatus(Jalvirix.JalvirixButton.ButtonStatus.NOUSE_0);
         costflag = 1;
       }
-      else if( MD.GetInt(DDT.UNIT, GAMEDATA.S_Data[CL8G.PlayerSyozoku].C_Data[contents_num].Type, 15) == 4)
+      else if( MD.GetInt(DDT.UNIT, GAMEDATA.S_Data[CL8G.PlayerSyozoku].C_Data[contents_num].Type, (int)UNIT_DATA.SYUBETSU) == 4)
       {
         //カスタムになる資格のないものチェック
         this.ItemButton[contents_num].SetButtonStatus(Jalvirix.JalvirixButton.ButtonStatus.NOUSE_0);
         costflag = 1;
       }
-      else if (MD.GetInt(DDT.UNIT, GAMEDATA.S_Data[CL8G.PlayerSyozoku].C_Data[contents_num].Type, 15) == 3 &&
+      else if (MD.GetInt(DDT.UNIT, GAMEDATA.S_Data[CL8G.PlayerSyozoku].C_Data[contents_num].Type, (int)UNIT_DATA.SYUBETSU) == 3 &&
                GAMEDATA.S_Data[CL8G.PlayerSyozoku].C_Data[contents_num].UnitLevel_CardList == 1)
       {
         //カスタムになる資格のないものチェック

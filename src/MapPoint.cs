@@ -348,7 +348,7 @@ namespace RendaVia
                     }
                     if (CL8G.CurSelectPoint1 != -1 && CL8G.CurSelectPoint2 != -1)
                     {
-                        if (MD.GetInt(DDT.UNIT, GAMEDATA.P_Data[CL8G.CurSelectPoint1].Card[CL8G.CurSelectPoint2].Type, 15) == (int)UNITTYPE.SPECIAL2)
+                        if (MD.GetInt(DDT.UNIT, GAMEDATA.P_Data[CL8G.CurSelectPoint1].Card[CL8G.CurSelectPoint2].Type, (int)DATA_UNIT.TYPE) == (int)UNITTYPE.SPECIAL2)
                         {//天馬
                             isDoumei = true;
                         }
