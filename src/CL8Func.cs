@@ -289,7 +289,7 @@ namespace RendaVia
                 rate_kansetu_bonus = 1;
             }
             int hantei = 0;
-            calcdata.Base_Seni_Damage = MD.GetInt(DDT.UNIT, calcdata.Base_Card.Type, 13); //戦意
+            calcdata.Base_Seni_Damage = MD.GetInt(DDT.UNIT, calcdata.Base_Card.Type, (int)UNIT_DATA.KOUDOU); //戦意
             if (calcdata.Base_Card.Status == CardInfo.UnitStatus.SOGEKI)
             {
                 calcdata.Base_Seni_Damage--;
@@ -626,9 +626,9 @@ namespace RendaVia
 
             if (!isbonus_attack)
             {
-                base_po.Card[base_subpo].Seni -= MD.GetInt(DDT.UNIT, base_po.Card[base_subpo].Type, 13); //戦闘終了後の計算を行う
+                base_po.Card[base_subpo].Seni -= MD.GetInt(DDT.UNIT, base_po.Card[base_subpo].Type, (int)UNIT_DATA.KOUDOU); //戦闘終了後の計算を行う
             }
-            if (base_po.Card[base_subpo].Seni < MD.GetInt(DDT.UNIT, base_po.Card[base_subpo].Type, 13))
+            if (base_po.Card[base_subpo].Seni < MD.GetInt(DDT.UNIT, base_po.Card[base_subpo].Type, (int)UNIT_DATA.KOUDOU))
             {
                 base_po.Card[base_subpo].IsTurnEnd = true;
             }
@@ -752,8 +752,8 @@ namespace RendaVia
         public static void MoveSet(int from_ponum, int from_sub, int to_ponum, int to_sub)
         {
             GAMEDATA.P_Data[to_ponum].Card[to_sub].SetData(GAMEDATA.P_Data[from_ponum].Card[from_sub], false, GAMEDATA.P_Data[from_ponum].Syozoku);
-            GAMEDATA.P_Data[to_ponum].Card[to_sub].Seni -= MD.GetInt(DDT.UNIT, GAMEDATA.P_Data[to_ponum].Card[to_sub].Type, 13);
-            if (GAMEDATA.P_Data[to_ponum].Card[to_sub].Seni < MD.GetInt(DDT.UNIT, GAMEDATA.P_Data[to_ponum].Card[to_sub].Type, 13))
+            GAMEDATA.P_Data[to_ponum].Card[to_sub].Seni -= MD.GetInt(DDT.UNIT, GAMEDATA.P_Data[to_ponum].Card[to_sub].Type, (int)DATA_UNIT.TENKAIMP);
+            if (GAMEDATA.P_Data[to_ponum].Card[to_sub].Seni < MD.GetInt(DDT.UNIT, GAMEDATA.P_Data[to_ponum].Card[to_sub].Type, (int)DATA_UNIT.TENKAIMP))
             {
                 GAMEDATA.P_Data[to_ponum].Card[to_sub].IsTurnEnd = true;
             }
