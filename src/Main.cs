@@ -90,17 +90,17 @@ namespace RendaVia
             CL7G.SGet_Interface = new SkillGetInfoInterface();//スキル獲得インターフェイス
 
             E_Func = new EnemyTurnFunc[11];
-            E_Func[0] = InitHantei_0;
-            E_Func[1] = MapMove_1;
-            E_Func[2] = GetData_2;
-            E_Func[3] = UnitSet_3;
-            E_Func[4] = AttackedMyPoint_4;
-            E_Func[5] = AttackFunc_5;
-            E_Func[6] = NaiseiFunc_6;
-            E_Func[7] = GameOver_9;
-            E_Func[8] = SeiryokuChange_10;
-            E_Func[9] = Gijyutu_Hyouji_11;
-            E_Func[10] = EndFunc_12;
+            E_Func[(int)ENEMY_TURN.INITHANTEI_0] = InitHantei_0;
+            E_Func[(int)ENEMY_TURN.MAPMOVE_1] = MapMove_1;
+            E_Func[(int)ENEMY_TURN.GETDATA_2] = GetData_2;
+            E_Func[(int)ENEMY_TURN.UNITSET_3] = UnitSet_3;
+            E_Func[(int)ENEMY_TURN.ATTACKEDMYPOINT_4] = AttackedMyPoint_4;
+            E_Func[(int)ENEMY_TURN.ATTACK_5] = AttackFunc_5;
+            E_Func[(int)ENEMY_TURN.NAISEI_6] = NaiseiFunc_6;
+            E_Func[(int)ENEMY_TURN.GAMEOVER_9] = GameOver_9;
+            E_Func[(int)ENEMY_TURN.SEIRYOKUCHANGE_10] = SeiryokuChange_10;
+            E_Func[(int)ENEMY_TURN.GIJYUTU_RESULT_11] = Gijyutu_Hyouji_11;
+            E_Func[(int)ENEMY_TURN.ENDFUNC_12] = EndFunc_12;
 
             //メインメッセージの背景
             MainMessageBackTex = new Tex2D(0, (int)LAYER_KIND.INFO, -2, 632, 512, 32);
