@@ -1563,7 +1563,7 @@ namespace RendaVia
                     Tar_Card[tar_sub_po].Status = CardInfo.UnitStatus.KONRAN;
                     Tar_Card[tar_sub_po].IsTurnEnd = true;
                     CL7G.MojiController.DeleteMoji(order.ToPoint1, order.ToPoint2);
-                    CL7G.MojiController.SetMoji(0, order.ToPoint1, order.ToPoint2);
+                    CL7G.MojiController.SetMoji((int)CL7TranslateMojiGameOP.KONRAN, order.ToPoint1, order.ToPoint2);
                     Tar_Seni_Damage[tar_sub_po] = Tar_Seni[tar_sub_po];
                     Tar_Seni[tar_sub_po] = 0;
                 }

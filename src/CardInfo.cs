@@ -473,13 +473,13 @@ namespace RendaVia
                     if (JalvirixFunc.GetRandomNum(0, 10) >= skill_rate)
                     {
                         Status = UnitStatus.KYOUKOU;
-                        CL7G.MojiController.SetMoji(1, po_num, sub_num);
+                        CL7G.MojiController.SetMoji((int)CL7TranslateMojiGameOP.MOVE_KYOUKOU, po_num, sub_num);
                         moji = false;
                     }
                     if (isstrong && moji)
                     {
                         Status = UnitStatus.KYOUKOU;
-                        CL7G.MojiController.SetMoji(1, po_num, sub_num);
+                        CL7G.MojiController.SetMoji((int)CL7TranslateMojiGameOP.MOVE_KYOUKOU, po_num, sub_num);
                         if (GAMEDATA.P_Data[po_num].Syozoku == CL8G.PlayerSyozoku)
                         {
                             GAMEDATA.P_Data[po_num].Effect[sub_num].SetNaiseiKoukaData(3);
@@ -491,13 +491,13 @@ namespace RendaVia
                     if (JalvirixFunc.GetRandomNum(0, 10) >= skill_rate)
                     {
                         Status = UnitStatus.ISSEN;
-                        CL7G.MojiController.SetMoji(3, po_num, sub_num);
+                        CL7G.MojiController.SetMoji((int)CL7TranslateMojiGameOP.MOVE_ISSEN, po_num, sub_num);
                         moji = false;
                     }
                     if (isstrong && moji)
                     {
                         Status = UnitStatus.ISSEN;
-                        CL7G.MojiController.SetMoji(3, po_num, sub_num);
+                        CL7G.MojiController.SetMoji((int)CL7TranslateMojiGameOP.MOVE_ISSEN, po_num, sub_num);
                         if (GAMEDATA.P_Data[po_num].Syozoku == CL8G.PlayerSyozoku)
                         {
                             GAMEDATA.P_Data[po_num].Effect[sub_num].SetNaiseiKoukaData(3);
@@ -510,13 +510,13 @@ namespace RendaVia
                     if (JalvirixFunc.GetRandomNum(0, 10) >= skill_rate)
                     {
                         Status = UnitStatus.TEPPEKI;
-                        CL7G.MojiController.SetMoji(4, po_num, sub_num);
+                        CL7G.MojiController.SetMoji((int)CL7TranslateMojiGameOP.MOVE_TEPPEKI, po_num, sub_num);
                         moji = false;
                     }
                     if (isstrong && moji)
                     {
                         Status = UnitStatus.TEPPEKI;
-                        CL7G.MojiController.SetMoji(4, po_num, sub_num);
+                        CL7G.MojiController.SetMoji((int)CL7TranslateMojiGameOP.MOVE_TEPPEKI, po_num, sub_num);
                         if (GAMEDATA.P_Data[po_num].Syozoku == CL8G.PlayerSyozoku)
                         {
                             GAMEDATA.P_Data[po_num].Effect[sub_num].SetNaiseiKoukaData(3);
@@ -528,13 +528,13 @@ namespace RendaVia
                     if (JalvirixFunc.GetRandomNum(0, 10) >= skill_rate)
                     {
                         Status = UnitStatus.SOGEKI;
-                        CL7G.MojiController.SetMoji(5, po_num, sub_num);
+                        CL7G.MojiController.SetMoji((int)CL7TranslateMojiGameOP.MOVE_SOGEKI, po_num, sub_num);
                         moji = false;
                     }
                     if (isstrong && moji)
                     {
                         Status = UnitStatus.SOGEKI;
-                        CL7G.MojiController.SetMoji(5, po_num, sub_num);
+                        CL7G.MojiController.SetMoji((int)CL7TranslateMojiGameOP.MOVE_SOGEKI, po_num, sub_num);
                         if (GAMEDATA.P_Data[po_num].Syozoku == CL8G.PlayerSyozoku)
                         {
                             GAMEDATA.P_Data[po_num].Effect[sub_num].SetNaiseiKoukaData(3);
