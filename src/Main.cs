@@ -455,7 +455,7 @@ namespace RendaVia
 
                 switch (CL8G.E_Data.OrderList[i].Type)
                 {
-                    case 0://支配解除ユニットセット
+                    case (int)ORDERTYPE.CARDSET_0://支配解除ユニットセット
                         {
                             if (s_num == ConstParam.DOKURITU_SEIRYOKU && GAMEDATA.Turn <= 1)
                             {
@@ -518,27 +518,27 @@ namespace RendaVia
                             }
                             break;
                         }
-                    case 1://移動
+                    case (int)ORDERTYPE.UNITMOVE_1://移動
 
                         if (GAMEDATA.P_Data[orderList[i].BasePoint1].Card[orderList[i].BasePoint2].Status == CardInfo.UnitStatus.KYOUKOU)
                         {
-                            CL7G.MojiController.SetMoji(1, orderList[i].ToPoint1, orderList[i].ToPoint2);
+                            CL7G.MojiController.SetMoji((int)CL7TranslateMojiGameOP.MOVE_KYOUKOU, orderList[i].ToPoint1, orderList[i].ToPoint2);
                         }
                         else if (GAMEDATA.P_Data[orderList[i].BasePoint1].Card[orderList[i].BasePoint2].Status == CardInfo.UnitStatus.SYUNSOKU)
                         {
-                            CL7G.MojiController.SetMoji(2, orderList[i].ToPoint1, orderList[i].ToPoint2);
+                            CL7G.MojiController.SetMoji((int)CL7TranslateMojiGameOP.MOVE_SYUNSOKU, orderList[i].ToPoint1, orderList[i].ToPoint2);
                         }
                         else if (GAMEDATA.P_Data[orderList[i].BasePoint1].Card[orderList[i].BasePoint2].Status == CardInfo.UnitStatus.ISSEN)
                         {
-                            CL7G.MojiController.SetMoji(3, orderList[i].ToPoint1, orderList[i].ToPoint2);
+                            CL7G.MojiController.SetMoji((int)CL7TranslateMojiGameOP.MOVE_ISSEN, orderList[i].ToPoint1, orderList[i].ToPoint2);
                         }
                         else if (GAMEDATA.P_Data[orderList[i].BasePoint1].Card[orderList[i].BasePoint2].Status == CardInfo.UnitStatus.TEPPEKI)
                         {
-                            CL7G.MojiController.SetMoji(4, orderList[i].ToPoint1, orderList[i].ToPoint2);
+                            CL7G.MojiController.SetMoji((int)CL7TranslateMojiGameOP.MOVE_TEPPEKI, orderList[i].ToPoint1, orderList[i].ToPoint2);
                         }
                         else if (GAMEDATA.P_Data[orderList[i].BasePoint1].Card[orderList[i].BasePoint2].Status == CardInfo.UnitStatus.SOGEKI)
                         {
-                            CL7G.MojiController.SetMoji(5, orderList[i].ToPoint1, orderList[i].ToPoint2);
+                            CL7G.MojiController.SetMoji((int)CL7TranslateMojiGameOP.MOVE_SOGEKI, orderList[i].ToPoint1, orderList[i].ToPoint2);
                         }
 
                         CL7G.MojiController.DeleteMoji(orderList[i].BasePoint1, orderList[i].BasePoint2);
@@ -546,7 +546,7 @@ namespace RendaVia
                         CL8Func.MoveSet(orderList[i].BasePoint1, orderList[i].BasePoint2, orderList[i].ToPoint1, orderList[i].ToPoint2);
                         break;
 
-                    case 2://ポイント攻撃
+                    case (int)ORDERTYPE.ATTACK_2://ポイント攻撃
                         {
                             bool DouboSeiryokuFlag = false;
                             for (int j = 0; j < CL8G.E_Data.DoumeiSeiryokuList.Count; j++)
@@ -598,7 +598,7 @@ namespace RendaVia
                             break;
                         }
 
-                    case 5://初期配置
+                    case (int)ORDERTYPE.SETYAMIUNIT_5://初期配置
                         {
                             if (GAMEDATA.P_Data[orderList[i].ToPoint1].Card[orderList[i].ToPoint2].Type != ConstParam.UNIT_NO)
                             {
