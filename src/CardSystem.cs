@@ -309,7 +309,7 @@ namespace RendaVia
                     {// CL8G.EnemyCardDrawの初期化
                         CL8G.EnemyCardDraw = -1;
                     }
-                    if (CL8MC.GetCurSMode() == 3 || CL8MC.GetCurMMode() == MAINMODE.MAIN_MY)
+                    if (CL8MC.GetCurSMode() == (int)DMAIN_MY.UNIT_CUSTOM || CL8MC.GetCurMMode() == MAINMODE.MAIN_MY)
                     {
                         
                         if (Jalvirix.GV.P_Input.GetButtonData(Jalvirix.BUTTONDATA.MOUSERIGHT) == Jalvirix.BUTTONSTATUS.LEFT)
@@ -396,7 +396,7 @@ namespace RendaVia
                     if (m_mode == MAINMODE.MAIN_MY || s == 0)
                     {
                         // メインモード切り替え
-                        CL8MC.SetNextMode(MAINMODE.MAIN_MY, 3);
+                        CL8MC.SetNextMode(MAINMODE.MAIN_MY, (int)DMAIN_MY.UNIT_CUSTOM);
                     }
                     else if (m_mode == MAINMODE.MAIN_MY || s == DMAIN_MY.UNIT_CUSTOM)
                     {

@@ -70,7 +70,7 @@ namespace RendaVia
 
     public void Draw(MAINMODE m_mode)
     {
-      if (CL8MC.GetCurSMode() != 3 || m_mode != MAINMODE.MAIN_MY)
+      if (CL8MC.GetCurSMode() != (int)DMAIN_MY.UNIT_CUSTOM || m_mode != MAINMODE.MAIN_MY)
       {
         return;
       }
