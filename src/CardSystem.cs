@@ -362,10 +362,10 @@ namespace RendaVia
             // ボタンの描画(敵のカードを見ていないときのみ)
             DMAIN_MY s = (DMAIN_MY)CL8MC.GetCurSMode();
 
-            if (CL8G.EnemyCardDraw == -1 && CL8MC.GetCurSMode() == 0 && m_mode == MAINMODE.MAIN_MY)
+            if (CL8G.EnemyCardDraw == -1 && CL8MC.GetCurSMode() == (int)DMAIN_MY.NOTHING && m_mode == MAINMODE.MAIN_MY)
             {
                 // ターンエンドボタン
-                if (TurnEndButton.GetButtonStatusAndDraw() == Jalvirix.JalvirixButton.ButtonStatus.CLICK && s == 0)
+                if (TurnEndButton.GetButtonStatusAndDraw() == Jalvirix.JalvirixButton.ButtonStatus.CLICK && s == DMAIN_MY.NOTHING)
                 {
                     if (CL8MC.GetBeforeMMode() != MAINMODE.MAIN_ENEMY)
                     {
@@ -385,15 +385,15 @@ namespace RendaVia
                     }
                 }
                 // オプションボタン
-                if (OptionButton.GetButtonStatusAndDraw() == Jalvirix.JalvirixButton.ButtonStatus.CLICK && s == 0 && m_mode == MAINMODE.MAIN_MY)
+                if (OptionButton.GetButtonStatusAndDraw() == Jalvirix.JalvirixButton.ButtonStatus.CLICK && s == DMAIN_MY.NOTHING && m_mode == MAINMODE.MAIN_MY)
                 {
                     CL8MC.SetNextMode(MAINMODE.SELECT, (int)DSELECT.INIT); // ボタンクリック
                 }
                 // カスタムボタン
-                if (CustomButton.GetButtonStatusAndDraw() == Jalvirix.JalvirixButton.ButtonStatus.CLICK && s == 0 && m_mode == MAINMODE.MAIN_MY)
+                if (CustomButton.GetButtonStatusAndDraw() == Jalvirix.JalvirixButton.ButtonStatus.CLICK && s == DMAIN_MY.NOTHING && m_mode == MAINMODE.MAIN_MY)
                 {
                     // カスタムボタンのクリック
-                    if (m_mode == MAINMODE.MAIN_MY || s == 0)
+                    if (m_mode == MAINMODE.MAIN_MY || s == DMAIN_MY.NOTHING)
                     {
                         // メインモード切り替え
                         CL8MC.SetNextMode(MAINMODE.MAIN_MY, (int)DMAIN_MY.UNIT_CUSTOM);
@@ -638,7 +638,7 @@ namespace RendaVia
                         TimeGage.ChangeAlpha(255);
                     }
                     // カーソルが乗っているポイントに配置されたカード
-                    if (CL8G.CurOnPointNum1 != -1 && m_mode == MAINMODE.MAIN_MY && CL8MC.GetCurSMode() == 0 && GAMEDATA.P_Data[CL8G.CurOnPointNum1].Card[CL8G.CurOnPointNum2].BaseCardListNum
+                    if (CL8G.CurOnPointNum1 != -1 && m_mode == MAINMODE.MAIN_MY && CL8MC.GetCurSMode() == (int)DMAIN_MY.NOTHING && GAMEDATA.P_Data[CL8G.CurOnPointNum1].Card[CL8G.CurOnPointNum2].BaseCardListNum
                          == i)
                     {
                         CardMarkWakuTex.ChangePosition(2 + c_m + 890, i * 47 + c_m2 + 5);
