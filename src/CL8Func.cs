@@ -55,7 +55,7 @@ namespace RendaVia
             }
             for (int a = 0; a < ConstParam.SEIRYOKUNUM; a++)
             {
-                GAMEDATA.S_Data[a].Gijyutu = int.Parse((string)GAMEDATA.DATA[5][a, scenario]);
+                GAMEDATA.S_Data[a].Gijyutu = int.Parse((string)GAMEDATA.DATA[(int)GAMESEIRYOKUDATA.GIJYUTU][a, scenario]);
             }
             SetCardDataFromList("data/obj/CardList.txt", scenario); //カード情報のLv設定
         }
