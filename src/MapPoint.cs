@@ -967,7 +967,7 @@ namespace RendaVia
                         CL8G.E_Data.OrderList = new List<CL8G.EnemyTurn.Order>();
                     }
                     CL8G.E_Data.OrderList.Clear();
-                    CL8G.E_Data.OrderList.Add(new CL8G.EnemyTurn.Order(2, CL8G.CurSelectPoint1, CL8G.CurSelectPoint2, CL8G.CurAttackToPoint1, CL8G.CurAttackToPoint2, -1));
+                    CL8G.E_Data.OrderList.Add(new CL8G.EnemyTurn.Order((int)ORDERTYPE.ATTACK_2, CL8G.CurSelectPoint1, CL8G.CurSelectPoint2, CL8G.CurAttackToPoint1, CL8G.CurAttackToPoint2, -1));
 
                     CL7M.PointAttackSound.Play();
                     CL8Func.BattleCalc(CL8G.PlayerSyozoku, CL8G.E_Data.OrderList[0], BonusAttackRate);
