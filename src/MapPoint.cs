@@ -994,12 +994,12 @@ namespace RendaVia
                 }
 
                 //コンチュ
-                int rss = 0;
+                int partner_sub_po = 0;
                 if (CL8G.CurSelectPoint2 == 0)
                 {
-                    rss = 1;
+                    partner_sub_po = 1;
                 }
-                int special = MD.GetInt(DDT.UNIT, GAMEDATA.P_Data[CL8G.CurSelectPoint1].Card[rss].Type, 21);
+                int special = MD.GetInt(DDT.UNIT, GAMEDATA.P_Data[CL8G.CurSelectPoint1].Card[partner_sub_po].Type, 21);
                 int enemy_unit_sp = -1;
                 if (GAMEDATA.P_Data[CL8G.CurAttackToPoint1].Card[CL8G.CurAttackToPoint2].Type != ConstParam.UNIT_NO)
                 {
@@ -1026,14 +1026,14 @@ namespace RendaVia
                 {
                     if (special == (int)UNITTYPE.INDIRECT)
                     {
-                        if (GAMEDATA.P_Data[CL8G.CurSelectPoint1].Card[rss].IsTurnEnd == false)
+                        if (GAMEDATA.P_Data[CL8G.CurSelectPoint1].Card[partner_sub_po].IsTurnEnd == false)
                         {
                             if (GAMEDATA.P_Data[CL8G.CurAttackToPoint1].Syozoku != CL8G.PlayerSyozoku)
                             {
                                 if (enemy_unit_sp != -1)
                                 {
                                     CL8G.CurAttackToPoint2 = enemy_unit_sp;
-                                    CL8G.CurSelectPoint2 = rss;
+                                    CL8G.CurSelectPoint2 = partner_sub_po;
                                     TimerForBonusAttack = 0;
                                     switch (GAMEDATA.Skill_UnitType_SkillGet[(int)SkillGet.UNIT_KORYAKU])
                                     {
