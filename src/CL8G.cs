@@ -370,9 +370,9 @@ namespace RendaVia
                 for (int z = 0; z < S_Data.C_Data.Count; z++)
                 {
                     int type = S_Data.C_Data[z].CardType;
-                    if (MD.GetInt(DDT.UNIT, type, 15) == ConstParam.SENSYA)//センシャは後で
+                    if (MD.GetInt(DDT.UNIT, type, (int)UNIT_DATA.SYUBETSU) == ConstParam.SENSYA)//センシャは後で
                         continue;
-                    if (MD.GetInt(DDT.UNIT, type, 15) == 3)//ブヒンも後で
+                    if (MD.GetInt(DDT.UNIT, type, (int)UNIT_DATA.SYUBETSU) == 3)//ブヒンも後で
                         continue;
                     if (cardlist.Count == 0)
                     {
@@ -660,7 +660,7 @@ namespace RendaVia
                 {
                     int level = MD.GetInt(DDT.UNIT, i, 1);
                     int gettype = MD.GetInt(DDT.UNIT, i, 19);
-                    int type = MD.GetInt(DDT.UNIT, i, 15);
+                    int type = MD.GetInt(DDT.UNIT, i, (int)UNIT_DATA.SYUBETSU);
                     if (type == ConstParam.SENSYA) continue;//センシャは先に上で除外
                     if (type == ConstParam.BUHIN) continue;//ブヒンも先に除外
                     if (gettype != 0) continue;//討伐だけ
@@ -717,7 +717,7 @@ namespace RendaVia
                 List<bool> is_calced_pointupnum = new List<bool>();
                 for (int z = 0; z < S_Data.C_Data.Count; z++)
                 {
-                    if (MD.GetInt(DDT.UNIT, S_Data.C_Data[z].CardType, 15) == ConstParam.BUHIN)
+                    if (MD.GetInt(DDT.UNIT, S_Data.C_Data[z].CardType, (int)UNIT_DATA.SYUBETSU) == ConstParam.BUHIN)
                     {
                         cardlist.Add(c_data[S_Data.C_Data[z].CardNum]);
                         is_setted.Add(false);
@@ -807,27 +807,27 @@ namespace RendaVia
                     {
                         ri = 1;
                     }
-                    int temahayo = 0;
-                    if (MD.GetInt(DDT.UNIT, unit1, 15) == ConstParam.HOHEI ||
-                        MD.GetInt(DDT.UNIT, unit2, 15) == ConstParam.HOHEI)
+                    int naisei_type = 0;
+                    if (MD.GetInt(DDT.UNIT, unit1, (int)UNIT_DATA.SYUBETSU) == ConstParam.HOHEI ||
+                        MD.GetInt(DDT.UNIT, unit2, (int)UNIT_DATA.SYUBETSU) == ConstParam.HOHEI)
                     {
                         //simousabu
-                        temahayo = 1;
+                        naisei_type = 1;
                     }
                     else if (unit1 == ConstParam.UNIT_NO && unit2 == ConstParam.UNIT_NO && calcpoint1[z].DiffenceTarget_Rate >= 1f)
                     {
                         //genzaikoukun
-                        temahayo = 2;
+                        naisei_type = 2;
                     }
-                    else if (MD.GetInt(DDT.UNIT, unit1, 15) == ConstParam.KIHEI ||
-                            MD.GetInt(DDT.UNIT, unit1, 15) == ConstParam.KISYA)
+                    else if (MD.GetInt(DDT.UNIT, unit1, (int)UNIT_DATA.SYUBETSU) == ConstParam.KIHEI ||
+                            MD.GetInt(DDT.UNIT, unit1, (int)UNIT_DATA.SYUBETSU) == ConstParam.KISYA)
                     {
-                        temahayo = 3;
+                        naisei_type = 3;
                     }
 
                     for (int u = 0; u < cardlist.Count; u++)
                     {
-                        if (MD.GetInt(DDT.UNIT, cardlist[u].Type, 19) == temahayo && !is_setted[u])
+                        if (MD.GetInt(DDT.UNIT, cardlist[u].Type, 19) == naisei_type && !is_setted[u])
                         {
                             is_calced_pointupnum[z] = true;
                             is_setted[u] = true;
@@ -868,7 +868,7 @@ namespace RendaVia
                 for (int i = 0; i < ConstParam.CARD_MAX; i++)
                 {
                     CardInfo unit = GAMEDATA.S_Data[seiryoku].C_Data[i];
-                    int type = MD.GetInt(DDT.UNIT, unit.Type, 15);
+                    int type = MD.GetInt(DDT.UNIT, unit.Type, (int)UNIT_DATA.SYUBETSU);
                     if (type == ConstParam.SENSYA && unit.CurNumUnitSetted >= 1)
                     {//設置済みならやめる
                         return;
@@ -877,11 +877,11 @@ namespace RendaVia
 
                 for (int z = 0; z < S_Data.C_Data.Count; z++)
                 {
-                    if (MD.GetInt(DDT.UNIT, S_Data.C_Data[z].CardType, 15) != ConstParam.SENSYA)
+                    if (MD.GetInt(DDT.UNIT, S_Data.C_Data[z].CardType, (int)UNIT_DATA.SYUBETSU) != ConstParam.SENSYA)
                         continue;
                     if (c_data[S_Data.C_Data[z].CardNum].CurNumUnitSetted >= 1)//ユニットをセットしていたら
                         continue;
-                    if (c_data[S_Data.C_Data[z].CardNum].Time != 100)
+                    if (c_data[S_Data.C_Data[z].CardNum].Time != ConstParam.CARDTIME_MAX)
                         continue;//時間がマックスでなければ
                     cardlist.Add(S_Data.C_Data[z].CardNum);
                     break;
@@ -1006,20 +1006,20 @@ namespace RendaVia
             {
                 for (int z = 0; z < PoList.Count; z++)
                 {
-                    bool nandemonashi1 = true;
+                    bool is_no_unit = true;
                     for (int u = 0; u < ConstParam.POINT_PONUM; u++)
                     {
                         if (GAMEDATA.P_Data[PoList[z].PointNum].Card[u].Type != ConstParam.UNIT_NO)
                         {
-                            nandemonashi1 = false;
+                            is_no_unit = false;
                         }
                     }
-                    bool zunda2 = false;
+                    bool is_unit_not_turnend = false;
                     for (int u = 0; u < ConstParam.POINT_PONUM; u++)
                     {
                         if (!GAMEDATA.P_Data[PoList[z].PointNum].Card[u].IsTurnEnd)
                         {
-                            zunda2 = true;
+                            is_unit_not_turnend = true;
                         }
                     }
 
@@ -1054,7 +1054,7 @@ namespace RendaVia
 
                         if (c_data.IsTurnEnd) continue;
 
-                        int type = MD.GetInt(DDT.UNIT, c_data.Type, 15);
+                        int type = MD.GetInt(DDT.UNIT, c_data.Type, (int)UNIT_DATA.SYUBETSU);
                         if (type == ConstParam.HOHEI || type == ConstParam.KIHEI || type == ConstParam.KISYA)
                         {//ヘイシだった場合
                             if (maxtime < c_data.Time)
@@ -1080,7 +1080,7 @@ namespace RendaVia
 
                     bool attackkakutei = false;
                     bool deffencekakutei = false;
-                    if (!nandemonashi1 && zunda2 != false && PoList[z].AttackTarget != ConstParam.NONE)
+                    if (!is_no_unit && is_unit_not_turnend != false && PoList[z].AttackTarget != ConstParam.NONE)
                     {//だれかいるならと攻撃が可能めんならば
                         if (PoList[z].DiffenceTarget == ConstParam.NONE)
                         {//すきめんニコウゲキ
@@ -1091,16 +1091,16 @@ namespace RendaVia
                             attackkakutei = true;
                         }
 
-                        if (have_shoyomaru || have_riboruversunitei || maxtime >= 75 || mentai >= 55 || maxtime == 100)
+                        if (have_shoyomaru || have_riboruversunitei || maxtime >= 75 || mentai >= 55 || maxtime == ConstParam.CARDTIME_MAX)
                         {//あやしげばある場合は攻撃
                             attackkakutei = true;
                         }
                     }
-                    else if (!nandemonashi1)
+                    else if (!is_no_unit)
                     {
-                        if (zunda2 && PoList[z].DiffenceTarget != ConstParam.NONE)
+                        if (is_unit_not_turnend && PoList[z].DiffenceTarget != ConstParam.NONE)
                         {
-                            if (have_shoyomaru || have_riboruversunitei || maxtime >= 80 || mentai >= 60 || maxtime == 100)
+                            if (have_shoyomaru || have_riboruversunitei || maxtime >= 80 || mentai >= 60 || maxtime == ConstParam.CARDTIME_MAX)
                             {
                                 deffencekakutei = true;
                             }
@@ -1122,7 +1122,7 @@ namespace RendaVia
                             bool buhinonlyok = true;
                             for (int u = 0; u < ConstParam.POINT_PONUM; u++)
                             {
-                                if (MD.GetInt(DDT.UNIT, PoList[z].UnitType[u], 15) != ConstParam.BUHIN)
+                                if (MD.GetInt(DDT.UNIT, PoList[z].UnitType[u], (int)UNIT_DATA.SYUBETSU) != ConstParam.BUHIN)
                                 {
                                     if (PoList[z].UnitType[u] != ConstParam.UNIT_NO)
                                     {
@@ -1136,7 +1136,7 @@ namespace RendaVia
                                 {
                                     if (PoList[z].UnitType[u] != ConstParam.UNIT_NO && !GAMEDATA.P_Data[PoList[z].PointNum].Card[u].IsTurnEnd)
                                     {
-                                        if (MD.GetInt(DDT.UNIT, PoList[z].UnitType[u], 15) != ConstParam.BUHIN)
+                                        if (MD.GetInt(DDT.UNIT, PoList[z].UnitType[u], (int)UNIT_DATA.SYUBETSU) != ConstParam.BUHIN)
                                         {
                                             int attacksubnum = 0;
                                             int unit1 = GAMEDATA.P_Data[PoList[z].AttackTarget].Card[0].Type;
@@ -1188,7 +1188,7 @@ namespace RendaVia
                             bool buhinonlyok = true;
                             for (int u = 0; u < ConstParam.POINT_PONUM; u++)
                             {
-                                if (MD.GetInt(DDT.UNIT, PoList[z].UnitType[u], 15) != ConstParam.BUHIN)
+                                if (MD.GetInt(DDT.UNIT, PoList[z].UnitType[u], (int)UNIT_DATA.SYUBETSU) != ConstParam.BUHIN)
                                 {
                                     if (PoList[z].UnitType[u] != ConstParam.UNIT_NO)
                                     {
@@ -1224,7 +1224,7 @@ namespace RendaVia
                                 {
                                     if (PoList[z].UnitType[u] != ConstParam.UNIT_NO && !GAMEDATA.P_Data[PoList[z].PointNum].Card[u].IsTurnEnd)
                                     {
-                                        if (MD.GetInt(DDT.UNIT, PoList[z].UnitType[u], 15) != ConstParam.BUHIN)
+                                        if (MD.GetInt(DDT.UNIT, PoList[z].UnitType[u], (int)UNIT_DATA.SYUBETSU) != ConstParam.BUHIN)
                                         {
 
                                             int attacksubnum = 0;
@@ -1309,7 +1309,7 @@ namespace RendaVia
                 {
                     for (int u = 0; u < ConstParam.POINT_PONUM; u++)
                     {
-                        int type = MD.GetInt(DDT.UNIT, PoList[z].UnitType[u], 15);
+                        int type = MD.GetInt(DDT.UNIT, PoList[z].UnitType[u], (int)UNIT_DATA.SYUBETSU);
                         if (type == ConstParam.SENSYA || type == ConstParam.NONE) continue;
                         if (GAMEDATA.P_Data[PoList[z].PointNum].Card[u].IsTurnEnd) continue;
                         if (PoList[z].IsNextEnemyArea() != -1) continue;//あしもとヤグラの場合はのむ
@@ -1390,7 +1390,7 @@ namespace RendaVia
                     bool isfound = false;
                     for (int u = 0; u < ConstParam.POINT_PONUM; u++)
                     {
-                        if (MD.GetInt(DDT.UNIT,GAMEDATA.P_Data[PoList[i].PointNum].Card[u].Type,15)== ConstParam.SENSYA)
+                        if (MD.GetInt(DDT.UNIT,GAMEDATA.P_Data[PoList[i].PointNum].Card[u].Type,(int)UNIT_DATA.SYUBETSU)== ConstParam.SENSYA)
                         {//トウバツがあるなら
                             isfound = true;
                         }
@@ -1427,7 +1427,7 @@ namespace RendaVia
                         isfound = false;
                         for (int u = 0; u < ConstParam.POINT_PONUM; u++)
                         {
-                            if (MD.GetInt(DDT.UNIT, GAMEDATA.P_Data[total_po].Card[u].Type, 15) == ConstParam.SENSYA)
+                            if (MD.GetInt(DDT.UNIT, GAMEDATA.P_Data[total_po].Card[u].Type, (int)UNIT_DATA.SYUBETSU) == ConstParam.SENSYA)
                             {//トウバツがあるなら
                                 isfound = true;
                             }
@@ -1469,7 +1469,7 @@ namespace RendaVia
                 List<int> buhin_gijyutuzumi_list = new List<int>();
                 for (int i = 0; i < c_data.Length; i++)
                 {
-                    int type = MD.GetInt(DDT.UNIT, c_data[i].Type, 15);
+                    int type = MD.GetInt(DDT.UNIT, c_data[i].Type, (int)UNIT_DATA.SYUBETSU);
                     if (c_data[i].Type != ConstParam.UNIT_NO &&
                         type != ConstParam.SENSYA &&
                         c_data[i].UnitLevel_CardList == 0 && 
@@ -1489,14 +1489,14 @@ namespace RendaVia
                     for (int i = 0; i < c_data.Length; i++)
                     {
                         if (c_data[i].Type != ConstParam.UNIT_NO && 
-                            MD.GetInt(DDT.UNIT, c_data[i].Type, 15) != ConstParam.SENSYA &&
-                            MD.GetInt(DDT.UNIT, c_data[i].Type, 15) != ConstParam.BUHIN &&
+                            MD.GetInt(DDT.UNIT, c_data[i].Type, (int)UNIT_DATA.SYUBETSU) != ConstParam.SENSYA &&
+                            MD.GetInt(DDT.UNIT, c_data[i].Type, (int)UNIT_DATA.SYUBETSU) != ConstParam.BUHIN &&
                             c_data[i].UnitLevel_CardList !=50 && 
                             c_data[i].Gijyutu <= GAMEDATA.S_Data[seiryoku].Gijyutu &&
                             c_data[i].CurNumUnitSetted ==0)
                         {
                             if (c_data[i].UnitLevel_CardList < ((int)ConstParam.CARDPOWER.KENKYUU) || 
-                                MD.GetInt(DDT.UNIT,c_data[i].Type, 15) != ConstParam.BUHIN)
+                                MD.GetInt(DDT.UNIT,c_data[i].Type, (int)UNIT_DATA.SYUBETSU) != ConstParam.BUHIN)
                             {//ケンキュウ枠なレベルになっていないし、ブヒンでもないならば
                                 gijyutuzumi_list.Add(i);
                             }
@@ -1523,11 +1523,11 @@ namespace RendaVia
                         (GAMEDATA.S_Data[seiryoku].C_Data[gijyutukakuninn].UnitLevel_CardList + 1), true,true, CL8Func.IsPlayer(seiryoku));
                 }
 
-                GAMEDATA.S_Data[seiryoku].C_Data[gijyutukakuninn].Time = 100;
+                GAMEDATA.S_Data[seiryoku].C_Data[gijyutukakuninn].Time = ConstParam.CARDTIME_MAX;
                 GAMEDATA.S_Data[seiryoku].Gijyutu -= GAMEDATA.S_Data[seiryoku].C_Data[gijyutukakuninn].Gijyutu;
-                float uptimer = 1f + GAMEDATA.S_Data[seiryoku].C_Data[gijyutukakuninn].UnitLevel_CardList * 0.5f;
+                float up_rate = 1f + GAMEDATA.S_Data[seiryoku].C_Data[gijyutukakuninn].UnitLevel_CardList * 0.5f;
                 GAMEDATA.S_Data[seiryoku].C_Data[gijyutukakuninn].Gijyutu =
-                    (int)(MD.GetInt(DDT.UNIT, GAMEDATA.S_Data[seiryoku].C_Data[gijyutukakuninn].Type, 2) * uptimer);
+                    (int)(MD.GetInt(DDT.UNIT, GAMEDATA.S_Data[seiryoku].C_Data[gijyutukakuninn].Type, 2) * up_rate);
 
                 return false;
             }
@@ -1718,7 +1718,7 @@ namespace RendaVia
                     bool ok=true;
                     if (CL8G.E_Data.WaitTimer != 0f)
                     {
-                        CL8G.E_Data.WaitTimer -= (float)GV.P_System.GetDeltaTime(true);
+                        CL8G.E_Data.WaitTimer -= GV.P_System.GetDeltaTime(true);
                         if (CL8G.E_Data.WaitTimer <= 0f)
                         {
                             CL8G.E_Data.WaitTimer = 0f;

@@ -53,8 +53,8 @@ namespace RendaVia
             {
                 MapStatusTex.SetTexUV(i, 32 * (i + 7), 64, 32, 32);
             }
-            P_Rinsetu = new int[4];
-            for (int i = 0; i < 4; i++)
+            P_Rinsetu = new int[ConstParam.LINSETUPOINT_MAX];
+            for (int i = 0; i < ConstParam.LINSETUPOINT_MAX; i++)
             {
                 P_Rinsetu[i] = -1;
             }
@@ -207,13 +207,13 @@ namespace RendaVia
                 CL8Func.CalcDoumeiForPlayer();
             }
 
-            for (int k = 0; k < 4; k++)
+            for (int k = 0; k < ConstParam.LINSETUPOINT_MAX; k++)
             {
                 P_Rinsetu[k] = -1;
             }
             if (CL8G.CurSelectPoint1 != -1 && m_mode == MAINMODE.MAIN_MY)
             {
-                for (int j = 0; j < 4; j++)
+                for (int j = 0; j < ConstParam.LINSETUPOINT_MAX; j++)
                 {
                     if (GAMEDATA.P_Data[CL8G.CurSelectPoint1].Syozoku != CL8G.PlayerSyozoku)
                     {
@@ -223,7 +223,7 @@ namespace RendaVia
                     {
                         break;
                     }
-                    int rinpo = MD.GetInt(DDT.POINT, CL8G.CurSelectPoint1, 2 + j);
+                    int rinpo = MD.GetInt(DDT.POINT, CL8G.CurSelectPoint1, (int)FLC_POINT.LINSETUPOINT_A_2 + j);
                     if (rinpo != -1)
                     {
                         if (GAMEDATA.P_Data[rinpo].Syozoku != CL8G.PlayerSyozoku)
@@ -244,7 +244,7 @@ namespace RendaVia
             {
                 WakuMax = 0.15f;
             }
-            WakuTimer += (float)Jalvirix.GV.P_System.GetDeltaTime(true);
+            WakuTimer += Jalvirix.GV.P_System.GetDeltaTime(true);
             if (WakuTimer >= WakuMax)
             {
                 if (WakuTimer_Flag == false)
@@ -348,7 +348,7 @@ namespace RendaVia
                     }
                     if (CL8G.CurSelectPoint1 != -1 && CL8G.CurSelectPoint2 != -1)
                     {
-                        if (MD.GetInt(DDT.UNIT, GAMEDATA.P_Data[CL8G.CurSelectPoint1].Card[CL8G.CurSelectPoint2].Type, 15) == (int)UNITTYPE.SPECIAL2)
+                        if (MD.GetInt(DDT.UNIT, GAMEDATA.P_Data[CL8G.CurSelectPoint1].Card[CL8G.CurSelectPoint2].Type, (int)DATA_UNIT.TYPE) == (int)UNITTYPE.SPECIAL2)
                         {//天馬
                             isDoumei = true;
                         }
@@ -370,7 +370,7 @@ namespace RendaVia
                     }
                     else
                     {
-                        for (int k = 0; k < 4; k++)
+                        for (int k = 0; k < ConstParam.LINSETUPOINT_MAX; k++)
                         {
                             if (P_Rinsetu[k] == i)
                             {
@@ -481,7 +481,7 @@ namespace RendaVia
                         if (GAMEDATA.P_Data[i].IsAttackArea == true
                             && GAMEDATA.P_Data[i].Syozoku != CL8G.PlayerSyozoku)
                         {
-                            GAMEDATA.P_Data[i].WaitTimer_ForAttackWaku -= (float)Jalvirix.GV.P_System.GetDeltaTime(true);
+                            GAMEDATA.P_Data[i].WaitTimer_ForAttackWaku -= Jalvirix.GV.P_System.GetDeltaTime(true);
                             if (WakuTimer_Flag == true)
                             {
                                 curPointMode = 2;
@@ -643,7 +643,7 @@ namespace RendaVia
                         GAMETEXData.UnitMarkTex.Draw();
 
                         //時間経過==============
-                        GAMEDATA.P_Data[i].WaitTimer[j] -= (float)Jalvirix.GV.P_System.GetDeltaTime(true);
+                        GAMEDATA.P_Data[i].WaitTimer[j] -= Jalvirix.GV.P_System.GetDeltaTime(true);
                         if (GAMEDATA.P_Data[i].WaitTimer[j] <= 0)
                         {
                             if (GAMEDATA.P_Data[i].IsNeedAreaClearSound == true)
@@ -930,7 +930,7 @@ namespace RendaVia
 
             if (CurBattleTimer2 < 8)
             {
-                this.CurBattleTimer += (float)Jalvirix.GV.P_System.GetDeltaTime(true);
+                this.CurBattleTimer += Jalvirix.GV.P_System.GetDeltaTime(true);
                 if (this.CurBattleTimer >= 0.04f)
                 {
                     this.CurBattleTimer = 0;
@@ -949,7 +949,7 @@ namespace RendaVia
             }
             else if (CurBattleTimer2 == 8)
             {
-                this.CurBattleTimer += (float)Jalvirix.GV.P_System.GetDeltaTime(true);
+                this.CurBattleTimer += Jalvirix.GV.P_System.GetDeltaTime(true);
                 if (this.CurBattleTimer >= 0.3f)
                 {
                     this.CurBattleTimer = 0;
@@ -958,7 +958,7 @@ namespace RendaVia
             }
             else if (TimerForBonusAttack != -1)
             {
-                this.TimerForBonusAttack += (float)Jalvirix.GV.P_System.GetDeltaTime(false);
+                this.TimerForBonusAttack += Jalvirix.GV.P_System.GetDeltaTime(false);
                 if (TimerForBonusAttack > 3.5f)
                 {
                     CL8MC.SetNextMode(MAINMODE.MAIN_MY, (int)DMAIN_MY.PLAYER_ATTACK);
@@ -967,7 +967,7 @@ namespace RendaVia
                         CL8G.E_Data.OrderList = new List<CL8G.EnemyTurn.Order>();
                     }
                     CL8G.E_Data.OrderList.Clear();
-                    CL8G.E_Data.OrderList.Add(new CL8G.EnemyTurn.Order(2, CL8G.CurSelectPoint1, CL8G.CurSelectPoint2, CL8G.CurAttackToPoint1, CL8G.CurAttackToPoint2, -1));
+                    CL8G.E_Data.OrderList.Add(new CL8G.EnemyTurn.Order((int)ORDERTYPE.ATTACK_2, CL8G.CurSelectPoint1, CL8G.CurSelectPoint2, CL8G.CurAttackToPoint1, CL8G.CurAttackToPoint2, -1));
 
                     CL7M.PointAttackSound.Play();
                     CL8Func.BattleCalc(CL8G.PlayerSyozoku, CL8G.E_Data.OrderList[0], BonusAttackRate);
@@ -994,12 +994,12 @@ namespace RendaVia
                 }
 
                 //コンチュ
-                int rss = 0;
+                int partner_sub_po = 0;
                 if (CL8G.CurSelectPoint2 == 0)
                 {
-                    rss = 1;
+                    partner_sub_po = 1;
                 }
-                int special = MD.GetInt(DDT.UNIT, GAMEDATA.P_Data[CL8G.CurSelectPoint1].Card[rss].Type, 21);
+                int special = MD.GetInt(DDT.UNIT, GAMEDATA.P_Data[CL8G.CurSelectPoint1].Card[partner_sub_po].Type, 21);
                 int enemy_unit_sp = -1;
                 if (GAMEDATA.P_Data[CL8G.CurAttackToPoint1].Card[CL8G.CurAttackToPoint2].Type != ConstParam.UNIT_NO)
                 {
@@ -1026,14 +1026,14 @@ namespace RendaVia
                 {
                     if (special == (int)UNITTYPE.INDIRECT)
                     {
-                        if (GAMEDATA.P_Data[CL8G.CurSelectPoint1].Card[rss].IsTurnEnd == false)
+                        if (GAMEDATA.P_Data[CL8G.CurSelectPoint1].Card[partner_sub_po].IsTurnEnd == false)
                         {
                             if (GAMEDATA.P_Data[CL8G.CurAttackToPoint1].Syozoku != CL8G.PlayerSyozoku)
                             {
                                 if (enemy_unit_sp != -1)
                                 {
                                     CL8G.CurAttackToPoint2 = enemy_unit_sp;
-                                    CL8G.CurSelectPoint2 = rss;
+                                    CL8G.CurSelectPoint2 = partner_sub_po;
                                     TimerForBonusAttack = 0;
                                     switch (GAMEDATA.Skill_UnitType_SkillGet[(int)SkillGet.UNIT_KORYAKU])
                                     {

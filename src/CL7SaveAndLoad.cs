@@ -85,10 +85,10 @@ namespace RendaVia {
 			if(TitleTimer == -1) {
 				TitleTimer = 0;
 			}else {
-				TitleTimer += (float)Jalvirix.GV.P_System.GetDeltaTime(true);
+				TitleTimer += Jalvirix.GV.P_System.GetDeltaTime(true);
 				if(TitleTimer >= 2.8f) {
 					//ロゴ終着時モード変換
-					CL8MC.SetNextMode(MAINMODE.SELECT, 2);
+					CL8MC.SetNextMode(MAINMODE.SELECT, (int)DSELECT.INIT);
 					FuncNumber = 1;
 				}
 			}
@@ -133,17 +133,17 @@ namespace RendaVia {
 				IsInit = true;
 			}
 			//OP→タイトル表示時
-			else if(CL8MC.GetCurMMode()==MAINMODE.SELECT && CL8MC.GetCurSMode()==1) {
+			else if(CL8MC.GetCurMMode()==MAINMODE.SELECT && CL8MC.GetCurSMode()==(int)DSELECT.OPENING) {
 				IsInit = true;
 				IsInit_beforeturn = true;
-				CL8MC.SetNextMode(MAINMODE.SELECT, 0);
+				CL8MC.SetNextMode(MAINMODE.SELECT, (int)DSELECT.TITLELOGO);
 				FuncNumber = 0;
 				Title_0();
 				return;
 			}
 			//関係ないモードなら戻る
 			if(CL8MC.GetCurMMode() != MAINMODE.SELECT) {
-				if(CL8MC.GetNextMMode()==MAINMODE.SELECT && CL8MC.GetNextSMode()==0) {
+				if(CL8MC.GetNextMMode()==MAINMODE.SELECT && CL8MC.GetNextSMode()==(int)DSELECT.TITLELOGO) {
 					FuncNumber = 0;
 					Title_0();
 				}
@@ -245,9 +245,9 @@ namespace RendaVia {
 			if(Jalvirix.GV.P_Input.GetButtonData(Jalvirix.BUTTONDATA.MOUSERIGHT)==Jalvirix.BUTTONSTATUS.LEFT) {
 				
 				if(CL8MC.GetCurSMode()==(int)DSELECT.NANIDO) {
-					CL8MC.SetNextMode(MAINMODE.SELECT, 3);
+					CL8MC.SetNextMode(MAINMODE.SELECT, (int)DSELECT.LOAD);
 				}else {
-					CL8MC.SetNextMode(MAINMODE.SELECT, 2);
+					CL8MC.SetNextMode(MAINMODE.SELECT, (int)DSELECT.INIT);
 				}
 				int BtnNum = 0;
 				switch (CL8MC.GetCurSMode()) {
@@ -284,7 +284,7 @@ namespace RendaVia {
 							case (int)DSELECT.SAVE:
 								SaveLoad.SaveData(i);
 								CL7GG.SelectMainIF.Button[1].SetButtonStatus(Jalvirix.JalvirixButton.ButtonStatus.NORMAL);
-								CL8MC.SetNextMode(MAINMODE.SELECT, 2);
+								CL8MC.SetNextMode(MAINMODE.SELECT, (int)DSELECT.INIT);
 								SaveDataList = SaveLoad.GetSaveDataList();
 								SaveLoad.GetIsHardModeOK();
 								SaveLoad.GetScenarioOK();
@@ -292,7 +292,7 @@ namespace RendaVia {
 							case (int)DSELECT.DELETE:
 								SaveLoad.SaveInitData(i, false);
 								CL7GG.SelectMainIF.Button[2].SetButtonStatus(Jalvirix.JalvirixButton.ButtonStatus.NORMAL);
-								CL8MC.SetNextMode(MAINMODE.SELECT, 2);
+								CL8MC.SetNextMode(MAINMODE.SELECT, (int)DSELECT.INIT);
 								SaveDataList = SaveLoad.GetSaveDataList();
 								SaveLoad.GetIsHardModeOK();
 								SaveLoad.GetScenarioOK();
@@ -309,7 +309,7 @@ namespace RendaVia {
 		public void Func_NANDO_MAIN() {
 			ThirdTex.Draw();
 			if(Jalvirix.GV.P_Input.GetButtonData(Jalvirix.BUTTONDATA.MOUSERIGHT)==Jalvirix.BUTTONSTATUS.LEFT) {
-				CL8MC.SetNextMode(MAINMODE.SELECT, 3);
+				CL8MC.SetNextMode(MAINMODE.SELECT, (int)DSELECT.LOAD);
 				InitLoadDataNum = -1;
 			}
 		}
@@ -375,12 +375,12 @@ namespace RendaVia {
 						}
 						//データ選択画面での画面遷移、ここから
 						if(s_mode==DSELECT.LOAD) {
-							string TestStr;
+							string NoDataStr;
 							string ClearStr;
-							TestStr = "Dt"+(i+1)+": No Data";
+							NoDataStr = "Dt"+(i+1)+": No Data";
 							ClearStr = "Dt"+(i+1)+": Clear Data";
 							//データがない、またはクリア済みの場合は難易度選択へ
-							if(SaveDataList[i]==TestStr || SaveDataList[i]==ClearStr) {
+							if(SaveDataList[i]==NoDataStr || SaveDataList[i]==ClearStr) {
 								InitLoadDataNum = i;
 								SaveLoad.CurSelectedDataNum = i;
 								CL8MC.SetNextMode(MAINMODE.SELECT, (int)DSELECT.NANIDO);
@@ -393,11 +393,11 @@ namespace RendaVia {
 						}else if(s_mode==DSELECT.SAVE) {
 							SaveLoad.SaveData(i);
 							CL7GG.SelectMainIF.Button[1].SetButtonStatus(Jalvirix.JalvirixButton.ButtonStatus.NORMAL);
-							CL8MC.SetNextMode(MAINMODE.SELECT, 2);
+							CL8MC.SetNextMode(MAINMODE.SELECT, (int)DSELECT.INIT);
 						}else if(s_mode==DSELECT.DELETE) {
 							SaveLoad.SaveInitData(i, false);
 							CL7GG.SelectMainIF.Button[2].SetButtonStatus(Jalvirix.JalvirixButton.ButtonStatus.NORMAL);
-							CL8MC.SetNextMode(MAINMODE.SELECT, 2);
+							CL8MC.SetNextMode(MAINMODE.SELECT, (int)DSELECT.INIT);
 						}else if(s_mode==DSELECT.NANIDO) {
 							//ここで難易度セレクト
 							int SaveGameLevel = SaveLoad.IsHardModeOK[SaveLoad.CurSelectedDataNum];
@@ -652,8 +652,8 @@ namespace RendaVia {
 			}
 			//スキル名
 			for(int i=0; i<Data_SkillName.Count; i++) {
-				int MToR = ((int)(i%3));
-				int HToL = ((int)(i/3));
+				int MToR = i%3;
+				int HToL = i/3;
 				int ThisMessageX = x+MToR*189+28;
 				int ThisMessageY = y+HToL*20+229;
 				int CurColorType = 0;
@@ -690,19 +690,19 @@ namespace RendaVia {
 					Data_Seiryoku[i] = "     -";
 				}else {
 					Data_PlayNum_ForData++;
-					string TestString = MD.GetString(DDT.SEIRYOKU,DataInt,19);
-					switch (TestString.Length) {
+					string SeiryokuName = MD.GetString(DDT.SEIRYOKU,DataInt,(int)DSEIRYOKU.SYOURYAKU_NAME);
+					switch (SeiryokuName.Length) {
 						case 2:
-							TestString = "    "+TestString;
+							SeiryokuName = "    "+SeiryokuName;
 							break;
 						case 3:
-							TestString = "   "+TestString;
+							SeiryokuName = "   "+SeiryokuName;
 							break;
 						case 4:
-							TestString = "  "+TestString;
+							SeiryokuName = "  "+SeiryokuName;
 							break;
 						case 5:
-							TestString = " "+TestString;
+							SeiryokuName = " "+SeiryokuName;
 							break;
 						case 6:
 							break;
@@ -710,7 +710,7 @@ namespace RendaVia {
 							System.Windows.Forms.MessageBox.Show("文字数が未実装です");
 							break;
 					}
-					Data_Seiryoku[i] = TestString;
+					Data_Seiryoku[i] = SeiryokuName;
 				}
 			}
 			//---------------------------

@@ -140,7 +140,7 @@ namespace RendaVia
             LevelSet(level_setted, false, false, CL8Func.IsPlayer(seiryoku));
             LevelSet(level_list, true, false, CL8Func.IsPlayer(seiryoku));
             this.Kyouka = kyouka_hosei;
-            Gijyutu = (int)(MD.GetInt(DDT.UNIT, Type, 2) * (1.0f + (float)UnitLevel_CardList * 0.5f));//技術力
+            Gijyutu = (int)(MD.GetInt(DDT.UNIT, Type, 2) * (1.0f + UnitLevel_CardList * 0.5f));//技術力
         }
 
         /// <summary>
@@ -365,7 +365,7 @@ namespace RendaVia
         /// <returns></returns>
         public bool IsAbleAttack(int seiryoku)
         {
-            int skill_type = MD.GetInt(DDT.UNIT, Type, 15);
+            int skill_type = MD.GetInt(DDT.UNIT, Type, (int)UNIT_DATA.SYUBETSU);
             if (skill_type == 0 || skill_type == (0 | (0 << 1)) || skill_type == ((0 << 1) | 1) || skill_type == (0 | 1) || skill_type == (0 | (1 << 1)) || skill_type == ((1 << 1) | 0))
             {
                 return true;
@@ -393,7 +393,7 @@ namespace RendaVia
             {
                 return;
             }
-            int skill_type = MD.GetInt(DDT.UNIT, Type, 15);
+            int skill_type = MD.GetInt(DDT.UNIT, Type, (int)UNIT_DATA.SYUBETSU);
         }
 
         public int AddAttack(bool isattack)//this.atttackかthis.deffのどちらを返すか。
@@ -473,13 +473,13 @@ namespace RendaVia
                     if (JalvirixFunc.GetRandomNum(0, 10) >= skill_rate)
                     {
                         Status = UnitStatus.KYOUKOU;
-                        CL7G.MojiController.SetMoji(1, po_num, sub_num);
+                        CL7G.MojiController.SetMoji((int)CL7TranslateMojiGameOP.MOVE_KYOUKOU, po_num, sub_num);
                         moji = false;
                     }
                     if (isstrong && moji)
                     {
                         Status = UnitStatus.KYOUKOU;
-                        CL7G.MojiController.SetMoji(1, po_num, sub_num);
+                        CL7G.MojiController.SetMoji((int)CL7TranslateMojiGameOP.MOVE_KYOUKOU, po_num, sub_num);
                         if (GAMEDATA.P_Data[po_num].Syozoku == CL8G.PlayerSyozoku)
                         {
                             GAMEDATA.P_Data[po_num].Effect[sub_num].SetNaiseiKoukaData(3);
@@ -491,13 +491,13 @@ namespace RendaVia
                     if (JalvirixFunc.GetRandomNum(0, 10) >= skill_rate)
                     {
                         Status = UnitStatus.ISSEN;
-                        CL7G.MojiController.SetMoji(3, po_num, sub_num);
+                        CL7G.MojiController.SetMoji((int)CL7TranslateMojiGameOP.MOVE_ISSEN, po_num, sub_num);
                         moji = false;
                     }
                     if (isstrong && moji)
                     {
                         Status = UnitStatus.ISSEN;
-                        CL7G.MojiController.SetMoji(3, po_num, sub_num);
+                        CL7G.MojiController.SetMoji((int)CL7TranslateMojiGameOP.MOVE_ISSEN, po_num, sub_num);
                         if (GAMEDATA.P_Data[po_num].Syozoku == CL8G.PlayerSyozoku)
                         {
                             GAMEDATA.P_Data[po_num].Effect[sub_num].SetNaiseiKoukaData(3);
@@ -510,13 +510,13 @@ namespace RendaVia
                     if (JalvirixFunc.GetRandomNum(0, 10) >= skill_rate)
                     {
                         Status = UnitStatus.TEPPEKI;
-                        CL7G.MojiController.SetMoji(4, po_num, sub_num);
+                        CL7G.MojiController.SetMoji((int)CL7TranslateMojiGameOP.MOVE_TEPPEKI, po_num, sub_num);
                         moji = false;
                     }
                     if (isstrong && moji)
                     {
                         Status = UnitStatus.TEPPEKI;
-                        CL7G.MojiController.SetMoji(4, po_num, sub_num);
+                        CL7G.MojiController.SetMoji((int)CL7TranslateMojiGameOP.MOVE_TEPPEKI, po_num, sub_num);
                         if (GAMEDATA.P_Data[po_num].Syozoku == CL8G.PlayerSyozoku)
                         {
                             GAMEDATA.P_Data[po_num].Effect[sub_num].SetNaiseiKoukaData(3);
@@ -528,13 +528,13 @@ namespace RendaVia
                     if (JalvirixFunc.GetRandomNum(0, 10) >= skill_rate)
                     {
                         Status = UnitStatus.SOGEKI;
-                        CL7G.MojiController.SetMoji(5, po_num, sub_num);
+                        CL7G.MojiController.SetMoji((int)CL7TranslateMojiGameOP.MOVE_SOGEKI, po_num, sub_num);
                         moji = false;
                     }
                     if (isstrong && moji)
                     {
                         Status = UnitStatus.SOGEKI;
-                        CL7G.MojiController.SetMoji(5, po_num, sub_num);
+                        CL7G.MojiController.SetMoji((int)CL7TranslateMojiGameOP.MOVE_SOGEKI, po_num, sub_num);
                         if (GAMEDATA.P_Data[po_num].Syozoku == CL8G.PlayerSyozoku)
                         {
                             GAMEDATA.P_Data[po_num].Effect[sub_num].SetNaiseiKoukaData(3);
@@ -602,7 +602,7 @@ namespace RendaVia
                     break;
             }
 
-            if (MD.GetInt(DDT.UNIT, Type, 15) == 4)//1ターン経過する毎に（経時減少）
+            if (MD.GetInt(DDT.UNIT, Type, (int)UNIT_DATA.SYUBETSU) == 4)//1ターン経過する毎に（経時減少）
             {
                 HP -= 1;
                 if (HP <= 0)

@@ -90,17 +90,17 @@ namespace RendaVia
             CL7G.SGet_Interface = new SkillGetInfoInterface();//スキル獲得インターフェイス
 
             E_Func = new EnemyTurnFunc[11];
-            E_Func[0] = InitHantei_0;
-            E_Func[1] = MapMove_1;
-            E_Func[2] = GetData_2;
-            E_Func[3] = UnitSet_3;
-            E_Func[4] = AttackedMyPoint_4;
-            E_Func[5] = AttackFunc_5;
-            E_Func[6] = NaiseiFunc_6;
-            E_Func[7] = GameOver_9;
-            E_Func[8] = SeiryokuChange_10;
-            E_Func[9] = Gijyutu_Hyouji_11;
-            E_Func[10] = EndFunc_12;
+            E_Func[(int)ENEMY_TURN.INITHANTEI_0] = InitHantei_0;
+            E_Func[(int)ENEMY_TURN.MAPMOVE_1] = MapMove_1;
+            E_Func[(int)ENEMY_TURN.GETDATA_2] = GetData_2;
+            E_Func[(int)ENEMY_TURN.UNITSET_3] = UnitSet_3;
+            E_Func[(int)ENEMY_TURN.ATTACKEDMYPOINT_4] = AttackedMyPoint_4;
+            E_Func[(int)ENEMY_TURN.ATTACK_5] = AttackFunc_5;
+            E_Func[(int)ENEMY_TURN.NAISEI_6] = NaiseiFunc_6;
+            E_Func[(int)ENEMY_TURN.GAMEOVER_9] = GameOver_9;
+            E_Func[(int)ENEMY_TURN.SEIRYOKUCHANGE_10] = SeiryokuChange_10;
+            E_Func[(int)ENEMY_TURN.GIJYUTU_RESULT_11] = Gijyutu_Hyouji_11;
+            E_Func[(int)ENEMY_TURN.ENDFUNC_12] = EndFunc_12;
 
             //メインメッセージの背景
             MainMessageBackTex = new Tex2D(0, (int)LAYER_KIND.INFO, -2, 632, 512, 32);
@@ -455,7 +455,7 @@ namespace RendaVia
 
                 switch (CL8G.E_Data.OrderList[i].Type)
                 {
-                    case 0://支配解除ユニットセット
+                    case (int)ORDERTYPE.CARDSET_0://支配解除ユニットセット
                         {
                             if (s_num == ConstParam.DOKURITU_SEIRYOKU && GAMEDATA.Turn <= 1)
                             {
@@ -490,9 +490,9 @@ namespace RendaVia
 
                                 if (MD.GetInt(DDT.UNIT, GAMEDATA.P_Data[orderList[i].ToPoint1].Card[orderList[i].ToPoint2].Type, (int)UNIT_DATA.SYUBETSU) == 4)
                                 {
-                                    for (int j = 0; j < 4; j++)
+                                    for (int j = 0; j < ConstParam.LINSETUPOINT_MAX; j++)
                                     {
-                                        int PO = MD.GetInt(DDT.POINT, orderList[i].ToPoint1, 2 + j);
+                                        int PO = MD.GetInt(DDT.POINT, orderList[i].ToPoint1, (int)FLC_POINT.LINSETUPOINT_A_2 + j);
                                         if (PO != -1)
                                         {
                                             if (GAMEDATA.P_Data[PO].Syozoku != s_num && GAMEDATA.P_Data[PO].Syozoku != ConstParam.DOKURITU_SEIRYOKU)
@@ -518,27 +518,27 @@ namespace RendaVia
                             }
                             break;
                         }
-                    case 1://移動
+                    case (int)ORDERTYPE.UNITMOVE_1://移動
 
                         if (GAMEDATA.P_Data[orderList[i].BasePoint1].Card[orderList[i].BasePoint2].Status == CardInfo.UnitStatus.KYOUKOU)
                         {
-                            CL7G.MojiController.SetMoji(1, orderList[i].ToPoint1, orderList[i].ToPoint2);
+                            CL7G.MojiController.SetMoji((int)CL7TranslateMojiGameOP.MOVE_KYOUKOU, orderList[i].ToPoint1, orderList[i].ToPoint2);
                         }
                         else if (GAMEDATA.P_Data[orderList[i].BasePoint1].Card[orderList[i].BasePoint2].Status == CardInfo.UnitStatus.SYUNSOKU)
                         {
-                            CL7G.MojiController.SetMoji(2, orderList[i].ToPoint1, orderList[i].ToPoint2);
+                            CL7G.MojiController.SetMoji((int)CL7TranslateMojiGameOP.MOVE_SYUNSOKU, orderList[i].ToPoint1, orderList[i].ToPoint2);
                         }
                         else if (GAMEDATA.P_Data[orderList[i].BasePoint1].Card[orderList[i].BasePoint2].Status == CardInfo.UnitStatus.ISSEN)
                         {
-                            CL7G.MojiController.SetMoji(3, orderList[i].ToPoint1, orderList[i].ToPoint2);
+                            CL7G.MojiController.SetMoji((int)CL7TranslateMojiGameOP.MOVE_ISSEN, orderList[i].ToPoint1, orderList[i].ToPoint2);
                         }
                         else if (GAMEDATA.P_Data[orderList[i].BasePoint1].Card[orderList[i].BasePoint2].Status == CardInfo.UnitStatus.TEPPEKI)
                         {
-                            CL7G.MojiController.SetMoji(4, orderList[i].ToPoint1, orderList[i].ToPoint2);
+                            CL7G.MojiController.SetMoji((int)CL7TranslateMojiGameOP.MOVE_TEPPEKI, orderList[i].ToPoint1, orderList[i].ToPoint2);
                         }
                         else if (GAMEDATA.P_Data[orderList[i].BasePoint1].Card[orderList[i].BasePoint2].Status == CardInfo.UnitStatus.SOGEKI)
                         {
-                            CL7G.MojiController.SetMoji(5, orderList[i].ToPoint1, orderList[i].ToPoint2);
+                            CL7G.MojiController.SetMoji((int)CL7TranslateMojiGameOP.MOVE_SOGEKI, orderList[i].ToPoint1, orderList[i].ToPoint2);
                         }
 
                         CL7G.MojiController.DeleteMoji(orderList[i].BasePoint1, orderList[i].BasePoint2);
@@ -546,7 +546,7 @@ namespace RendaVia
                         CL8Func.MoveSet(orderList[i].BasePoint1, orderList[i].BasePoint2, orderList[i].ToPoint1, orderList[i].ToPoint2);
                         break;
 
-                    case 2://ポイント攻撃
+                    case (int)ORDERTYPE.ATTACK_2://ポイント攻撃
                         {
                             bool DouboSeiryokuFlag = false;
                             for (int j = 0; j < CL8G.E_Data.DoumeiSeiryokuList.Count; j++)
@@ -598,7 +598,7 @@ namespace RendaVia
                             break;
                         }
 
-                    case 5://初期配置
+                    case (int)ORDERTYPE.SETYAMIUNIT_5://初期配置
                         {
                             if (GAMEDATA.P_Data[orderList[i].ToPoint1].Card[orderList[i].ToPoint2].Type != ConstParam.UNIT_NO)
                             {
@@ -759,7 +759,7 @@ namespace RendaVia
             CL8G.E_Data.Timer += GV.P_System.GetDeltaTime();
             if (CL8G.E_Data.Timer > 3)
             {
-                CL8MC.SetNextMode(MAINMODE.SELECT, 1);
+                CL8MC.SetNextMode(MAINMODE.SELECT, (int)DSELECT.OPENING);
                 FuncNumber = 0;
                 CL8G.IsEnding = 2;
                 CL8G.E_Data.Timer = -1;
@@ -1163,14 +1163,13 @@ namespace RendaVia
                 {
                     MainMessegeText.ChangePosition(9, 19);
                 }
-                string str = "★★ " + MD.GetName(DDT.SEIRYOKU, CL8G.PlayerSyozoku).ToString() + " ★★";
-                MainMessegeText.SetMessage(str, false);
+                MainMessegeText.SetMessage("★★ " + MD.GetName(DDT.SEIRYOKU, CL8G.PlayerSyozoku).ToString() + " ★★", false);
  
                 MainMessegeText.Draw();
 
                 SeiryokuSetumeiText.ChangePosition(12, 48);
                 SeiryokuSetumeiText.SetMessage
-                    (MD.GetString(DDT.SEIRYOKU, CL8G.PlayerSyozoku, 18)
+                    (MD.GetString(DDT.SEIRYOKU, CL8G.PlayerSyozoku, (int)DSEIRYOKU.TEXT)
                     + "\n技術値(初期)：" + GAMEDATA.DATA[(int)GAMESEIRYOKUDATA.GIJYUTU][CL8G.PlayerSyozoku, CL8G.ScenarioNum],
                     false);
 
@@ -1204,18 +1203,18 @@ namespace RendaVia
                 TextBoxText2.ChangePosition(795, 22);
                 float Num = (GAMEDATA.S_Data[CL8G.PlayerSyozoku].Gijyutu * 10);
                 Num = (float)Math.Floor(Num);
-                float Num2 = (float)Num / 10f;
+                float Num2 = Num / 10f;
 
                 TextBoxText2.SetMessage("技術:" + Num2.ToString(), false);
                 TextBoxText2.Draw();
 
                 int NameShikiHanteiNum = 0;
-                if (30 - GAMEDATA.Turn < 5)
+                if (ConstParam.TURN_RIMIT - GAMEDATA.Turn < 5)
                 {
                     NameShikiHanteiNum = 1;
                 }
                 TextBoxText3[NameShikiHanteiNum].ChangePosition(567, 2);
-                TextBoxText3[NameShikiHanteiNum].SetMessage(("残り:" + (30 - GAMEDATA.Turn) + "ターン"), false);
+                TextBoxText3[NameShikiHanteiNum].SetMessage(("残り:" + (ConstParam.TURN_RIMIT - GAMEDATA.Turn) + "ターン"), false);
                 TextBoxText3[NameShikiHanteiNum].Draw();
 
                 int DefNum = 25-GAMEDATA.S_Data[CL8G.PlayerSyozoku].PointNum.Count;

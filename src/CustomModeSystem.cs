@@ -70,7 +70,7 @@ namespace RendaVia
 
     public void Draw(MAINMODE m_mode)
     {
-      if (CL8MC.GetCurSMode() != 3 || m_mode != MAINMODE.MAIN_MY)
+      if (CL8MC.GetCurSMode() != (int)DMAIN_MY.UNIT_CUSTOM || m_mode != MAINMODE.MAIN_MY)
       {
         return;
       }
@@ -146,13 +146,13 @@ namespace RendaVia
         this.ItemButton[contents_num].SetButtonStatus(Jalvirix.JalvirixButton.ButtonStatus.NOUSE_0);
         costflag = 1;
       }
-      else if( MD.GetInt(DDT.UNIT, GAMEDATA.S_Data[CL8G.PlayerSyozoku].C_Data[contents_num].Type, 15) == 4)
+      else if( MD.GetInt(DDT.UNIT, GAMEDATA.S_Data[CL8G.PlayerSyozoku].C_Data[contents_num].Type, (int)UNIT_DATA.SYUBETSU) == 4)
       {
         //カスタムになる資格のないものチェック
         this.ItemButton[contents_num].SetButtonStatus(Jalvirix.JalvirixButton.ButtonStatus.NOUSE_0);
         costflag = 1;
       }
-      else if (MD.GetInt(DDT.UNIT, GAMEDATA.S_Data[CL8G.PlayerSyozoku].C_Data[contents_num].Type, 15) == 3 &&
+      else if (MD.GetInt(DDT.UNIT, GAMEDATA.S_Data[CL8G.PlayerSyozoku].C_Data[contents_num].Type, (int)UNIT_DATA.SYUBETSU) == 3 &&
                GAMEDATA.S_Data[CL8G.PlayerSyozoku].C_Data[contents_num].UnitLevel_CardList == 1)
       {
         //カスタムになる資格のないものチェック
@@ -247,7 +247,7 @@ namespace RendaVia
       GAMEDATA.S_Data[CL8G.PlayerSyozoku].Gijyutu -= GAMEDATA.S_Data[CL8G.PlayerSyozoku].C_Data[card_num].Gijyutu;
       GAMEDATA.S_Data[CL8G.PlayerSyozoku].C_Data[card_num].Gijyutu = (int)((MD.GetInt(DDT.UNIT, GAMEDATA.S_Data[CL8G.PlayerSyozoku].C_Data[card_num].Type, 2)) * up);
 
-      GAMEDATA.S_Data[CL8G.PlayerSyozoku].C_Data[card_num].Time = 100;
+      GAMEDATA.S_Data[CL8G.PlayerSyozoku].C_Data[card_num].Time = ConstParam.CARDTIME_MAX;
     }
 
     public void End()

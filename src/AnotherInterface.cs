@@ -359,7 +359,7 @@ namespace RendaVia
 						for( int i = 0; i < 2; i ++ ) {
 							for( int j = 0; j < 12; j ++ ) {
 								if( GAMEDATA.S_Data[ CL8G.PlayerSyozoku ].C_Data[ 12 * i + j ].Type != ConstParam.UNIT_NO ) {
-									UnitMarkTex.ChangeUseVertexNum( (int)GAMEDATA.S_Data[ CL8G.PlayerSyozoku ].C_Data[ 12 * i + j ].Type );
+									UnitMarkTex.ChangeUseVertexNum( GAMEDATA.S_Data[ CL8G.PlayerSyozoku ].C_Data[ 12 * i + j ].Type );
 									UnitMarkTex.ChangePosition( 28 + 30 * j, 223 + 39 * i );
 									UnitMarkTex.Draw();
 									UnitMarkWakuTex.ChangePosition( 28 + 30 * j, 223 + 39 * i );
@@ -384,7 +384,7 @@ namespace RendaVia
 								if( GAMEDATA.S_Data[ CL8G.PlayerSyozoku ].C_Data[ i ].UnitLevel_CardList == 0 ) {
 									if( GAMEDATA.Skill_UnitInitKoyou[ GAMEDATA.S_Data[ CL8G.PlayerSyozoku ].C_Data[ i ].Type ] ) {
 										GAMEDATA.S_Data[ CL8G.PlayerSyozoku ].C_Data[ i ].LevelSet( 1, true, true, true );
-										GAMEDATA.S_Data[ CL8G.PlayerSyozoku ].C_Data[ i ].Time = 100;
+										GAMEDATA.S_Data[ CL8G.PlayerSyozoku ].C_Data[ i ].Time = ConstParam.CARDTIME_MAX;
 									}
 								}
 							}
@@ -501,7 +501,7 @@ namespace RendaVia
 			}
 			
 			if( CL7G.MapController.TimerForDataLoad != -1f ) {
-				CL7G.MapController.TimerForDataLoad += ( float )GV.P_System.GetDeltaTime( false );
+				CL7G.MapController.TimerForDataLoad += GV.P_System.GetDeltaTime( false );
 				if( CL7G.MapController.TimerForDataLoad >= 3.5f ) {
 					CL7G.MapController.TimerForDataLoad = -1f;
 					CL8G.ScenarioNum = CL8G.NumScenario_Next;
@@ -524,8 +524,7 @@ namespace RendaVia
 				}
 			}
 			
-			JalvirixButton.ButtonStatus Result = ScenarioChoiseButton[ button_num ].GetButtonStatusAndDraw();
-			switch( Result ) {
+			switch( ScenarioChoiseButton[ button_num ].GetButtonStatusAndDraw() ) {
 				case JalvirixButton.ButtonStatus.ON:
 					CurCursoledSenarioNum = button_num;
 					break;

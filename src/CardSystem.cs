@@ -100,49 +100,49 @@ namespace RendaVia
         /// </summary>
         public CardSystem()
         {
-            TexForNuritubusi = new Jalvirix.Tex2D(2, 1, (float)0, (float)0, (short)32, (short)32);
-            TexForNuritubusi.SetTexUV(0, (short)(320 + 96), (short)0, (short)32, (short)32);
+            TexForNuritubusi = new Jalvirix.Tex2D(2, 1, 0, 0, 32, 32);
+            TexForNuritubusi.SetTexUV(0, 320 + 96, 0, 32, 32);
 
             CardBackTex_Base = new Jalvirix.Tex2D(0, 2, 0, 0, 128, 32);
             CardBackTex_Base.SetTexUV(0, 0, 654, 128, 32);
             CardBackTex_Base.SetTexUV(1, 0, 690, 128, 32);
 
-            TimeGage = new Jalvirix.Tex2D(2, 6, (float)0, (float)0, (short)64, (short)64);
+            TimeGage = new Jalvirix.Tex2D(2, 6, 0, 0, 64, 64);
             for (int i = 0; i < (2); ++i)
             {
-                TimeGage.SetTexUV(i, (short)(860 + 64 * i), (short)(0), (short)64, (short)64);
+                TimeGage.SetTexUV(i, 860 + 64 * i, 0, 64, 64);
             }
             for (int i = 0; i < (2); ++i)
             {
-                TimeGage.SetTexUV(i + 2, (short)(860 + 64 * i), (short)(48), (short)64, (short)64);
+                TimeGage.SetTexUV(i + 2, 860 + 64 * i, 48, 64, 64);
             }
-            TimeGage.SetTexUV(4, (short)860, (short)(96), (short)64, (short)64);
-            TimeGage.SetTexUV(5, (short)924, (short)(96), (short)64, (short)64);
+            TimeGage.SetTexUV(4, 860, 96, 64, 64);
+            TimeGage.SetTexUV(5, 924, 96, 64, 64);
 
 
 
 
 
-            UnitKyoukaTex = new Jalvirix.Tex2D(2, 2, (float)0, (float)0, (short)16, (short)16);
-            UnitKyoukaTex.SetTexUV(0, (short)208, (short)32, (short)16, (short)16);
-            UnitKyoukaTex.SetTexUV(1, (short)224, (short)32, (short)16, (short)16);
+            UnitKyoukaTex = new Jalvirix.Tex2D(2, 2, 0, 0, 16, 16);
+            UnitKyoukaTex.SetTexUV(0, 208, 32, 16, 16);
+            UnitKyoukaTex.SetTexUV(1, 224, 32, 16, 16);
 
-            CardMarkWakuTex = new Jalvirix.Tex2D(2, 8, (float)0, (float)0, (short)32, (short)32);
-            CardMarkWakuTex.SetTexUV(0, (short)0, (short)(0), (short)32, (short)32);
-            CardMarkWakuTex.SetTexUV(1, (short)32, (short)(0), (short)32, (short)32);
-            CardMarkWakuTex.SetTexUV(2, (short)(32 * 3), (short)0, (short)32, (short)32);
-            CardMarkWakuTex.SetTexUV(3, (short)(32 * 6), (short)0, (short)32, (short)32);
-            CardMarkWakuTex.SetTexUV(4, (short)(32 * 7), (short)0, (short)32, (short)32);
-            CardMarkWakuTex.SetTexUV(5, (short)32, (short)0, (short)32, (short)32);
-            CardMarkWakuTex.SetTexUV(6, (short)(32 * 13), (short)0, (short)32, (short)32);
-            CardMarkWakuTex.SetTexUV(7, (short)(32 * 12), (short)0, (short)32, (short)32);
+            CardMarkWakuTex = new Jalvirix.Tex2D(2, 8, 0, 0, 32, 32);
+            CardMarkWakuTex.SetTexUV(0, 0, 0, 32, 32);
+            CardMarkWakuTex.SetTexUV(1, 32, 0, 32, 32);
+            CardMarkWakuTex.SetTexUV(2, 32 * 3, 0, 32, 32);
+            CardMarkWakuTex.SetTexUV(3, 32 * 6, 0, 32, 32);
+            CardMarkWakuTex.SetTexUV(4, 32 * 7, 0, 32, 32);
+            CardMarkWakuTex.SetTexUV(5, 32, 0, 32, 32);
+            CardMarkWakuTex.SetTexUV(6, 32 * 13, 0, 32, 32);
+            CardMarkWakuTex.SetTexUV(7, 32 * 12, 0, 32, 32);
 
 
             //　ここからCardSystemのボタン定義
 
             OptionButton = new Jalvirix.JalvirixButton(0, 915, 596, 128, 32, 74, 21, CL7M.ButtonClickSound);
             OptionButton.SetTexUV(Jalvirix.JalvirixButton.ButtonStatus.NORMAL, 930, 329);
-            OptionButton.SetTexUV(Jalvirix.JalvirixButton.ButtonStatus.NORMAL2, 119, (short)(782));
+            OptionButton.SetTexUV(Jalvirix.JalvirixButton.ButtonStatus.NORMAL2, 119, 782);
             OptionButton.SetTexUV(Jalvirix.JalvirixButton.ButtonStatus.ON, 930, 361);
             OptionButton.SetTexUV(Jalvirix.JalvirixButton.ButtonStatus.DOWN, 930, 361);
             OptionButton.SetTexUV(Jalvirix.JalvirixButton.ButtonStatus.CLICK, 930, 361);
@@ -155,7 +155,7 @@ namespace RendaVia
 
             CustomButton = new Jalvirix.JalvirixButton(0, 888, 564, 128, 32, 95, 20, CL7M.ButtonClickSound);
             CustomButton.SetTexUV(Jalvirix.JalvirixButton.ButtonStatus.NORMAL, 914, 265);
-            CustomButton.SetTexUV(Jalvirix.JalvirixButton.ButtonStatus.NORMAL2, 0, (short)(782));
+            CustomButton.SetTexUV(Jalvirix.JalvirixButton.ButtonStatus.NORMAL2, 0, 782);
             CustomButton.SetTexUV(Jalvirix.JalvirixButton.ButtonStatus.ON, 914, 297);
             CustomButton.SetTexUV(Jalvirix.JalvirixButton.ButtonStatus.DOWN, 914, 297);
             CustomButton.SetTexUV(Jalvirix.JalvirixButton.ButtonStatus.CLICK, 914, 297);
@@ -168,14 +168,14 @@ namespace RendaVia
 
             TurnEndButton = new Jalvirix.JalvirixButton(0, 881, 620, 128, 64, 109, 42, CL7M.ButtonClickSound);
             TurnEndButton.SetTexUV(Jalvirix.JalvirixButton.ButtonStatus.NORMAL, 910, 118);
-            TurnEndButton.SetTexUV(Jalvirix.JalvirixButton.ButtonStatus.NORMAL2, 119, (short)(814));
+            TurnEndButton.SetTexUV(Jalvirix.JalvirixButton.ButtonStatus.NORMAL2, 119, 814);
             TurnEndButton.SetTexUV(Jalvirix.JalvirixButton.ButtonStatus.ON, 910, 193);
             TurnEndButton.SetTexUV(Jalvirix.JalvirixButton.ButtonStatus.DOWN, 910, 193);
             TurnEndButton.SetTexUV(Jalvirix.JalvirixButton.ButtonStatus.CLICK, 910, 193);
             TurnEndButton.ChangeAlpha(200);
             {//ターンエンドボタンのテキスト<インターフェース>
                 Jalvirix.Tex2D wi = new Jalvirix.Tex2D(0, 1, 889, 631, 128, 64);
-                wi.SetTexUV(0, 0, (short)(472), 128, 64);
+                wi.SetTexUV(0, 0, 472, 128, 64);
                 TurnEndButton.SetInterfaceTex(wi);
             }
             //　ここまでCardSystemのボタン定義
@@ -200,7 +200,7 @@ namespace RendaVia
                 c_wi[tate] = new Jalvirix.Tex2D(2, 10, 0, 0, 8, 8);
                 for (int yoko = 0; yoko < 10; ++yoko)
                 {
-                    c_wi[tate].SetTexUV(yoko, (short)(577 + 8 * yoko), (short)(8 * tate), (short)(8), (short)(8));
+                    c_wi[tate].SetTexUV(yoko, 577 + 8 * yoko, 8 * tate, 8, 8);
                 }
                 SuujiSystem[tate] = new Jalvirix.JalvirixSuuji(c_wi[tate], 8, 8, 6);
             }
@@ -215,7 +215,7 @@ namespace RendaVia
             UnitSetSuuji = new Jalvirix.Tex2D(2, 10, 0, 0, 8, 16);
             for (int yoko = 0; yoko < 10; ++yoko)
             {
-                UnitSetSuuji.SetTexUV(yoko, (short)(450 + 8 * yoko), (short)(66), (short)(8), (short)(16));
+                UnitSetSuuji.SetTexUV(yoko, 450 + 8 * yoko, 66, 8, 16);
             }
 
             TimerForWakuColorAnim1 = 0f;
@@ -227,7 +227,7 @@ namespace RendaVia
             SkillMarkTex = new Jalvirix.Tex2D(0, 2, 0f, 0f, 16, 8);
             for (int i = 0; i < (2); ++i)
             {
-                SkillMarkTex.SetTexUV(i, 256, (short)(832 + i * 8), (short)16, (short)8);
+                SkillMarkTex.SetTexUV(i, 256, 832 + i * 8, 16, 8);
             }
         }
         /// <summary>
@@ -309,7 +309,7 @@ namespace RendaVia
                     {// CL8G.EnemyCardDrawの初期化
                         CL8G.EnemyCardDraw = -1;
                     }
-                    if (CL8MC.GetCurSMode() == 3 || CL8MC.GetCurMMode() == MAINMODE.MAIN_MY)
+                    if (CL8MC.GetCurSMode() == (int)DMAIN_MY.UNIT_CUSTOM || CL8MC.GetCurMMode() == MAINMODE.MAIN_MY)
                     {
                         
                         if (Jalvirix.GV.P_Input.GetButtonData(Jalvirix.BUTTONDATA.MOUSERIGHT) == Jalvirix.BUTTONSTATUS.LEFT)
@@ -338,10 +338,10 @@ namespace RendaVia
 
             // どの所属をドロー(敵か味方)
             int c_num = CL8G.PlayerSyozoku;
-            CardInfo[] c_money = GAMEDATA.S_Data[CL8G.PlayerSyozoku].C_Data;
+            CardInfo[] c_data = GAMEDATA.S_Data[CL8G.PlayerSyozoku].C_Data;
             if (CL8G.EnemyCardDraw != -1)
             {
-                c_money = GAMEDATA.S_Data[CL8G.EnemyCardDraw].C_Data;
+                c_data = GAMEDATA.S_Data[CL8G.EnemyCardDraw].C_Data;
                 c_num = CL8G.EnemyCardDraw;
             }
 
@@ -362,14 +362,12 @@ namespace RendaVia
             // ボタンの描画(敵のカードを見ていないときのみ)
             DMAIN_MY s = (DMAIN_MY)CL8MC.GetCurSMode();
 
-            int t = CL8MC.GetCurSMode();
-            if (CL8G.EnemyCardDraw == -1 && t == 0 && m_mode == MAINMODE.MAIN_MY)
+            if (CL8G.EnemyCardDraw == -1 && CL8MC.GetCurSMode() == (int)DMAIN_MY.NOTHING && m_mode == MAINMODE.MAIN_MY)
             {
                 // ターンエンドボタン
-                if (TurnEndButton.GetButtonStatusAndDraw() == Jalvirix.JalvirixButton.ButtonStatus.CLICK && s == 0)
+                if (TurnEndButton.GetButtonStatusAndDraw() == Jalvirix.JalvirixButton.ButtonStatus.CLICK && s == DMAIN_MY.NOTHING)
                 {
-                    MAINMODE t_main = CL8MC.GetBeforeMMode();
-                    if (t_main != MAINMODE.MAIN_ENEMY)
+                    if (CL8MC.GetBeforeMMode() != MAINMODE.MAIN_ENEMY)
                     {
                         GAMEDATA.CalcBeforeFrameData();
                         List<int> g_num = GAMEDATA.S_Data[CL8G.PlayerSyozoku].PointNum;
@@ -387,18 +385,18 @@ namespace RendaVia
                     }
                 }
                 // オプションボタン
-                if (OptionButton.GetButtonStatusAndDraw() == Jalvirix.JalvirixButton.ButtonStatus.CLICK && s == 0 && m_mode == MAINMODE.MAIN_MY)
+                if (OptionButton.GetButtonStatusAndDraw() == Jalvirix.JalvirixButton.ButtonStatus.CLICK && s == DMAIN_MY.NOTHING && m_mode == MAINMODE.MAIN_MY)
                 {
-                    CL8MC.SetNextMode(MAINMODE.SELECT, 2); // ボタンクリック
+                    CL8MC.SetNextMode(MAINMODE.SELECT, (int)DSELECT.INIT); // ボタンクリック
                 }
                 // カスタムボタン
-                if (CustomButton.GetButtonStatusAndDraw() == Jalvirix.JalvirixButton.ButtonStatus.CLICK && s == 0 && m_mode == MAINMODE.MAIN_MY)
+                if (CustomButton.GetButtonStatusAndDraw() == Jalvirix.JalvirixButton.ButtonStatus.CLICK && s == DMAIN_MY.NOTHING && m_mode == MAINMODE.MAIN_MY)
                 {
                     // カスタムボタンのクリック
-                    if (m_mode == MAINMODE.MAIN_MY || s == 0)
+                    if (m_mode == MAINMODE.MAIN_MY || s == DMAIN_MY.NOTHING)
                     {
                         // メインモード切り替え
-                        CL8MC.SetNextMode(MAINMODE.MAIN_MY, 3);
+                        CL8MC.SetNextMode(MAINMODE.MAIN_MY, (int)DMAIN_MY.UNIT_CUSTOM);
                     }
                     else if (m_mode == MAINMODE.MAIN_MY || s == DMAIN_MY.UNIT_CUSTOM)
                     {
@@ -430,7 +428,7 @@ namespace RendaVia
 
             for (int i = 0; i < 24; ++i)
             {// カードの表示
-                if (c_money[i].Type != ConstParam.UNIT_NO)
+                if (c_data[i].Type != ConstParam.UNIT_NO)
                 {
                     int c_m = 0;
                     int c_m2 = 0;
@@ -451,7 +449,7 @@ namespace RendaVia
                         // 獲得していないユニット
                         TimeGage.ChangeUseVertexNum(3);
                     }
-                    else if (GAMEDATA.S_Data[c_num].C_Data[i].CurNumUnitSetted == 0 && GAMEDATA.S_Data[c_num].C_Data[i].Time == 100)
+                    else if (GAMEDATA.S_Data[c_num].C_Data[i].CurNumUnitSetted == 0 && GAMEDATA.S_Data[c_num].C_Data[i].Time == ConstParam.CARDTIME_MAX)
                     {
                         // ユニット配置可能
                         TimeGage.ChangeUseVertexNum(2);
@@ -464,9 +462,9 @@ namespace RendaVia
                     TimeGage.Draw();
 
 
-                    TimeGageBar.SetMaxValue((float)100);
+                    TimeGageBar.SetMaxValue(ConstParam.CARDTIME_MAX);
                     TimeGageBar.SetValue((float)GAMEDATA.S_Data[c_num].C_Data[i].Time);
-                    if (GAMEDATA.S_Data[c_num].C_Data[i].Time != 100)
+                    if (GAMEDATA.S_Data[c_num].C_Data[i].Time != ConstParam.CARDTIME_MAX)
                         TimeGageBar.ChangeUseVertexNum(0);
                     else
                         TimeGageBar.ChangeUseVertexNum(1);
@@ -496,20 +494,20 @@ namespace RendaVia
                     GAMETEXData.UnitMarkTex.ChangeUseVertexNum(GAMEDATA.S_Data[c_num].C_Data[i].Type);
                     GAMETEXData.UnitMarkTex.ChangePosition(2 + c_m + 890, i * 47 + c_m2 + 5);
                     GAMETEXData.UnitMarkTex.Draw();
-                    if (GAMEDATA.Skill_UnitInitKoyou[c_money[i].Type] == true)
+                    if (GAMEDATA.Skill_UnitInitKoyou[c_data[i].Type] == true)
                     {
                         //スキルマーク
                         SkillMarkTex.ChangeUseVertexNum(0);
                         SkillMarkTex.ChangePosition(3 + c_m + 890 + 32, i * 47 + c_m2 + 5 + 8);
                         SkillMarkTex.Draw();
                     }
-                    if (GAMEDATA.Skill_UnitLvUp[c_money[i].Type] != -1)
+                    if (GAMEDATA.Skill_UnitLvUp[c_data[i].Type] != -1)
                     {//スキルマーク
                         SkillMarkTex.ChangeUseVertexNum(1);
                         SkillMarkTex.ChangePosition(3 + c_m + 890 + 32, i * 47 + c_m2 + 5 + 3);
                         SkillMarkTex.Draw();
                     }
-                    else if (GAMEDATA.Skill_HojyoSkill[c_money[i].Type] != -1)
+                    else if (GAMEDATA.Skill_HojyoSkill[c_data[i].Type] != -1)
                     {
                         SkillMarkTex.ChangeUseVertexNum(1);
                         SkillMarkTex.ChangePosition(3 + c_m + 890 + 32, i * 47 + c_m2 + 5 + 3);
@@ -524,7 +522,7 @@ namespace RendaVia
                     {
                         TexForNuritubusi.Draw();
                     }
-                    else if (GAMEDATA.S_Data[c_num].C_Data[i].Time != 100)
+                    else if (GAMEDATA.S_Data[c_num].C_Data[i].Time != ConstParam.CARDTIME_MAX)
                     {
                         TexForNuritubusi.ChangeAlpha(150);
                         TexForNuritubusi.Draw();
@@ -592,14 +590,14 @@ namespace RendaVia
                         CardMarkWakuTex.Draw();
                         CardMarkWakuTex.ChangeUseVertexNum(0);
                     }
-                    else if (GAMEDATA.S_Data[c_num].C_Data[i].CurNumUnitSetted == 0 && GAMEDATA.S_Data[c_num].C_Data[i].Time == 100)
+                    else if (GAMEDATA.S_Data[c_num].C_Data[i].CurNumUnitSetted == 0 && GAMEDATA.S_Data[c_num].C_Data[i].Time == ConstParam.CARDTIME_MAX)
                     {// 配置可能
                         CardMarkWakuTex.ChangeUseVertexNum(3);
                         CardMarkWakuTex.ChangePosition(2 + c_m + 890, i * 47 + c_m2 + 5);
                         CardMarkWakuTex.Draw();
                         CardMarkWakuTex.ChangeUseVertexNum(0);
                     }
-                    else if (c_money[i].IsTurnEnd == true && c_money[i].Type != ConstParam.UNIT_NO)
+                    else if (c_data[i].IsTurnEnd == true && c_data[i].Type != ConstParam.UNIT_NO)
                     {
                         CardMarkWakuTex.ChangeUseVertexNum(7);
                         CardMarkWakuTex.ChangeAlpha(255);
@@ -640,7 +638,7 @@ namespace RendaVia
                         TimeGage.ChangeAlpha(255);
                     }
                     // カーソルが乗っているポイントに配置されたカード
-                    if (CL8G.CurOnPointNum1 != -1 && m_mode == MAINMODE.MAIN_MY && CL8MC.GetCurSMode() == 0 && GAMEDATA.P_Data[CL8G.CurOnPointNum1].Card[CL8G.CurOnPointNum2].BaseCardListNum
+                    if (CL8G.CurOnPointNum1 != -1 && m_mode == MAINMODE.MAIN_MY && CL8MC.GetCurSMode() == (int)DMAIN_MY.NOTHING && GAMEDATA.P_Data[CL8G.CurOnPointNum1].Card[CL8G.CurOnPointNum2].BaseCardListNum
                          == i)
                     {
                         CardMarkWakuTex.ChangePosition(2 + c_m + 890, i * 47 + c_m2 + 5);

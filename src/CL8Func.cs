@@ -55,7 +55,7 @@ namespace RendaVia
             }
             for (int a = 0; a < ConstParam.SEIRYOKUNUM; a++)
             {
-                GAMEDATA.S_Data[a].Gijyutu = int.Parse((string)GAMEDATA.DATA[5][a, scenario]);
+                GAMEDATA.S_Data[a].Gijyutu = int.Parse((string)GAMEDATA.DATA[(int)GAMESEIRYOKUDATA.GIJYUTU][a, scenario]);
             }
             SetCardDataFromList("data/obj/CardList.txt", scenario); //カード情報のLv設定
         }
@@ -242,9 +242,9 @@ namespace RendaVia
             {
                 return false;
             }
-            for (int i = 0; i < 4; i++)
+            for (int i = 0; i < ConstParam.LINSETUPOINT_MAX; i++)
             {
-                if (MD.GetInt(DDT.POINT, base_po, 2 + i) == tar_po)
+                if (MD.GetInt(DDT.POINT, base_po, (int)FLC_POINT.LINSETUPOINT_A_2 + i) == tar_po)
                 {
                     return true;
                 }
@@ -289,7 +289,7 @@ namespace RendaVia
                 rate_kansetu_bonus = 1;
             }
             int hantei = 0;
-            calcdata.Base_Seni_Damage = MD.GetInt(DDT.UNIT, calcdata.Base_Card.Type, 13); //戦意
+            calcdata.Base_Seni_Damage = MD.GetInt(DDT.UNIT, calcdata.Base_Card.Type, (int)UNIT_DATA.KOUDOU); //戦意
             if (calcdata.Base_Card.Status == CardInfo.UnitStatus.SOGEKI)
             {
                 calcdata.Base_Seni_Damage--;
@@ -432,7 +432,7 @@ namespace RendaVia
             bool slip_check = false;
             if (m_mode != MAINMODE.GAMESTART)
             {//ゲーム開始前はチェックしない
-                slip_check = MD.GetInt(DDT.UNIT, GAMEDATA.P_Data[base_po].Card[base_subpo].Type, 15) == 3;  //空中ユニットのタイプかどうか
+                slip_check = MD.GetInt(DDT.UNIT, GAMEDATA.P_Data[base_po].Card[base_subpo].Type, (int)UNIT_DATA.SYUBETSU) == 3;  //空中ユニットのタイプかどうか
                 if (GAMEDATA.P_Data[base_po].Card[base_subpo].IsAbleAttack(CL8G.PlayerSyozoku))
                 {  //攻撃が可能の場合、スリップ判定をしない
                     slip_check = false;
@@ -449,9 +449,9 @@ namespace RendaVia
                 }
             }
 
-            for (int a = 0; a < 4; a++)
+            for (int a = 0; a < ConstParam.LINSETUPOINT_MAX; a++)
             {
-                int num = MD.GetInt(DDT.POINT, base_po, 2 + a);
+                int num = MD.GetInt(DDT.POINT, base_po, (int)FLC_POINT.LINSETUPOINT_A_2 + a);
                 if (num != -1)
                 {
                     for (int i = 0; i < ConstParam.POINT_PONUM; i++)
@@ -508,16 +508,16 @@ namespace RendaVia
                 bool IsOnDiplomat = false;
                 for (int b = 0; b < ConstParam.POINT_PONUM; b++)
                 {
-                    if (MD.GetInt(DDT.UNIT, GAMEDATA.P_Data[po_num].Card[b].Type, 15) == 4)
+                    if (MD.GetInt(DDT.UNIT, GAMEDATA.P_Data[po_num].Card[b].Type, (int)UNIT_DATA.SYUBETSU) == 4)
                     {   //外交担当ユニット
                         IsOnDiplomat = true;
                     }
                 }
                 if (IsOnDiplomat)
                 {
-                    for (int b = 0; b < 4; b++)
+                    for (int b = 0; b < ConstParam.LINSETUPOINT_MAX; b++)
                     {
-                        int num = MD.GetInt(DDT.POINT, po_num, 2 + b);
+                        int num = MD.GetInt(DDT.POINT, po_num, (int)FLC_POINT.LINSETUPOINT_A_2 + b);
                         if (num != -1)
                         {//隣接する敵対勢力である
                             if (GAMEDATA.P_Data[num].Syozoku != CL8G.PlayerSyozoku && GAMEDATA.P_Data[num].Syozoku != ConstParam.DOKURITU_SEIRYOKU)
@@ -539,9 +539,9 @@ namespace RendaVia
                         }
                     }
                 }
-                for (int b = 0; b < 4; b++)
+                for (int b = 0; b < ConstParam.LINSETUPOINT_MAX; b++)
                 {   //外交ユニット所属で隣接する勢力のチェック
-                    int num = MD.GetInt(DDT.POINT, po_num, 2 + b);
+                    int num = MD.GetInt(DDT.POINT, po_num, (int)FLC_POINT.LINSETUPOINT_A_2 + b);
                     if (num != -1)
                     {
                         bool IsAdd = true;
@@ -550,7 +550,7 @@ namespace RendaVia
                             IsOnDiplomat = false;
                             for (int i = 0; i < ConstParam.POINT_PONUM; i++)
                             {
-                                if (MD.GetInt(DDT.UNIT, GAMEDATA.P_Data[num].Card[i].Type, 15) == 4)
+                                if (MD.GetInt(DDT.UNIT, GAMEDATA.P_Data[num].Card[i].Type, (int)UNIT_DATA.SYUBETSU) == 4)
                                 {
                                     IsOnDiplomat = true;
                                 }
@@ -626,9 +626,9 @@ namespace RendaVia
 
             if (!isbonus_attack)
             {
-                base_po.Card[base_subpo].Seni -= MD.GetInt(DDT.UNIT, base_po.Card[base_subpo].Type, 13); //戦闘終了後の計算を行う
+                base_po.Card[base_subpo].Seni -= MD.GetInt(DDT.UNIT, base_po.Card[base_subpo].Type, (int)UNIT_DATA.KOUDOU); //戦闘終了後の計算を行う
             }
-            if (base_po.Card[base_subpo].Seni < MD.GetInt(DDT.UNIT, base_po.Card[base_subpo].Type, 13))
+            if (base_po.Card[base_subpo].Seni < MD.GetInt(DDT.UNIT, base_po.Card[base_subpo].Type, (int)UNIT_DATA.KOUDOU))
             {
                 base_po.Card[base_subpo].IsTurnEnd = true;
             }
@@ -752,8 +752,8 @@ namespace RendaVia
         public static void MoveSet(int from_ponum, int from_sub, int to_ponum, int to_sub)
         {
             GAMEDATA.P_Data[to_ponum].Card[to_sub].SetData(GAMEDATA.P_Data[from_ponum].Card[from_sub], false, GAMEDATA.P_Data[from_ponum].Syozoku);
-            GAMEDATA.P_Data[to_ponum].Card[to_sub].Seni -= MD.GetInt(DDT.UNIT, GAMEDATA.P_Data[to_ponum].Card[to_sub].Type, 13);
-            if (GAMEDATA.P_Data[to_ponum].Card[to_sub].Seni < MD.GetInt(DDT.UNIT, GAMEDATA.P_Data[to_ponum].Card[to_sub].Type, 13))
+            GAMEDATA.P_Data[to_ponum].Card[to_sub].Seni -= MD.GetInt(DDT.UNIT, GAMEDATA.P_Data[to_ponum].Card[to_sub].Type, (int)DATA_UNIT.TENKAIMP);
+            if (GAMEDATA.P_Data[to_ponum].Card[to_sub].Seni < MD.GetInt(DDT.UNIT, GAMEDATA.P_Data[to_ponum].Card[to_sub].Type, (int)DATA_UNIT.TENKAIMP))
             {
                 GAMEDATA.P_Data[to_ponum].Card[to_sub].IsTurnEnd = true;
             }
@@ -776,20 +776,20 @@ namespace RendaVia
             {
                 if (calc_card[i].UnitLevel_CardList != 0)
                 {
-                    int setter = MD.GetInt(DDT.UNIT, calc_card[i].Type, 19);
-                    if (MD.GetInt(DDT.UNIT, calc_card[i].Type, 15) == 4)
+                    int naisei_type = MD.GetInt(DDT.UNIT, calc_card[i].Type, 19);
+                    if (MD.GetInt(DDT.UNIT, calc_card[i].Type, (int)UNIT_DATA.SYUBETSU) == 4)
                     {//外交ユニット
                         calc_card[i].Time += (int)(4 * rate);
                     }
-                    else if (setter == 1)
+                    else if (naisei_type == 1)
                     {
                         calc_card[i].Time += (int)(30 * rate);
                     }
-                    else if (setter == 2 || setter == 3)
+                    else if (naisei_type == 2 || naisei_type == 3)
                     {
                         calc_card[i].Time += (int)(20 * rate);
                     }
-                    else if (MD.GetInt(DDT.UNIT, calc_card[i].Type, 15) == 0)
+                    else if (MD.GetInt(DDT.UNIT, calc_card[i].Type, (int)UNIT_DATA.SYUBETSU) == 0)
                     {//陸
                         calc_card[i].Time += (int)((15 + calc_card[i].Hosei) * rate);
                         if (s_num == CL8G.PlayerSyozoku && GAMEDATA.Skill_Jyunbi_Up_Bonus[0] != 0)
@@ -813,9 +813,9 @@ namespace RendaVia
                             calc_card[i].Time += (int)(7.5f * GAMEDATA.Skill_Jyunbi_Up_Bonus[1]);
                         }
                     }
-                    if (calc_card[i].Time > 100)
+                    if (calc_card[i].Time > ConstParam.CARDTIME_MAX)
                     {
-                        calc_card[i].Time = 100;
+                        calc_card[i].Time = ConstParam.CARDTIME_MAX;
                     }
                 }
             }
@@ -834,8 +834,8 @@ namespace RendaVia
                 {
                     for (int j = 0; j < ConstParam.POINT_PONUM; j++)
                     {
-                        int setter = MD.GetInt(DDT.UNIT, GAMEDATA.P_Data[i].Card[j].Type, 19);
-                        if (setter == 1 || setter == 3)
+                        int naisei_type = MD.GetInt(DDT.UNIT, GAMEDATA.P_Data[i].Card[j].Type, 19);
+                        if (naisei_type == 1 || naisei_type == 3)
                         {
                             int base_sub_num = 0;
                             if (j == 0)
@@ -844,7 +844,7 @@ namespace RendaVia
                             }
                             if (GAMEDATA.P_Data[i].Card[base_sub_num].Type != ConstParam.UNIT_NO)
                             {
-                                switch (setter)
+                                switch (naisei_type)
                                 {
                                     case 1:
                                         GAMEDATA.P_Data[i].Card[base_sub_num].Seni += 2;
@@ -875,14 +875,14 @@ namespace RendaVia
                                     case 3:
                                         int card_num = GAMEDATA.P_Data[i].Card[base_sub_num].BaseCardListNum;
                                         GAMEDATA.S_Data[s_num].C_Data[card_num].Time += 10;
-                                        if (GAMEDATA.S_Data[s_num].C_Data[card_num].Time > 100)
+                                        if (GAMEDATA.S_Data[s_num].C_Data[card_num].Time > ConstParam.CARDTIME_MAX)
                                         {
-                                            GAMEDATA.S_Data[s_num].C_Data[card_num].Time = 100;
+                                            GAMEDATA.S_Data[s_num].C_Data[card_num].Time = ConstParam.CARDTIME_MAX;
                                         }
                                         break;
 
                                     default:
-                                        MessageBox.Show("判定エラーです:SetUnitSeniAtTurnEnd():" + setter);
+                                        MessageBox.Show("判定エラーです:SetUnitSeniAtTurnEnd():" + naisei_type);
                                         break;
                                 }
                             }
@@ -918,9 +918,9 @@ namespace RendaVia
                             gijyutu_up = 1;
                         }
                         GAMEDATA.P_Data[po_num].Gijyutu_ForCalc = gijyutu_up;
-                        if (MD.GetInt(DDT.UNIT, GAMEDATA.P_Data[po_num].Card[base_sub_num].Type, 15) == 0
-                            || MD.GetInt(DDT.UNIT, GAMEDATA.P_Data[po_num].Card[base_sub_num].Type, 15) == 1
-                            || MD.GetInt(DDT.UNIT, GAMEDATA.P_Data[po_num].Card[base_sub_num].Type, 15) == 2)
+                        if (MD.GetInt(DDT.UNIT, GAMEDATA.P_Data[po_num].Card[base_sub_num].Type, (int)UNIT_DATA.SYUBETSU) == 0
+                            || MD.GetInt(DDT.UNIT, GAMEDATA.P_Data[po_num].Card[base_sub_num].Type, (int)UNIT_DATA.SYUBETSU) == 1
+                            || MD.GetInt(DDT.UNIT, GAMEDATA.P_Data[po_num].Card[base_sub_num].Type, (int)UNIT_DATA.SYUBETSU) == 2)
                         {//陸・水・空属性だったら戦意変更
                             GAMEDATA.P_Data[po_num].Card[base_sub_num].Seni += 2;
                             if (GAMEDATA.P_Data[po_num].Card[base_sub_num].Seni > GAMEDATA.P_Data[po_num].Card[base_sub_num].Seni_Max)
@@ -936,9 +936,9 @@ namespace RendaVia
                         break;
                     case 5: //開拓者
                         GAMEDATA.P_Data[po_num].Hatten_ForExpCalc += (int)(8 * rate);
-                        if (MD.GetInt(DDT.UNIT, GAMEDATA.P_Data[po_num].Card[base_sub_num].Type, 15) == 0
-                            || MD.GetInt(DDT.UNIT, GAMEDATA.P_Data[po_num].Card[base_sub_num].Type, 15) == 1
-                            || MD.GetInt(DDT.UNIT, GAMEDATA.P_Data[po_num].Card[base_sub_num].Type, 15) == 2)
+                        if (MD.GetInt(DDT.UNIT, GAMEDATA.P_Data[po_num].Card[base_sub_num].Type, (int)UNIT_DATA.SYUBETSU) == 0
+                            || MD.GetInt(DDT.UNIT, GAMEDATA.P_Data[po_num].Card[base_sub_num].Type, (int)UNIT_DATA.SYUBETSU) == 1
+                            || MD.GetInt(DDT.UNIT, GAMEDATA.P_Data[po_num].Card[base_sub_num].Type, (int)UNIT_DATA.SYUBETSU) == 2)
                         {//陸・水・空属性だったら戦意変更
                             GAMEDATA.P_Data[po_num].Card[base_sub_num].Seni += 1;
                             if (GAMEDATA.P_Data[po_num].Card[base_sub_num].Seni > GAMEDATA.P_Data[po_num].Card[base_sub_num].Seni_Max)
@@ -954,17 +954,17 @@ namespace RendaVia
                         break;
                     case 3:
                         int get_hosei = 16;
-                        if (MD.GetInt(DDT.UNIT, GAMEDATA.P_Data[po_num].Card[base_sub_num].Type, 15) == 0
-                            || MD.GetInt(DDT.UNIT, GAMEDATA.P_Data[po_num].Card[base_sub_num].Type, 15) == 1
-                            || MD.GetInt(DDT.UNIT, GAMEDATA.P_Data[po_num].Card[base_sub_num].Type, 15) == 2)
+                        if (MD.GetInt(DDT.UNIT, GAMEDATA.P_Data[po_num].Card[base_sub_num].Type, (int)UNIT_DATA.SYUBETSU) == 0
+                            || MD.GetInt(DDT.UNIT, GAMEDATA.P_Data[po_num].Card[base_sub_num].Type, (int)UNIT_DATA.SYUBETSU) == 1
+                            || MD.GetInt(DDT.UNIT, GAMEDATA.P_Data[po_num].Card[base_sub_num].Type, (int)UNIT_DATA.SYUBETSU) == 2)
                         {//陸・水・空属性だったら時間変更
                             if (GAMEDATA.P_Data[po_num].Card[base_sub_num].BaseCardListNum >= 0)
                             {
                                 CardInfo change_card = GAMEDATA.S_Data[s_num].C_Data[GAMEDATA.P_Data[po_num].Card[base_sub_num].BaseCardListNum];
                                 change_card.Time += get_hosei;
-                                if (change_card.Time > 100)
+                                if (change_card.Time > ConstParam.CARDTIME_MAX)
                                 {
-                                    change_card.Time = 100;
+                                    change_card.Time = ConstParam.CARDTIME_MAX;
                                 }
                                 if (s_num == CL8G.PlayerSyozoku)
                                 {
@@ -976,17 +976,17 @@ namespace RendaVia
                         break;
                     case 4:
                         int get_hosei2 = 6;
-                        if (MD.GetInt(DDT.UNIT, GAMEDATA.P_Data[po_num].Card[base_sub_num].Type, 15) == 0
-                            || MD.GetInt(DDT.UNIT, GAMEDATA.P_Data[po_num].Card[base_sub_num].Type, 15) == 1
-                            || MD.GetInt(DDT.UNIT, GAMEDATA.P_Data[po_num].Card[base_sub_num].Type, 15) == 2)
+                        if (MD.GetInt(DDT.UNIT, GAMEDATA.P_Data[po_num].Card[base_sub_num].Type, (int)UNIT_DATA.SYUBETSU) == 0
+                            || MD.GetInt(DDT.UNIT, GAMEDATA.P_Data[po_num].Card[base_sub_num].Type, (int)UNIT_DATA.SYUBETSU) == 1
+                            || MD.GetInt(DDT.UNIT, GAMEDATA.P_Data[po_num].Card[base_sub_num].Type, (int)UNIT_DATA.SYUBETSU) == 2)
                         {//陸・水・空属性だったら時間変更
                             if (GAMEDATA.P_Data[po_num].Card[base_sub_num].BaseCardListNum >= 0)
                             {
                                 CardInfo change_card = GAMEDATA.S_Data[s_num].C_Data[GAMEDATA.P_Data[po_num].Card[base_sub_num].BaseCardListNum];
                                 change_card.Time += get_hosei2;
-                                if (change_card.Time > 100)
+                                if (change_card.Time > ConstParam.CARDTIME_MAX)
                                 {
-                                    change_card.Time = 100;
+                                    change_card.Time = ConstParam.CARDTIME_MAX;
                                 }
                                 if (s_num == CL8G.PlayerSyozoku)
                                 {
@@ -1471,12 +1471,12 @@ namespace RendaVia
             public bool BattleCalc_CalcSupPointUnitBattle(int tar_sub_po, CL8G.EnemyTurn.Order order, int s_num, float bonus_damage_rate)
             {
                 bool against_air = false;
-                bool otokku = false;
+                bool is_base_evasion_target = false;
                 for (int i = 0; i < ConstParam.POINT_PONUM; i++)
                 {
                     if (MD.GetInt(DDT.UNIT, Base_Po.Card[i].Type, 11) == 4) //回避能力対象のユニットが攻撃する側にいる
                     {
-                        otokku = true;
+                        is_base_evasion_target = true;
                     }
                     if (MD.GetInt(DDT.UNIT, Tar_Card[i].Type, 11) == 4) //回避能力対象のユニットが防御する側にいる
                     {
@@ -1519,7 +1519,7 @@ namespace RendaVia
                 {   //一閃状態で空中ユニットでない場合
                     Tar_Damage[tar_sub_po] = (int)((Base_Card.Attack + Base_Card.AddAttack(true)) * bonus_damage_rate); //防御対象ユニットへのダメージ
                 }
-                else if (Tar_Card[tar_sub_po].Status == CardInfo.UnitStatus.TEPPEKI && !otokku) //防御時にダメージがない
+                else if (Tar_Card[tar_sub_po].Status == CardInfo.UnitStatus.TEPPEKI && !is_base_evasion_target) //防御時にダメージがない
                 {
                     Tar_Damage[tar_sub_po] = 0; //防御対象ユニットへのダメージ
                 }
@@ -1563,7 +1563,7 @@ namespace RendaVia
                     Tar_Card[tar_sub_po].Status = CardInfo.UnitStatus.KONRAN;
                     Tar_Card[tar_sub_po].IsTurnEnd = true;
                     CL7G.MojiController.DeleteMoji(order.ToPoint1, order.ToPoint2);
-                    CL7G.MojiController.SetMoji(0, order.ToPoint1, order.ToPoint2);
+                    CL7G.MojiController.SetMoji((int)CL7TranslateMojiGameOP.KONRAN, order.ToPoint1, order.ToPoint2);
                     Tar_Seni_Damage[tar_sub_po] = Tar_Seni[tar_sub_po];
                     Tar_Seni[tar_sub_po] = 0;
                 }
