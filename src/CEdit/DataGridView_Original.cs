@@ -456,7 +456,7 @@ namespace CEdit
 
             if (tatenum < 3) return;
             if (tatenum == 3) if (isup) return;
-            if (tatenum == GridView.RowCount - 1)if (!isup)return;
+            if (tatenum == GridView.RowCount - 1 || (tatenum == GridView.RowCount - 2 && !isup)) return;
       
 
             string[] temp = new string[GridView.ColumnCount];

@@ -384,6 +384,10 @@ namespace RendaVia.Tests
             g[1, 4].Value = "に"; g[2, 4].Value = "20";
             g.CurrentCell = g[1, 4];
             w.F_UpButton(null, null);
+            g.CurrentCell = g[1, 4];
+            w.F_DownButton(null, null);
+            g.CurrentCell = g[1, 5];
+            w.F_UpButton(null, null);
             g.CurrentCell = g[1, 3];
             w.F_RightButton(null, null);
             w.PageNameTextBox.Text = "表1";
